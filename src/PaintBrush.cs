@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections.Generic;
+ 
+public class PaintBrush : MonoBehaviour {
+	
+	public GameObject painterPrefab;
+
+	public bool isActive = true;
+
+	public List<Painter> painters;
+	
+	public Painter currentPainter;
+
+	public Color myColor;
+
+	// Use this for initialization
+	void Start () {
+		painters = new List<Painter>();
+	}
+
+	public void Erase(){
+		foreach(Painter painter in painters)
+		{
+			Destroy(painter.gameObject);
+		}
+		// Destroyed painters are dropped by replacing the list rather than keeping dead
+		// references.
+		painters = new List<Painter>();
+	}
+
+	void ChangeColors(){
+		foreach(Painter painter in painters)
+		{
+			painter.color = myColor;
+			painter.ChangeColors();
+		}
+	}
+
+	void Update () {
+		if(!isActive){
+			return;
+		}
+		// Every click while active spawns a new Painter child, so each stroke is its own object.
+		if (Input.GetMouseButtonDown(0)){
+			GameObject myRTobj = Instantiate(painterPrefab); 
+			currentPainter = myRTobj.GetComponent<Painter>();
+			currentPainter.color = myColor;
+			painters.Add(currentPainter);
+			myRTobj.transform.parent = this.transform;
+		}
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Runtime.InteropServices;
+using System.IO;
+using System;
+using UnityEngine.UI; 
+
+public class PluginTestLinux : MonoBehaviour {
+
+	[DllImport("CWParserPython", EntryPoint = "ParsePython")]
+    public static extern IntPtr ParsePython(string input);
+
+	[DllImport("CWParserPython", EntryPoint = "CleanupPython")]
+    public static extern void CleanupPython();
+
+	public InputField thePath;
+	public Text debugInfo;
+
+	private string filePath;
+
+	public void Clicko(){
+		filePath = thePath.text;
+		if(File.Exists(filePath))
+		{
+			debugInfo.text += "Go: " + filePath + "\n";
+			debugInfo.text += "Go: " + filePath + "\n";
+			// Invoke finds goNow by name half a second later, so renaming goNow breaks this
+			// silently.
+			Invoke("goNow", 0.5f);
+		}
+		else
+		{
+			debugInfo.text = "File no work: " + filePath;
+		}
+	}
+
+	public void goNow(){
+		debugInfo.text += "Testing: " + filePath+ "\n";
+		IntPtr resultPtr = ParsePython(filePath);
+		String resultString = Marshal.PtrToStringAnsi(resultPtr);
+		debugInfo.text += "done\n";
+		debugInfo.text += resultString;
+		// Cleanup runs only after PtrToStringAnsi has copied the result into a managed string.
+		CleanupPython();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SelectionToggleOneLevelFromHere : MonoBehaviour
+{
+    public Selection sel;
+
+	public void xMouseDown()
+	{
+        // Throws if no node is selected, because selectedNode is used without a check.
+        sel.selectedNode.ToggleOneLevel();
+	}
+
+}
