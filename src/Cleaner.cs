@@ -309,7 +309,6 @@ public class Cleaner
                 else if ((slashcommented && (prevC == '/')))
                 { // if prevC is / and a block comment has just started
                     slashcommented = true;
-                    escaped = true; // ignor the *s after the one that tells it to turn on comment mode
                     continue; // so that the / won't be added
                 }
             } // end if c == *

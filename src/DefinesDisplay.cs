@@ -1,4 +1,3 @@
-using protoCell;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

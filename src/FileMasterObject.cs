@@ -46,7 +46,7 @@ public class FileMasterObject : MonoBehaviour {
 		{
 			signage.text = MyFileObject.ShortFileName;
 		}
-		List<JsonNodeObject> jnodes = MyFileObject.JsonNodes;
+		int jnodes = MyFileObject.JsonNodes;
 
 		
 	}

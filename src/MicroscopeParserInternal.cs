@@ -62,24 +62,96 @@ public class MicroscopeParserInternal : MonoBehaviour
     public static extern IntPtr ParseC(string input);
     [DllImport("CWParserCS")]
     public static extern IntPtr ParseCS(string input);
-    [DllImport("CWParserCPP")]
-    public static extern IntPtr ParseCPP(string input, string defines);
-    [DllImport("CWParserJAVA")]
-    public static extern IntPtr ParseJAVA(string input);
-    [DllImport("CWParserPython")]
-    public static extern IntPtr ParsePython(string input);
+    static IntPtr parsed; // The JSON last handed out by ParseCPP, ParseJAVA or ParsePython, freed by their Cleanup calls.
+    // C-family and Java files go to ParserCPP, cleaned, with the conditional blocks that fail for
+    // the active defines left out. The defines the file declares or tests are listed in a
+    // "preprocessor" part under the root for the defines panel.
+    public static IntPtr ParseCPP(string input, string defines)
+    {
+        List<string> found = new List<string>();
+        ParserCPP parser = new ParserCPP(input);
+        parser.TreeBuilder(ActiveCode(new Cleaner().cleanText(MicroscopeParser.tools.readafile(input)), defines.Split('\n'), found));
+        if (found.Count > 0)
+        {
+            ClassMethodObject preprocessor = new ClassMethodObject();
+            preprocessor.nodeID = parser.methods.Count;
+            preprocessor.parentID = 0;
+            preprocessor.filePath = input;
+            preprocessor.branchTypeAsString = "preprocessor";
+            preprocessor.contents = string.Join("\n", found.Distinct());
+            parser.methods[0].childNodeIDs.Add(preprocessor.nodeID);
+            parser.methods.Add(preprocessor);
+        }
+        return parsed = Marshal.StringToHGlobalAnsi(JsonConvert.SerializeObject(parser.methods, Formatting.Indented));
+    }
+    // Blanks the conditional directives and the lines of the blocks whose test fails, so line
+    // numbers hold. A test passes when a name in it is active (#ifndef and '!' turn it round).
+    // Every name a #define, #if or #elif declares or tests goes to found.
+    static string ActiveCode(string text, string[] active, List<string> found)
+    {
+        string[] lines = text.Split('\n');
+        Stack<bool[]> blocks = new Stack<bool[]>(); // each open #if: { the code around it is kept, one of its branches was taken }
+        bool keep = true;
+        for (int i = 0; i < lines.Length; i++)
+        {
+            string[] words = lines[i].Trim().Split(new char[] { ' ', '(', ')', '!', '&', '|' }, StringSplitOptions.RemoveEmptyEntries);
+            string directive = words.Length > 0 ? words[0] : "";
+            List<string> names = words.Skip(1).Take(directive == "#define" ? 1 : words.Length).Where(w => (char.IsLetter(w[0]) || w[0] == '_') && w != "defined").ToList();
+            bool test = names.Any(n => active.Contains(n)) != (directive == "#ifndef" || lines[i].Contains("!"));
+            if (directive == "#define" || directive.StartsWith("#if") || directive == "#elif")
+            {
+                found.AddRange(names);
+            }
+            if (directive.StartsWith("#if"))
+            {
+                blocks.Push(new bool[] { keep, keep && test });
+                keep = keep && test;
+            }
+            else if ((directive == "#elif" || directive == "#else") && blocks.Count > 0)
+            {
+                keep = blocks.Peek()[0] && !blocks.Peek()[1] && (directive == "#else" || test);
+                blocks.Peek()[1] |= keep;
+            }
+            else if (directive == "#endif" && blocks.Count > 0)
+            {
+                keep = blocks.Pop()[0];
+            }
+            else if (keep)
+            {
+                continue;
+            }
+            lines[i] = "";
+        }
+        return string.Join("\n", lines);
+    }
+    public static IntPtr ParseJAVA(string input)
+    {
+        return ParseCPP(input, "");
+    }
+    // Python files go through TreeBuilderPython into the file object last added to Files.
+    public IntPtr ParsePython(string input)
+    {
+        TreeBuilderPython(new Cleaner().cleanText(MicroscopeParser.tools.readafile(input)), false);
+        return parsed = Marshal.StringToHGlobalAnsi(Files.Last().json());
+    }
     [DllImport("CWParserCS")]
     public static extern IntPtr Info();
     [DllImport("CWParserC")]
     public static extern void CleanupC();
     [DllImport("CWParserCS")]
     public static extern void CleanupCS();
-    [DllImport("CWParserCPP")]
-    public static extern void CleanupCPP();
-    [DllImport("CWParserJAVA")]
-    public static extern void CleanupJAVA();
-    [DllImport("CWParserPython")]
-    public static extern void CleanupPython();
+    public static void CleanupCPP()
+    {
+        Marshal.FreeHGlobal(parsed);
+    }
+    public static void CleanupJAVA()
+    {
+        CleanupCPP();
+    }
+    public static void CleanupPython()
+    {
+        CleanupCPP();
+    }
     #endregion
     #region StartFunctions
     public void Start()
@@ -421,10 +493,11 @@ public class MicroscopeParserInternal : MonoBehaviour
             if (is3DVersion)
             {
                 // The directory list is not trimmed, so its last entry is an empty string.
-                // LoadThisFile counts it and then returns early. currentFileOffset is not reset
-                // here.
+                // LoadThisFile counts it and then returns early.
                 string textList = FolderContents(sourceInputField.text); // returns a long string of file paths.
                 hopper = textList.Split('\n');
+                currentFileOffset = 0;
+                regCountFromServer = PlayerPrefs.GetInt("RegistrationParserMax", 10);
                 StartCoroutine("parseNextFileWhenYouHaveTime");
             }
         }
@@ -577,6 +650,7 @@ public class MicroscopeParserInternal : MonoBehaviour
 
             // Write the file out as Json format for GD2
             saveObject(finalFileName);
+            return;
         }
 
         lifty.goHere = longFilePath;
@@ -658,9 +732,9 @@ public class MicroscopeParserInternal : MonoBehaviour
         {
             includes = new List<string>();
             print("Passing in Active Defines: |" + ActiveDefines + "|");
-            // The native call returns a pointer to a string that is copied with PtrToStringAnsi.
+            // The parse call returns a pointer to a string that is copied with PtrToStringAnsi.
             // The matching Cleanup call comes after the copy, because the copy has to be made
-            // before the native side cleans up. C, C#, C++ and PHP all use the C++ parser with the
+            // before Cleanup frees it. C, C#, C++ and PHP all use the C++ parser with the
             // active defines.
             fileData = Marshal.PtrToStringAnsi(ParseCPP(filePath, ActiveDefines));
             CleanupCPP();
@@ -742,8 +816,9 @@ public class MicroscopeParserInternal : MonoBehaviour
         string shortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
         f.ShortFileName = shortFileName;
         Files.Last().includes = includes;
-        // Only the non-3D viewer loads the JSON at once. The 3D version waits for buildTrees.
-        if (!is3DVersion)
+        // Only the non-3D viewer loads the JSON at once (TreeBuilderPython has loaded a Python
+        // file already). The 3D version waits for buildTrees.
+        if (!is3DVersion && fileType != "py")
         {
             //init higher parsing for molecular view
             reconstructor.loadAndGo(fileData); 
@@ -1294,8 +1369,12 @@ public class MicroscopeParserInternal : MonoBehaviour
     // Load and build 3D data from input of code in a plain text file
     private void TreeBuilderPython(string input, bool isC)
     {
-        // Only used for plain-text input (ConstructFileObject). The native parsers return their
-        // JSON directly and skip this tokenizer.
+        // Used for plain-text input (ConstructFileObject) and Python files (ParsePython). The parts
+        // carry the path and name of the file last added to Files and are numbered from 0.
+        currentFilepath = Files.Last().FilePath;
+        currentFile = currentFilepath.LastWordOfFilePath();
+        currentID = -1;
+        foundNamespace = false;
         int j = 0;
         ObjectBranch me;
         objectCount++;
@@ -1757,6 +1836,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         StartGeneratingObjects("GlobalNamespace");
         createShortFunctionNames();
         findParentFunctions();
+        findHierarchy();
 
         // The serialized methods list is what the viewer loads, so any field added to
         // ClassMethodObject is exported here.

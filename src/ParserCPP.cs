@@ -60,9 +60,6 @@ public class ParserCPP
 		classVariables = new List<ClassVariable>();
 		currentCounter = 0;
 
-		cacheFolder = "/Users/cylemex/Desktop/";
-		finalFileName = "/Users/cylemex/Desktop/testCache/4UpCamLogFile.txt";
-
 		methods = new List<ClassMethodObject>();
 
 	}
@@ -185,8 +182,9 @@ public class ParserCPP
 
 							// The callee is also recorded on the enclosing function, so a function
 							// lists every call made by its lines. This relies on
-							// findParentFunctions having run first.
-							methods[theObject.functionID].calloutIDs.Add(thisGuy.nodeID);
+							// findParentFunctions having run first; a call outside any function has none.
+							if(theObject.functionID != -1)
+								methods[theObject.functionID].calloutIDs.Add(thisGuy.nodeID);
 
 							thisGuy.isCalled = true;
 						}
@@ -222,6 +220,7 @@ public class ParserCPP
 		ClassMethodObject branch = new ClassMethodObject();
 		
 		branch.parentID = parentID;
+		branch.filePath = sourceInput;
 		// IDs are handed out in depth-first order starting at 0, which is what lets later passes
 		// use a node ID as an index into methods.
 		currentID ++;
@@ -250,6 +249,7 @@ public class ParserCPP
 				ClassMethodObject namespceBranch = new ClassMethodObject();
 
 				namespceBranch.parentID = parentID;
+				namespceBranch.filePath = sourceInput;
 
 				namespceBranch.lineNumber = 0;
 				// The synthetic namespace takes the ID already given to this class, then the class
@@ -1026,10 +1026,8 @@ public class ParserCPP
 
 		findHierarchy();
 
-		// write out the data file
-		if(finalFileName == null)
-			MicroscopeParser.tools.writeafile(cacheFolder + currentFile + "-"+ (currentCounter)+".levelup", myData, false);
-		else
+		// write out the data file when a caller names one
+		if(finalFileName != null)
 		{
 			saveObject(finalFileName);
 		}

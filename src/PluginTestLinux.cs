@@ -6,11 +6,16 @@ using UnityEngine.UI;
 
 public class PluginTestLinux : MonoBehaviour {
 
-	[DllImport("CWParserPython", EntryPoint = "ParsePython")]
-    public static extern IntPtr ParsePython(string input);
+	// The scene's parser reads the file as one more file object, through its Python route.
+	public static IntPtr ParsePython(string input){
+		MicroscopeParserInternal parser = FindObjectOfType<MicroscopeParserInternal>();
+		parser.Files.Add(new FileObject(input));
+		return parser.ParsePython(input);
+	}
 
-	[DllImport("CWParserPython", EntryPoint = "CleanupPython")]
-    public static extern void CleanupPython();
+	public static void CleanupPython(){
+		MicroscopeParserInternal.CleanupPython();
+	}
 
 	public InputField thePath;
 	public Text debugInfo;

@@ -9,9 +9,7 @@ using UnityEngine.Networking;
 using UnityEngine.Diagnostics;
 
 
-using VHierarchy.Libs;
 
-using StarterAssets;
 
 using MicroscopeParser;
 using CustomExtensions;

@@ -9,9 +9,7 @@ using UnityEngine.Networking;
 using UnityEngine.Diagnostics;
 
 
-using VHierarchy.Libs;
 
-using StarterAssets;
 
 using MicroscopeParser;
 using CustomExtensions;
@@ -75,7 +73,7 @@ public class SearchClassVariables : MonoBehaviour
 
                     SearchListItem SLI = go.GetComponent<SearchListItem>();
                     // The label is the variable name, and nodeID links the entry back to its node.
-                    SLI.Configure(part.contents.VarName(), part.nodeID, this);
+                    SLI.Configure(MicroscopeParser.tools.VarName(part.contents), part.nodeID, this);
 
 
 

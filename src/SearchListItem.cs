@@ -11,9 +11,7 @@ using UnityEngine.Networking;
 using UnityEngine.Diagnostics;
 
 
-using VHierarchy.Libs;
 
-using StarterAssets;
 
 using MicroscopeParser;
 using CustomExtensions;

@@ -4,18 +4,18 @@ using UnityEngine;
 public class TestPlugin : MonoBehaviour
 {
     /// <summary>
-    /// Native CodeWalkerParser entry point, called with the cdecl convention; both paths are passed
-    /// as strings.
+    /// Parses one file with the C-family parser and writes its JSON to finalPath; the pointer
+    /// returned is null.
     /// </summary>
-    [DllImport ("CodeWalkerParser", CallingConvention = CallingConvention.Cdecl)]
-    public extern static System.IntPtr parseAllFiles(string input, string finalPath);
+    public static System.IntPtr parseAllFiles(string input, string finalPath)
+    {
+        MicroscopeParser.tools.writeafile(finalPath, Marshal.PtrToStringAnsi(MicroscopeParserInternal.ParseCPP(input, "")), true);
+        MicroscopeParserInternal.CleanupCPP();
+        return System.IntPtr.Zero;
+    }
     // Start is called before the first frame update
     void Start()
     {
-        string fileOne = "/Users/cylemex/Desktop/TestFiles/Simplest.cs";
-        string fileTwo = "/Users/cylemex/Desktop/TestFiles/results.txt";
-        // The returned pointer is discarded, so nothing it points to is read or released here.
-        parseAllFiles(fileOne, fileTwo);
     }
 
     // Update is called once per frame

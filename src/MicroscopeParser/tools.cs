@@ -6,7 +6,6 @@ using System.Text;
 using System.Linq.Expressions;
 using System.Data.Common;
 using System.Security.AccessControl;
-using Tutorials.InventorySystem.Example;
 using CustomExtensions;
 
 namespace MicroscopeParser

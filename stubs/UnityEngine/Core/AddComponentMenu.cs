@@ -1,0 +1,11 @@
+// Stands in for the Unity engine: the AddComponentMenu attribute (an editor hint; no effect here).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+}

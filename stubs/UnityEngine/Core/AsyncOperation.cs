@@ -1,0 +1,9 @@
+// Stands in for the Unity engine: an operation a coroutine waits on until it is done.
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		public virtual bool isDone { get { return true; } }
+		public virtual float progress { get { return isDone ? 1f : 0f; } }
+	}
+}

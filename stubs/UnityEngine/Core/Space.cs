@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: Space.
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: CursorLockMode.
+namespace UnityEngine
+{
+	public enum CursorLockMode { None, Locked, Confined }
+}

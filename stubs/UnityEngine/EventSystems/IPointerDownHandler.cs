@@ -1,0 +1,8 @@
+// Stands in for the Unity engine: IPointerDownHandler, a component that takes pointer presses.
+namespace UnityEngine.EventSystems
+{
+	public interface IPointerDownHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+}

@@ -1,0 +1,15 @@
+// Stands in for the Unity engine: PointerEventData, a pointer (mouse or touch) event; the host fills it in.
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+		public InputButton button { get; set; }
+		public int pointerId { get; set; }
+	}
+}

@@ -1,0 +1,64 @@
+// Stands in for the Unity engine: Mesh, vertex and triangle data (per sub-mesh) with its normals and bounds.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		Vector3[] verticesValue = new Vector3[0];
+		Vector3[] normalsValue = new Vector3[0];
+		Color[] colorsValue = new Color[0];
+		List<int[]> subMeshes = new List<int[]> { new int[0] };
+
+		public Vector3[] vertices { get { return (Vector3[])verticesValue.Clone(); } set { verticesValue = (Vector3[])value.Clone(); } }
+		public Vector3[] normals { get { return (Vector3[])normalsValue.Clone(); } }
+		public Color[] colors { get { return (Color[])colorsValue.Clone(); } set { colorsValue = (Color[])value.Clone(); } }
+		public Bounds bounds { get; private set; }
+
+		public int subMeshCount
+		{
+			get { return subMeshes.Count; }
+			set
+			{
+				while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1);
+				while (subMeshes.Count < value) subMeshes.Add(new int[0]);
+			}
+		}
+
+		// All sub-meshes' triangles together; setting them makes one sub-mesh.
+		public int[] triangles
+		{
+			get { return subMeshes.SelectMany(t => t).ToArray(); }
+			set { subMeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); }
+		}
+
+		public void SetTriangles(int[] triangles, int submesh)
+		{
+			subMeshes[submesh] = (int[])triangles.Clone();
+			RecalculateBounds();
+		}
+
+		public void RecalculateBounds()
+		{
+			if (verticesValue.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
+			var b = new Bounds(verticesValue[0], Vector3.zero);
+			foreach (Vector3 v in verticesValue) b.Encapsulate(v);
+			bounds = b;
+		}
+
+		// Each vertex gets the normalised sum of the (area-weighted) normals of the triangles that use it.
+		public void RecalculateNormals()
+		{
+			var sum = new Vector3[verticesValue.Length];
+			foreach (int[] tris in subMeshes)
+				for (int i = 0; i + 2 < tris.Length; i += 3)
+				{
+					Vector3 a = verticesValue[tris[i]], b = verticesValue[tris[i + 1]], c = verticesValue[tris[i + 2]];
+					Vector3 n = Vector3.Cross(b - a, c - a);
+					sum[tris[i]] += n; sum[tris[i + 1]] += n; sum[tris[i + 2]] += n;
+				}
+			normalsValue = sum.Select(n => n.normalized).ToArray();
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stands in for the Unity engine: UI InputField. Setting text to a new value fires onValueChanged; the host
+// ends an edit with onEndEdit.Invoke(text), as pressing Return or leaving the field does.
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+	public class InputField : MonoBehaviour
+	{
+		string textValue = "";
+
+		public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
+		public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
+
+		public string text
+		{
+			get { return textValue; }
+			set
+			{
+				if (textValue == (value ?? "")) return;
+				textValue = value ?? "";
+				onValueChanged.Invoke(textValue);
+			}
+		}
+	}
+}
