@@ -24,11 +24,11 @@ public static class Make
 	public static T Add<T>(GameObject go) where T : Component
 	{
 		T c = go.AddComponent<T>();
-		for (Type t = typeof(T); t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+		for (Type t = typeof(T); !Engine(t); t = t.BaseType)
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null)
+				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.GetValue(c) != null)
 				{
 					continue;
 				}
@@ -52,7 +52,12 @@ public static class Make
 
 	static bool Serializable(Type t)
 	{
-		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || t.Assembly == typeof(Component).Assembly || t.IsSerializable;
+		return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t) || Engine(t) || t.IsDefined(typeof(SerializableAttribute), false);
+	}
+
+	static bool Engine(Type t)
+	{
+		return (t.Namespace ?? "").StartsWith("UnityEngine");
 	}
 
 	// A UI object (RectTransform), shown or hidden as the scene has it.

@@ -203,6 +203,7 @@ public static class Prefabs
 		Button back = Make.Button("StepBackward", t, "<", lh, "stepBackward");
 		Button forward = Make.Button("StepForward", t, ">", lh, "stepForward");
 		Button dups = Make.Button("RemoveDuplicates", t, "Remove Duplicates", lh, "removeDups");
+		Make.Button("LoadSample", t, "Load Sample", lh, "LoadOneHistory");
 		lh.snapMode = Make.Toggle("Snap", t, "Snap", null, null);
 		lh.dataControls = new GameObject[] { lh.slider.gameObject, play.gameObject, back.gameObject, forward.gameObject, dups.gameObject };
 		lh.dropMenu = Make.Dropdown("TraceList", t);

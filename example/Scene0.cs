@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static class Scene0
 {
-	public const int GroundLayer = 8;
+	const int GroundLayer = 8;
 
 	public static void Build()
 	{
