@@ -7,6 +7,7 @@ public static class Prefabs
 {
 	static GameObject node, simpleNode, document, directory, fileObject, rope, searchItem, variableItem, defineItem;
 	static GameObject marker, setterMarker, retracer, pathSnake, paintLayer, painter, listItem;
+	static GameObject talon, outlineNode;
 
 	// The 2D tree node (ClassReconstructor.node).
 	public static GameObject Node { get { if (node == null) node = EngineHost.Prefab(BuildNode); return node; } }
@@ -34,9 +35,15 @@ public static class Prefabs
 	public static GameObject Painter { get { if (painter == null) painter = EngineHost.Prefab(BuildPainter); return painter; } }
 	// LoadList's itemPrefab.
 	public static GameObject ListItem { get { if (listItem == null) listItem = EngineHost.Prefab(BuildListItem); return listItem; } }
+	// ConjureTalon's talonPrefab: TalonObject, tag "Talon".
+	public static GameObject Talon { get { if (talon == null) talon = EngineHost.Prefab(BuildTalon); return talon; } }
+	// The outline node of TalonLite and TalonLiteClassView (nodePrefab): NodeBase with its label, a child named " "
+	// (the name their layout loops skip).
+	public static GameObject OutlineNode { get { if (outlineNode == null) outlineNode = EngineHost.Prefab(BuildOutlineNode); return outlineNode; } }
 
 	// Root: Node, its connector mesh (CWLineMesh), collider, tag "Node". Child 0 is the label; under it the
-	// backdrop, loop circle, function cylinder, class rect, symbol rect and the diagnostics text (child 5).
+	// backdrop, function cylinder, loop circle (child 2, the loop mark colorHeat reads), class rect (child 3, the
+	// function mark colorCallStack reads), symbol rect and the diagnostics text (child 5).
 	static GameObject BuildNode()
 	{
 		GameObject root = Make.Shape("Node", null);
@@ -46,9 +53,9 @@ public static class Prefabs
 		Node n = Make.Add<Node>(root);
 		Transform label = Make.Label("Label", root.transform, "").transform;
 		n.theSignBackdrop = Make.Shape("Backdrop", label).transform;
-		n.loopCircle = Make.Shape("LoopCircle", label);
 		n.functionCylinder = Make.Shape("FunctionCylinder", label);
 		n.functionCylinder.SetActive(false);
+		n.loopCircle = Make.Shape("LoopCircle", label);
 		n.classRoundRect = Make.Shape("ClassRoundRect", label);
 		n.symbolicRect = Make.Shape("SymbolicRect", label);
 		n.symbolicRect.SetActive(false);
@@ -243,6 +250,22 @@ public static class Prefabs
 		GameObject root = Make.Panel("ListItem", null, true);
 		root.AddComponent<Button>();
 		Make.Add<ItemController>(root).description = Make.Text("Description", root.transform, "");
+		return root;
+	}
+
+	static GameObject BuildTalon()
+	{
+		GameObject root = Make.Object("Talon", null);
+		root.tag = "Talon";
+		Make.Add<TalonObject>(root);
+		return root;
+	}
+
+	static GameObject BuildOutlineNode()
+	{
+		GameObject root = Make.Shape("OutlineNode", null);
+		Make.Box(root, Vector3.zero, Vector3.one);
+		Make.Add<NodeBase>(root).descriptor = Make.Label(" ", root.transform, "");
 		return root;
 	}
 }

@@ -134,6 +134,8 @@ public static class Scene0
 		mpi.FileError = Make.Text("FileError", menu, "");
 		mpi.FileError.gameObject.SetActive(false);
 		mpi.anaylizeSign = Make.Text("Analysis", menu, "");
+		// Where the parser writes the JSON of a file of unknown type (an analysis lists every file).
+		mpi.finalFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "UnknownFiles.json");
 		Make.Add<TakeScreenshot>(Make.Button("Screenshot", menu, "Screenshot", null, null).gameObject).myCamera = camera;
 		Make.Button("Reload", menu, "Reload File", mpi, "ReloadFile");
 		Make.Button("Bump", menu, "New Checkin", mpi, "BumpVersionAndRetokenize");

@@ -98,6 +98,8 @@ public static class Scene1
 		DefinesDisplay defines = Panels.Defines(canvas, cr, mpi);
 		RetraceCommander retrace = Panels.Retrace(canvas, mpi, cr, ztf, sel);
 		controller.nc = Panels.Notes(tools);
+		controller.rotations = new Vector3[] { Vector3.zero, new Vector3(0f, 0f, 90f), new Vector3(0f, 0f, -90f) };
+		Make.Button("Spin", tools, "Rotate View", controller, "SpinCamera");
 		Make.Button("Search", tools, "Search", search.gameObject, "SetActive", true);
 		Make.Button("Variables", tools, "Class Variables", variables.gameObject, "SetActive", true);
 		Make.Button("Defines", tools, "Defines", defines.gameObject, "SetActive", true);

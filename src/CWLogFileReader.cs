@@ -127,6 +127,7 @@ public class CWLogFileReader : MonoBehaviour
 							hourlyStats = hourlyStats + lasthour + "	" + hitsInHour + "	" + uniqueIPsInHour + "\n";
 							outputHits = outputHits + theHour + "	" + theMinutes + "	" + ipAddress + "	---" + shortenedString + "\n";
 							uniqueIPsInHour =1;
+							lastIP = ipAddress;
 							hitsInHour = 1;
 							lasthour = theHour;
 						}
@@ -153,7 +154,9 @@ public class CWLogFileReader : MonoBehaviour
 						}
 						else {
 							hourlyStats = hourlyStats + lasthour + "	" + hitsInHour + "	" + uniqueIPsInHour + "\n";
+							outputHits = outputHits + theHour + "	" + theMinutes + "	" + ipAddress + "	---" + shortenedString + "\n";
 							uniqueIPsInHour =1;
+							lastIP = ipAddress;
 							hitsInHour = 1;
 							lasthour = theHour;
 						}

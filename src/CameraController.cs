@@ -188,7 +188,7 @@ public class CameraController : MonoBehaviour {
 		    float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
 
 		    // ... change the orthographic size based on the change in distance between the touches.
-		    float zoomInput = 1+zoomSpeed*(deltaMagnitudeDiff*Time.deltaTime);
+		    float zoomInput = zoomSpeed*(deltaMagnitudeDiff*Time.deltaTime);
 		    if (zoomInput != 0) {
 			    float s = Mathf.Max(myCamera.orthographicSize + (zoomInput * Time.deltaTime), minSize);
 			    myCamera.orthographicSize = s;

@@ -11,7 +11,7 @@ public class ClassReconstructor : MonoBehaviour {
 
   public float horizontalDistance = 400.0f;
   public float verticalDistance = 20.0f;
-  public string fileName = "test.json";
+  public string fileName = "test";
   public string namespacer = "global";
   public string classnamer = "";
   public string filenamer = "";
@@ -1162,7 +1162,7 @@ public class ClassReconstructor : MonoBehaviour {
       for (int j = 0; j < thisTree.PhysicsList.Count; j++)
       {
         Transform thisT = thisTree.PhysicsList[j];
-        if (thisT.gameObject.activeSelf && (thisT.parent == null))
+        if (thisT.gameObject.activeSelf && (thisT.tag == "Tree"))
         {
           SimpleNode snp = thisT.GetComponent<SimpleNode>();
           // Root nodes of height under 3 are deactivated; taller trees are kept.
@@ -1332,7 +1332,7 @@ public class ClassReconstructor : MonoBehaviour {
           { // Might be previously used, or in a funny place
             // A function already in use is hidden only when it sits directly under a class or
             // filepath, so its top-level declaration is dropped while nested call sites stay.
-            if (nodeScript.parentNode.cmo.branchTypeAsString == "class" || nodeScript.parentNode.cmo.branchTypeAsString == "filepath")
+            if (nodeScript.parentNode != null && (nodeScript.parentNode.cmo.branchTypeAsString == "class" || nodeScript.parentNode.cmo.branchTypeAsString == "filepath"))
             {
               thenode.SetActive(false);
               continue;
@@ -1403,7 +1403,7 @@ public class ClassReconstructor : MonoBehaviour {
       for (int j = 0; j < thisTree.PhysicsList.Count; j++)
       {
         Transform thisT = thisTree.PhysicsList[j];
-        if (thisT.gameObject.activeSelf && (thisT.parent == null))
+        if (thisT.gameObject.activeSelf && (thisT.tag == "Tree"))
         { // This is the root node of this tree
           int NID = thisT.GetComponent<SimpleNode>().classMethodObject.nodeID;
           // The in-use key has the form "treeIndex,nodeID". Example: tree 2, node 15 is "2,15".
@@ -1820,7 +1820,7 @@ public class ClassReconstructor : MonoBehaviour {
   public void ColorRed()
   {
     TTTTT("---");
-    for (int m = 0; m < MasterFileList.Count; m++)
+    for (int m = 0; m < trees.Count; m++)
     {
       TTTTT("---");
       Color thisColor = new Color(1, 0.1f, 0.1f, 1);
@@ -1847,7 +1847,7 @@ public class ClassReconstructor : MonoBehaviour {
   public void ColorBlack()
   {
     TTTTT("---");
-    for (int m = 0; m < MasterFileList.Count; m++)
+    for (int m = 0; m < trees.Count; m++)
     {
       TTTTT("---");
       Color thisColor = new Color(0.1f, 0.1f, 0.1f, 1);
@@ -2015,7 +2015,8 @@ public class ClassReconstructor : MonoBehaviour {
 
   public void colorBasedOnHeat()
   {
-    float maxSize = 0;
+    // At least 1, so a garden with no loops shows heat 0 rather than 0/0.
+    float maxSize = 1;
     for (int j = 0; j < trees.Count; j++)
     {
       TreeObject thisTree = trees[j];

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ClassReconstructorSimple : MonoBehaviour
 {
-    public string fileName = "test.json";
+    public string fileName = "test";
     public List<ClassMethodObject> methods;
     public List<ClassVariable> classVariables;
     public List<GameObject> nodes;

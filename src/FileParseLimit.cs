@@ -6,7 +6,7 @@ public class FileParseLimit : MonoBehaviour
     void OnEnable()
     {
         // Rereads the stored limit each time it is shown. It defaults to 10 when unset.
-        int limit = PlayerPrefs.GetInt("regCountFromServer", 10);
+        int limit = PlayerPrefs.GetInt("RegistrationParserMax", 10);
         Text myText = GetComponent<Text>();
         myText.text = "Current File Parse Limit: " + limit;
     }

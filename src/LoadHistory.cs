@@ -246,7 +246,7 @@ public class LoadHistory : MonoBehaviour {
 
         print("lines length is " + lines.Count);
         readout.text = "Entry 1 of " + lines.Count;
-        RangeEnd.text = "1";
+        RangeStart.text = "1";
         RangeEnd.text = "" + (lines.Count - 1);
         updateNodeList();
 
@@ -406,6 +406,7 @@ public class LoadHistory : MonoBehaviour {
             var stringinfo = www.downloadHandler.text;
 
             pauseHistory();
+            sel = selectionbox.gameObject.GetComponent<Selection>();
 
 
             lines = new List<string>();
@@ -638,6 +639,7 @@ public class LoadHistory : MonoBehaviour {
     {
         
         pauseHistory();
+        sel = selectionbox.gameObject.GetComponent<Selection>();
 
 
 
@@ -667,7 +669,7 @@ public class LoadHistory : MonoBehaviour {
         readout.text = "Entry 1 of " + lines.Count;
         slider.value = 1;
         slider.maxValue = lines.Count;
-        RangeEnd.text = "1";
+        RangeStart.text = "1";
         RangeEnd.text = "" + (lines.Count+1);
         updateNodeList();
 

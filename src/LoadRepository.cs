@@ -162,7 +162,7 @@ public class LoadRepository : MonoBehaviour
 
         print("lines length is " + lines.Count);
         readout.text = "Entry 1 of " + lines.Count;
-        RangeEnd.text = "1";
+        RangeStart.text = "1";
         RangeEnd.text = (lines.Count+1) + "";
         for (var i = 0; i < dataControls.Length; i++)
         {
@@ -282,7 +282,7 @@ public class LoadRepository : MonoBehaviour
 		slider.value = 1;
 		slider.maxValue = 452;
 
-		RangeEnd.text = "1";
+		RangeStart.text = "1";
 		RangeEnd.text = (allDisks.Length + 1) + "";
 
 
@@ -410,7 +410,7 @@ public class LoadRepository : MonoBehaviour
         readout.text = "Entry 1 of " + lines.Count;
         slider.value = 1;
         slider.maxValue = lines.Count;
-        RangeEnd.text = "1";
+        RangeStart.text = "1";
         RangeEnd.text = (lines.Count+1) + "";
     }
 

@@ -142,7 +142,7 @@ public class Medusa : MonoBehaviour {
 
 				currentList.Add(fmo);
 			}else
-			if(child.gameObject.tag == "FolderObject")
+			if(child.gameObject.tag == "FolderNode")
 			{
 				AddChildNodesToList(child);
 			}

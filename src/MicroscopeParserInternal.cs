@@ -394,6 +394,7 @@ public class MicroscopeParserInternal : MonoBehaviour
             {
                 currentFileOffset = -1;
             }
+            updateSign();
         }
 
         // once we don't have any more files to load (or escape is pressed)..

@@ -556,7 +556,7 @@ public class Node : MonoBehaviour
         }
         else
         {
-            functionCylinder.SetActive(true);
+            loopCircle.SetActive(true);
         }
         if (cmo.branchTypeAsString == "symbol")
         {

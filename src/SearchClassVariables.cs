@@ -104,7 +104,7 @@ public class SearchClassVariables : MonoBehaviour
             GameObject go = Instantiate(searchItem) as GameObject;
             go.transform.SetParent(contents);
 
-            go.GetComponent<SearchListItem>().Search(searchTerms.text);
+            go.GetComponent<SearchListItem>().Configure(searchTerms.text, -1, this);
 
             // Cleared so the next term starts fresh.
             searchTerms.text = "";

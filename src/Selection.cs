@@ -146,8 +146,6 @@ public class Selection : MonoBehaviour
 
         filePathDisplay.text = "";
         currentFilePath = "";
-        MicroscopeButton.SetActive(true);
-        FileOpenButton.SetActive(true);
 
 
 		infoDisplay.text = "<Nothing Selected>";
@@ -231,6 +229,7 @@ public class Selection : MonoBehaviour
                 lockOntoObject(locateTransform2);
                 transform.position = locateTransform2.position;
                 crm.RemoveNode(selectedNode);
+                setSelection(locateTransform2.GetComponent<Node>());
             }
         }
     }

@@ -402,7 +402,7 @@ public class SimpleNode : MonoBehaviour
                             // The text before the first dot gives the object, taken as its last
                             // word. The text after the dot and before "(" gives the method.
                             string findMe1 = pipDot[0].LastWord();
-                            string findMe2 = pipDot[1].Split('(')[0];
+                            string findMe2 = pipDot[1].Split('(')[0].Trim();
 
                             print("<color='cyan'>looking for... </color>" + findMe1 + " dot " + findMe2);
                             string foundObjectType = SearchForLocalObjectType(thisTree, thisPart.nodeID, findMe1);

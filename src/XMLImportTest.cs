@@ -5,7 +5,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 
 public class XMLImportTest : MonoBehaviour {
-    public string fileName = "test.json";
+    public string fileName = "test";
 	
 	void Start () {
 		loadNow();

@@ -20,6 +20,24 @@ public abstract class Fresh : IDisposable
 		EngineHost.Reset();
 	}
 
+	// Loads a scene as the program does (the host's builders in example/), then runs its first frame.
+	protected static void Load(int scene)
+	{
+		EngineHost.RegisterScene(0, "Main", Scene0.Build);
+		EngineHost.RegisterScene(1, "Viewer2D", Scene1.Build);
+		EngineHost.LoadScene(scene);
+		EngineHost.RunFrame();
+	}
+
+	// Writes a file under this test's folder and gives its path.
+	protected string Write(string name, string text)
+	{
+		string path = Path.Combine(Dir, name);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
+		return path;
+	}
+
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();

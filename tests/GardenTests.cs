@@ -1,0 +1,350 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The 3D garden of scene 0: a folder parsed into folder and file objects with trees of SimpleNodes, then picked,
+// coloured, trimmed, marked and compared through the handlers the garden's buttons call.
+public class GardenTests : Fresh
+{
+	const string Shapes = "class Square\n{\n\tint side;\n\tint Area()\n\t{\n\t\tfor (int i = 0; i < 2; i++)\n\t\t{\n\t\t\tside++;\n\t\t}\n\t\tside = Twice(side);\n\t\tSquare s = new Square();\n\t\tside = s.Twice(side);\n\t\treturn side;\n\t}\n\tint Twice(int a)\n\t{\n\t\treturn a * 2;\n\t}\n\tint Fact(int n)\n\t{\n\t\tn = Fact(n - 1);\n\t\treturn n;\n\t}\n}\n";
+	const string Tool = "import asyncore;\n\ndef serve():\n\tasyncore.loop()\n\treturn 1\n";
+
+	static MicroscopeParserInternal Parser { get { return Object.FindObjectOfType<MicroscopeParserInternal>(); } }
+	static ClassReconstructor Cr { get { return Object.FindObjectOfType<ClassReconstructor>(); } }
+	static SimpleNode[] Nodes { get { return Cr.nodes.Select(g => g.GetComponent<SimpleNode>()).ToArray(); } }
+
+	// Scene 0 with p/Shapes.cs and p/sub/tool.py (plus any extra files) grown into the garden.
+	string Garden(params string[] extra)
+	{
+		Write("p/Shapes.cs", Shapes);
+		Write("p/sub/tool.py", Tool);
+		for (int i = 0; i < extra.Length; i += 2)
+		{
+			Write("p/" + extra[i], extra[i + 1]);
+		}
+		Load(0);
+		Grow(Path.Combine(Dir, "p"));
+		return Path.Combine(Dir, "p");
+	}
+
+	// The path typed into the source field, then the Load button.
+	static void Grow(string path)
+	{
+		Parser.sourceInputField.text = path;
+		Parser.StartParsing();
+		Assert.True(EngineHost.RunUntil(() => Parser.statusMessage.text.StartsWith("Done!"), 5f));
+	}
+
+	static SimpleNode Root(string contents)
+	{
+		return Nodes.First(n => n.classMethodObject.contents == contents && n.CompareTag("Tree"));
+	}
+
+	static FileMasterObject Document(string name)
+	{
+		return Object.FindObjectsOfType<FileMasterObject>().First(f => f.filePath.EndsWith(name));
+	}
+
+	static Color DiskColour(SimpleNode n)
+	{
+		return n.diskBuilder.GetComponent<Renderer>().material.color;
+	}
+
+	static void Click(Vector3 world)
+	{
+		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(world));
+		EngineHost.MouseDown(0);
+		EngineHost.RunFrame();
+		EngineHost.MouseUp(0);
+		EngineHost.RunFrame();
+	}
+
+	static string[] Readouts(Selection sel)
+	{
+		return new[] { sel.dataTypeDisplay.text, sel.infoDisplay.text, sel.filePathDisplay.text };
+	}
+
+	static void NoErrors()
+	{
+		Assert.DoesNotContain(EngineHost.Log, l => l.Contains("Exception") || l.Contains("has no receiver"));
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ParsingAFolderOrAFileWithLoadAllGrowsTheGarden(bool fromFile)
+	{
+		Write("p/Shapes.cs", Shapes);
+		Write("p/sub/tool.py", Tool);
+		Load(0);
+		MicroscopeParserInternal mpi = Parser;
+		mpi.loadAllFiles.isOn = fromFile;
+		mpi.sourceInputField.text = Path.Combine(Dir, fromFile ? "p/Shapes.cs" : "p");
+		mpi.StartParsing();
+		EngineHost.RunFrame();
+		Assert.Equal("Currently parsing: 0 of " + (fromFile ? 2 : 3) + " : tool.py", mpi.statusMessage.text);
+		Assert.True(EngineHost.RunUntil(() => mpi.statusMessage.text.StartsWith("Done!"), 5f));
+
+		Assert.Equal("Done! -- Files: 2 Trees:" + Cr.nodes.Count, mpi.statusMessage.text);
+		Assert.Equal(new[] { "serve():" }, Document("tool.py").GetComponentsInChildren<SimpleNode>().Where(n => n.CompareTag("Tree")).Select(n => n.classMethodObject.contents));
+		Assert.Equal(new[] { "int Area()", "int Twice(int a)", "int Fact(int n)" }, Document("Shapes.cs").GetComponentsInChildren<SimpleNode>().Where(n => n.CompareTag("Tree")).Select(n => n.classMethodObject.contents));
+		// The call in Area grows Twice's tree under its line; the recursive call in Fact stops at Fact.
+		Assert.Equal("int Twice(int a)", Nodes.Single(n => n.classMethodObject.contents == "side = Twice(side)").transform.GetChild(1).GetComponent<SimpleNode>().classMethodObject.contents);
+		Assert.Same(Root("int Fact(int n)").transform, Nodes.Single(n => n.classMethodObject.contents == "n = Fact(n - 1)").recursionTransform);
+		// A call through a local object finds the method of the object's class.
+		Assert.Contains(EngineHost.Log, l => l.Contains("Target Method found: Square.Twice"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheParseCapAndEscapeStopTheQueue()
+	{
+		for (int i = 0; i < 11; i++)
+		{
+			Write("many/F" + i + ".cs", "class F" + i + "\n{\n\tvoid Run" + i + "()\n\t{\n\t\tint x = 1;\n\t}\n}\n");
+		}
+		Load(0);
+		Grow(Path.Combine(Dir, "many"));
+		// The stored limit (10 without a licence) parses ten files; all eleven are laid out.
+		Assert.Equal(10, Parser.Files.Count);
+		Assert.Equal(11, Object.FindObjectsOfType<FileMasterObject>().Length);
+		Assert.Equal(10, Nodes.Count(n => n.CompareTag("Tree")));
+
+		Load(0);
+		Parser.sourceInputField.text = Path.Combine(Dir, "many");
+		Parser.StartParsing();
+		EngineHost.KeyDown(KeyCode.Escape);
+		EngineHost.RunFrames(5);
+		Assert.StartsWith("Currently parsing: 0 of 12", Parser.statusMessage.text);
+		Assert.Empty(Parser.Files);
+		Assert.Empty(Object.FindObjectsOfType<FileMasterObject>());
+	}
+
+	[Fact]
+	public void SortFolderLaysOutFoldersAndFilesByWeightWithConnectorLines()
+	{
+		Write("p/Shapes.cs", Shapes);
+		Write("p/sub/tool.py", Tool);
+		Load(0);
+		SortFolder sorter = Object.FindObjectOfType<SortFolder>();
+		sorter.Generate(Path.Combine(Dir, "p"));
+
+		// p weighs 1 + sub (1 + tool.py) + Shapes.cs = 4, so its slots start at -4 * 5 / 2; sub takes two units, Shapes.cs one.
+		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
+		Assert.Equal(new Vector3(0f, 1f, 0f), sorter.superRoot.position);
+		Assert.Equal(new Vector3(-5f, 0f, -1f), sub.transform.localPosition);
+		Assert.Equal(new Vector3(2.5f, 0f, -1f), Document("Shapes.cs").transform.localPosition);
+		Assert.Equal(new Vector3(-2.5f, 0f, -1f), Document("tool.py").transform.localPosition);
+		Assert.Equal("sub", sub.theText.text);
+		Assert.Equal("tool.py", Document("tool.py").signage.text);
+		// Each folder and file has its line mesh to the object it hangs from; the root's line is hidden.
+		foreach (CWLineMesh line in new[] { sub.meLines, Document("Shapes.cs").meLines, Document("tool.py").meLines })
+		{
+			Mesh mesh = line.GetComponent<MeshFilter>().mesh;
+			Assert.True(mesh.vertices.Length > 0);
+			Assert.True(mesh.bounds.Contains(line.transform.InverseTransformPoint(line.transform.parent.parent.position)));
+		}
+		Assert.False(sorter.superRoot.GetComponent<PositionDisplay>().meLines.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AnalyzingAFolderCountsItsFiles()
+	{
+		Write("p/a/tool.py", Tool);
+		Write("p/README.md", "notes\n");
+		Load(0);
+		MicroscopeParserInternal mpi = Parser;
+		mpi.sourceInputField.text = Path.Combine(Dir, "p");
+		mpi.StartAnalyzing();
+		Assert.Equal("Analysis Started, just a moment...", mpi.anaylizeSign.text);
+		Assert.True(EngineHost.RunUntil(() => mpi.statusMessage.text.StartsWith("Done!"), 5f));
+		// Three entries: tool.py, README.md and the empty end of the list; one source file.
+		string[] sign = mpi.anaylizeSign.text.Split('\n');
+		Assert.Equal(new[] { "Parsing Complete:", "3 Total Files Located", "0 Files Previously Analyzed", "3 Total Files Analyzed", "1 Source Code Logic Files Validated" }, sign.Take(5));
+		Assert.Matches("^[1-9][0-9]* Lines of Code Analyzed$", sign[5]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void PickingFilesFoldersAndDisksFillsTheReadouts()
+	{
+		Garden();
+		Selection sel = Object.FindObjectOfType<Selection>();
+		FileMasterObject shapes = Document("Shapes.cs");
+		Click(shapes.transform.position);
+		Assert.Equal(new[] { "File:", "Heavy Functions: 3", shapes.filePath }, Readouts(sel));
+		Assert.True(sel.MicroscopeButton.activeSelf && sel.FileOpenButton.activeSelf);
+
+		// Dragging the file moves it on the ground; its line to the folder follows.
+		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(shapes.transform.position));
+		EngineHost.MouseDown(0);
+		EngineHost.RunFrame();
+		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(shapes.transform.position + new Vector3(8f, 0f, 0f)));
+		EngineHost.RunFrame();
+		EngineHost.MouseUp(0);
+		EngineHost.RunFrame();
+		Assert.True(shapes.transform.position.x > 8f);
+		Transform line = shapes.meLines.transform;
+		Assert.True(line.GetComponent<MeshFilter>().mesh.bounds.Contains(line.InverseTransformPoint(shapes.transform.parent.position)));
+
+		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
+		Click(sub.transform.position);
+		Assert.Equal(new[] { "Folder:", "Files: 1\nSubfolders: 0", sub.filePath }, Readouts(sel));
+
+		// A disk selects the node it belongs to; the info panel's Details button points the launcher at its file.
+		SimpleNode serve = Root("serve():");
+		Click(serve.diskBuilder.GetComponent<MeshCollider>().bounds.center);
+		Assert.Equal(new[] { "Node in File:", "serve():", Document("tool.py").filePath }, Readouts(sel));
+		SelectionInfo info = sel.selInfo;
+		info.UpdateInfo3D();
+		Assert.Equal(Document("tool.py").filePath, Parser.lifty.goHere);
+		Assert.Equal(Document("tool.py").filePath + ", 4", info.lineageReadout.text);
+
+		// Ctrl held, the picked node is dragged too.
+		EngineHost.KeyDown(KeyCode.LeftControl);
+		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(serve.diskBuilder.GetComponent<MeshCollider>().bounds.center));
+		EngineHost.MouseDown(0);
+		EngineHost.RunFrame();
+		EngineHost.RunFrame();
+		EngineHost.MouseUp(0);
+		EngineHost.KeyUp(KeyCode.LeftControl);
+		Assert.Equal(1f, serve.transform.position.y);
+
+		// A press on empty ground clears the readouts and hides the two buttons.
+		Click(new Vector3(40f, 0f, 40f));
+		Assert.Equal(new[] { "", "<Nothing Selected>", "" }, Readouts(sel));
+		Assert.False(sel.MicroscopeButton.activeSelf || sel.FileOpenButton.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheSelectedFileOpensAsAFileURLAndIn2D()
+	{
+		Garden();
+		Selection sel = Object.FindObjectOfType<Selection>();
+		string path = Document("Shapes.cs").filePath;
+		Click(Document("Shapes.cs").transform.position);
+		sel.OpenFileSelected();
+		Assert.StartsWith("file://", EngineHost.OpenedURLs.Last());
+		Assert.EndsWith(path, EngineHost.OpenedURLs.Last());
+
+		sel.AutoLoad2D();
+		EngineHost.RunFrames(3);
+		Assert.Equal(1, EngineHost.ActiveSceneIndex);
+		Assert.Equal("", PlayerPrefs.GetString("AutoLoad", ""));
+		Assert.Contains(Object.FindObjectsOfType<Node>(), n => n.cmo.contents == "int Area()");
+	}
+
+	[Fact]
+	public void ColourModesPaintEveryNode()
+	{
+		Garden();
+		ClassReconstructor cr = Cr;
+		cr.colorGray();
+		Assert.All(Nodes, n => Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), DiskColour(n)));
+		cr.colorBasedOnFile();
+		Assert.All(Nodes, n => Assert.Equal(cr.treeColors[n.treeOffset], DiskColour(n)));
+		cr.ColorRed();
+		Assert.All(Nodes, n => Assert.Equal(new Color(1f, 0.1f, 0.1f, 1f), DiskColour(n)));
+		cr.ColorBlack();
+		Assert.All(Nodes, n => Assert.Equal(new Color(0.1f, 0.1f, 0.1f, 1f), DiskColour(n)));
+		// Heat runs from cyan (no loop) to magenta (the deepest loop).
+		cr.colorBasedOnHeat();
+		Assert.Equal(new Color(1f, 0f, 1f, 1f), DiskColour(Nodes.First(n => n.classMethodObject.contents.StartsWith("for"))));
+		Assert.Equal(new Color(0f, 1f, 1f, 1f), DiskColour(Root("serve():")));
+		cr.colorFunctions();
+		NoErrors();
+	}
+
+	[Fact]
+	public void HeatWithoutAnyLoopIsCyan()
+	{
+		Write("q/tool.py", Tool);
+		Load(0);
+		Grow(Path.Combine(Dir, "q"));
+		Cr.colorBasedOnHeat();
+		Assert.All(Nodes, n => Assert.Equal(new Color(0f, 1f, 1f, 1f), DiskColour(n)));
+	}
+
+	[Fact]
+	public void TrimsHideLeafSignsUsedRootsAndShortTreesAndRecursionShows()
+	{
+		Garden();
+		ClassReconstructor cr = Cr;
+		cr.trim3DTextByWeight();
+		Assert.All(Nodes, n => Assert.Equal(n.transform.childCount > 1, n.mySign.gameObject.activeSelf));
+		cr.untrim3DTextByWeight();
+		Assert.All(Nodes, n => Assert.True(n.mySign.gameObject.activeSelf));
+
+		CWRope link = Nodes.Single(n => n.classMethodObject.contents == "n = Fact(n - 1)").recursionRope;
+		cr.ShowRecursion();
+		Assert.True(link.gameObject.activeSelf);
+		cr.HideRecursion();
+		Assert.False(link.gameObject.activeSelf);
+
+		// Twice is grown inside Area, so its own tree goes; then every tree under height 3.
+		string[] roots = { "int Area()", "int Twice(int a)", "int Fact(int n)", "serve():" };
+		cr.trim3DForrest();
+		Assert.Equal(new[] { true, false, true, true }, roots.Select(r => Root(r).gameObject.activeSelf));
+		cr.Trim3DForrestByHeight();
+		Assert.Equal(new[] { true, false, false, false }, roots.Select(r => Root(r).gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void MarkersFlagDeprecatedExploitableAndSlowLines()
+	{
+		Garden("Risky.cs", "class Risky\n{\n\tvoid Run()\n\t{\n\t\tx = Eval(a);\n\t\tt = File.ReadAllText(p);\n\t}\n}\n");
+		ClassReconstructor cr = Cr;
+		cr.LookForDeprecation();
+		cr.LookForExploits();
+		cr.LookForPerformance();
+		Assert.Equal(new[] { "asyncore.loop()" }, Nodes.Where(n => n.feather.activeSelf).Select(n => n.classMethodObject.contents));
+		Assert.Equal(new[] { "x = Eval(a)", "x = Eval(a)" }, Nodes.Where(n => n.exploit.activeSelf).Select(n => n.classMethodObject.contents));
+		Assert.Equal(new[] { "t = File.ReadAllText(p)" }, Nodes.Where(n => n.performance.activeSelf).Select(n => n.classMethodObject.contents));
+		cr.HideDeprecations();
+		cr.HideExploits();
+		cr.HidePerformance();
+		Assert.DoesNotContain(Nodes, n => n.feather.activeSelf || n.exploit.activeSelf || n.performance.activeSelf);
+	}
+
+	[Fact]
+	public void ComparingTwoFoldersDrawsRopesBetweenTheirFilesInSubfolders()
+	{
+		const string calc = "class Calc\n{\n\tint Add()\n\t{\n\t\treturn 1;\n\t}\n}\n";
+		Write("a/sub/Calc.cs", calc);
+		Write("b/sub/Calc.cs", calc.Replace("return 1;", "return 1;\n\t}\n\tint Sub()\n\t{\n\t\treturn 2;"));
+		Write("b/Extra.cs", calc.Replace("Calc", "Extra"));
+		Load(0);
+		Grow(Path.Combine(Dir, "a"));
+		Grow(Path.Combine(Dir, "b"));
+		Cr.showLinksBasedOnFile();
+
+		Medusa medusa = Object.FindObjectOfType<Medusa>();
+		CWRope[] ropes = medusa.GetComponentsInChildren<CWRope>();
+		Assert.NotEmpty(ropes);
+		Assert.Contains(ropes, r => r.transform.position == Object.FindObjectsOfType<FileMasterObject>().First(f => f.filePath.Contains("/a/sub/")).transform.position);
+		// Each rope arches up to 12.5 between the two places.
+		Assert.All(ropes, r => Assert.True(r.GetComponentInChildren<MeshFilter>().mesh.bounds.max.y > 12.5f));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheOtherBuildMakesTreesFromFileObjectsSpreadsAndConnectsThem()
+	{
+		Garden();
+		ClassReconstructor cr = Cr;
+		int trees = cr.trees.Count;
+		cr.construct3DTreeBases(Parser.Files);
+		Assert.Equal(trees + 2, cr.trees.Count);
+		SimpleNode[] built = cr.trees.Skip(trees).SelectMany(t => t.PhysicsList).Select(t => t.GetComponent<SimpleNode>()).Where(n => n.transform.parent == null).ToArray();
+		Assert.Equal(new[] { "serve():", "int Area()", "int Twice(int a)", "int Fact(int n)" }, built.Select(n => n.classMethodObject.contents));
+		Assert.Equal(built.Length, built.Select(n => n.transform.position).Distinct().Count());
+
+		cr.computerMode();
+		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
+		Assert.False(sub.transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(sub.GetComponent<BoxCollider>().enabled);
+		NoErrors();
+	}
+}

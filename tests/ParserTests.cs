@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class ParserTests : Fresh
+{
+	const string CSharp = "using System;\nnamespace Shop\n{\n\tpublic class Cart\n\t{\n\t\tint count;\n\t\tpublic void Add(int n)\n\t\t{\n\t\t\tcount += n;\n\t\t\tLog();\n\t\t}\n\t\tvoid Log()\n\t\t{\n\t\t\tConsole.WriteLine(count);\n\t\t}\n\t}\n}\n";
+	const string Defines = "#define EXTRA\nclass Box\n{\n#ifdef FAST\n\tvoid Quick()\n\t{\n\t\tgo();\n\t}\n#else\n\tvoid Slow()\n\t{\n\t\tgo();\n\t}\n#endif\n};\n";
+
+	static MicroscopeParserInternal Parser { get { return Object.FindObjectOfType<MicroscopeParserInternal>(); } }
+	static ClassReconstructor Viewer { get { return Object.FindObjectOfType<ClassReconstructor>(); } }
+
+	// Types the path into the source field and presses Return there, as a user of the 2D viewer does.
+	static void Enter(string path)
+	{
+		Parser.sourceInputField.text = path;
+		EventSystem.current.SetSelectedGameObject(Parser.sourceInputField.gameObject);
+		EngineHost.KeyDown(KeyCode.Return);
+		EngineHost.RunFrame();
+		EngineHost.KeyUp(KeyCode.Return);
+	}
+
+	// The list the viewers read: root first with no parent, index == nodeID, every part on the file.
+	static void AssertViewable(List<ClassMethodObject> parts, string path)
+	{
+		Assert.Equal(-1, parts[0].parentID);
+		Assert.Contains(parts[0].contents, path);
+		Assert.All(parts, p => Assert.Equal(parts.IndexOf(p), p.nodeID));
+		Assert.All(parts, p => Assert.Equal(path, p.filePath));
+	}
+
+	static string[] Functions(List<ClassMethodObject> parts)
+	{
+		return parts.Where(p => p.branchTypeAsString == "function").Select(p => p.simpleFunctionName.Trim()).ToArray();
+	}
+
+	[Theory]
+	[InlineData("Cart.cs", CSharp, "Add,Log")]
+	[InlineData("Cart.java", "package shop;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log")]
+	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log")]
+	public void ViewerShowsTheFilesParts(string name, string text, string functions)
+	{
+		Load(1);
+		string path = Write(name, text);
+		Enter(path);
+		List<ClassMethodObject> parts = Viewer.parts;
+		AssertViewable(parts, path);
+		Assert.Equal(functions.Split(','), Functions(parts));
+		Assert.NotEmpty(Viewer.nodes);
+		Assert.False(Parser.FileError.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void SavedPartsLoadAsTheyWere()
+	{
+		Load(1);
+		string path = Write("Cart.cwx", JsonConvert.SerializeObject(new[] {
+			new ClassMethodObject { nodeID = 0, contents = "Cart.cs", filePath = "/src/Cart.cs", childNodeIDs = new List<int> { 1 } },
+			new ClassMethodObject { nodeID = 1, parentID = 0, contents = "void Run()", simpleFunctionName = "Run", branchTypeAsString = "function", filePath = "/src/Cart.cs" } }));
+		Enter(path);
+		Assert.Equal(new[] { "Run" }, Functions(Viewer.parts));
+		Assert.Equal(path, Parser.Files.Last().cacheFilePath);
+	}
+
+	[Fact]
+	public void BadPathsShowTheirError()
+	{
+		Load(1);
+		Enter(Path.Combine(Dir, "none.cs"));
+		Assert.Equal("Error: File Not Found", Parser.FileError.text);
+		Enter(Write("notes.txt", "hello"));
+		Assert.Equal("Error: Unknown File Type:txt", Parser.FileError.text);
+		Assert.True(Parser.FileError.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FolderParsesUpToTheCap()
+	{
+		PlayerPrefs.SetInt("RegistrationParserMax", 2);
+		Load(0);
+		Write("repo/Cart.cs", CSharp);
+		Write("repo/a.py", "def a(n):\n    print(n)\n");
+		Write("repo/b.py", "def b(n):\n    print(n)\n");
+		Parser.sourceInputField.text = Path.Combine(Dir, "repo");
+		Parser.StartParsing();
+		Assert.True(EngineHost.RunUntil(() => Parser.currentFileOffset == -1));
+		Assert.Equal(new[] { "Cart.cs", "a.py" }, Parser.Files.Select(f => f.ShortFileName));
+		List<ClassMethodObject> parts = JsonConvert.DeserializeObject<List<ClassMethodObject>>(Parser.Files[1].json());
+		AssertViewable(parts, Parser.Files[1].FilePath);
+		Assert.Equal(new[] { "a" }, Functions(parts));
+		EngineHost.RunFrames(5);
+		Assert.StartsWith("Done!", Parser.statusMessage.text);
+	}
+
+	[Fact]
+	public void DefinesPanelChoosesWhatIsParsed()
+	{
+		Load(1);
+		string path = Write("box.cpp", Defines);
+		Enter(path);
+		Assert.Equal(new[] { "Slow" }, Functions(Viewer.parts));
+		Assert.Contains("FAST", Viewer.AllDefines);
+		Assert.Contains("EXTRA", Viewer.AllDefines);
+		GameObject.Find("Defines").GetComponent<Button>().onClick.Invoke();
+		DefinesDisplay panel = Object.FindObjectOfType<DefinesDisplay>();
+		DefinesListItem fast = panel.definesListItems.Single(d => d.searchTerm == "FAST");
+		fast.invisibleButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("FAST", PlayerPrefs.GetString("ActiveDefines"));
+		GameObject.Find("Reload").GetComponent<Button>().onClick.Invoke();
+		Assert.Equal(new[] { "Quick" }, Functions(Viewer.parts));
+		fast.visibleButton.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("", PlayerPrefs.GetString("ActiveDefines"));
+	}
+
+	[Fact]
+	public void CleanerDropsCommentsAndKeepsStrings()
+	{
+		Assert.Equal("a = \"x // y /* z */\"; \n b = '/'; \nc;", new Cleaner().cleanText("a = \"x // y /* z */\"; /*note\n*/ b = '/'; // tail\nc;"));
+	}
+
+	[Fact]
+	public void PhpParserFillsAndWritesItsParts()
+	{
+		string path = Write("shop.php", "<?php\nclass Cart {\n\tfunction add($n) {\n\t\t$this->log($n);\n\t}\n\tfunction log($n) {\n\t\techo $n;\n\t}\n}\n");
+		ParserPHP php = new ParserPHP(path, Dir, Path.Combine(Dir, "out.json"));
+		php.TreeBuilder(File.ReadAllText(path));
+		Assert.Equal(new[] { "add", "log" }, Functions(php.methods));
+		Assert.Equal(new[] { php.methods.Single(m => m.simpleFunctionName == "log").nodeID }, php.methods.Single(m => m.simpleFunctionName == "add").calloutIDs);
+		Assert.Equal(php.methods.Count, JsonConvert.DeserializeObject<List<ClassMethodObject>>(File.ReadAllText(Path.Combine(Dir, "out.json"))).Count);
+	}
+
+	[Fact]
+	public void PythonPluginShowsTheParts()
+	{
+		Load(1);
+		string path = Write("cart.py", "def add(n):\n    log(n)\n");
+		PluginTestLinux plugin = new GameObject("Plugin").AddComponent<PluginTestLinux>();
+		plugin.thePath = new GameObject("Path").AddComponent<InputField>();
+		plugin.debugInfo = new GameObject("Info").AddComponent<Text>();
+		plugin.thePath.text = path;
+		plugin.Clicko();
+		Assert.True(EngineHost.RunUntil(() => plugin.debugInfo.text.Contains("done\n")));
+		List<ClassMethodObject> parts = JsonConvert.DeserializeObject<List<ClassMethodObject>>(plugin.debugInfo.text.Split("done\n")[1]);
+		AssertViewable(parts, path);
+		Assert.Equal(new[] { "add" }, Functions(parts));
+	}
+
+	[Fact]
+	public void TestPluginWritesTheResultFile()
+	{
+		string path = Write("Cart.cs", CSharp);
+		string result = Path.Combine(Dir, "results.txt");
+		Write("results.txt", "old");
+		TestPlugin.parseAllFiles(path, result);
+		List<ClassMethodObject> parts = JsonConvert.DeserializeObject<List<ClassMethodObject>>(File.ReadAllText(result));
+		AssertViewable(parts, path);
+		Assert.Equal(new[] { "Add", "Log" }, Functions(parts));
+	}
+}

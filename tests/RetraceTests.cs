@@ -1,0 +1,186 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RetraceTests : Fresh
+{
+	// Source lines: def add on 3, def twice on 7.
+	const string Calc = "import os\n\ndef add(a, b):\n    return a + b\n\n\ndef twice(x):\n    y = add(x, x)\n    return y\n\nprint(twice(3))\n";
+	// Source lines: add's '{' on 3, twice's on 6, main's on 11.
+	const string CalcC = "#include <stdio.h>\nint add(int a, int b)\n{\n\treturn a + b;\n}\nint twice(int x) {\n\tint y = add(x, x);\n\treturn y;\n}\nint main()\n{\n\tprintf(\"%d\\n\", twice(3));\n\treturn 0;\n}\n";
+
+	static RetraceCommander Parsed(string path)
+	{
+		Load(1);
+		MicroscopeParserInternal parser = Object.FindObjectOfType<MicroscopeParserInternal>();
+		parser.sourceInputField.text = path;
+		parser.StartParsing();
+		EngineHost.RunFrames(3);
+		return Object.FindObjectOfType<RetraceCommander>();
+	}
+
+	static LoadHistory Replay(RetraceCommander rc, string tracePath)
+	{
+		rc.RetraceFilePath.text = tracePath;
+		rc.SpawnRetracer();
+		EngineHost.RunFrame();
+		return Object.FindObjectOfType<LoadHistory>();
+	}
+
+	static string[] Names(LoadHistory lh)
+	{
+		return lh.lineToNodeList.Select(t => t.name).ToArray();
+	}
+
+	static Node Selected()
+	{
+		return Object.FindObjectOfType<Selection>().selectedNode;
+	}
+
+	[Fact]
+	public void InstrumentedPythonCopyRunsAndItsTraceReplaysOverTheTree()
+	{
+		RetraceCommander rc = Parsed(Write("calc.py", Calc));
+		rc.AutoGenerate();
+		string cache = Object.FindObjectOfType<MicroscopeParserInternal>().cacheFolder;
+		string module = File.ReadAllText(Directory.GetFiles(cache + "python").Single());
+		Assert.Contains("RETRACE_DATA_FOLDER = \"" + cache + "RetraceData/\"", module);
+		string copy = Directory.GetFiles(Dir, "calc_T_*.py").Single();
+		Assert.Contains("def add(a, b):\n    TTTTT()\n    return a + b\n", File.ReadAllText(copy));
+
+		Process run = Process.Start(new ProcessStartInfo("python3", "\"" + copy + "\"") { RedirectStandardOutput = true });
+		bool ended = run.WaitForExit(10000);
+		if (!ended) run.Kill();
+		Assert.True(ended);
+		Assert.Equal("6", run.StandardOutput.ReadToEnd().Trim());
+		Assert.Equal("9 twice\n5 add\n", File.ReadAllText(rc.RetraceFilePath.text));
+
+		LoadHistory lh = Replay(rc, rc.RetraceFilePath.text);
+		Assert.Equal(new[] { "twice(x):", "add(a, b):" }, Names(lh));
+		Assert.Equal("y = add(x, x)", lh.lineToNodeList[1].parent.name);
+		Assert.Equal("twice(x):", Selected().name);
+	}
+
+	[Fact]
+	public void CppSourceGetsAnInstrumentedCopyAndCSourceAGdbScript()
+	{
+		Write("calc.c", CalcC);
+		RetraceCommander rc = Parsed(Write("calc.cpp", CalcC));
+		rc.AutoGenerate();
+		string cache = Object.FindObjectOfType<MicroscopeParserInternal>().cacheFolder;
+		string copy = File.ReadAllText(Directory.GetFiles(cache, "calc.cppTTTTT*.txt").Single());
+		string injection = Resources.Load<TextAsset>("RetraceInjection").text;
+		Assert.StartsWith("//1. ", copy);
+		Assert.Contains("\n// " + Path.Combine(Dir, "calc.cpp") + "\n\n" + injection + "\n\n#include", copy);
+		Assert.Contains("int add(int a, int b)\n{\nTTTTT();\n\treturn a + b;\n}\nint twice(int x) {\nTTTTT();\n", copy);
+
+		MicroscopeParserInternal parser = Object.FindObjectOfType<MicroscopeParserInternal>();
+		parser.sourceInputField.text = Path.Combine(Dir, "calc.c");
+		parser.StartParsing();
+		EngineHost.RunFrames(3);
+		rc.AutoGenerate();
+		string script = File.ReadAllText(Path.Combine(cache, "calc.c.gdbscript"));
+		Assert.StartsWith("set width 0\nset height 0\nset verbose on\n\nbreak main\ncommands 1\n  info threads\n  continue\nend\n\nbreak twice\ncommands 2\n", script);
+		Assert.EndsWith("break add\ncommands 3\n  info threads\n  continue\nend\n\n\ncontinue\n", script);
+	}
+
+	[Fact]
+	public void ReplayStepsPlaysSnapsAndCountsHits()
+	{
+		RetraceCommander rc = Parsed(Write("calc.py", Calc));
+		string trace = Write("run.txt", "recorded run\n9 twice\n5 add\n5 add\n\n9 twice\n");
+		LoadHistory lh = Replay(rc, trace);
+		Assert.False(rc.MainRetraceWindow.activeSelf);
+		Assert.Equal(trace, PlayerPrefs.GetString("LastRetrace"));
+		Assert.Equal(4, lh.lines.Count);
+		Assert.Equal("1", lh.RangeStart.text);
+		Assert.Equal("twice", lh.retraceNotes.text);
+		Assert.Equal(2, lh.lineToNodeList[0].GetComponent<Node>().hitCount);
+		Assert.Equal(2, lh.lineToNodeList[1].GetComponent<Node>().hitCount);
+		Assert.Equal(2, lh.lineToNodeList[0].parent.GetComponent<Node>().hitCount);
+
+		lh.snapMode.isOn = true;
+		lh.stepForward();
+		Transform add = lh.lineToNodeList[1];
+		Assert.Same(add.GetComponent<Node>(), Selected());
+		Assert.Same(add, Object.FindObjectOfType<ZoomToFocus>().rootObject);
+		LineRenderer snake = lh.sneks[0].GetComponent<LineRenderer>();
+		Assert.Equal(4, snake.positionCount);
+		Assert.Equal(new Color(0, 1, 0), snake.startColor);
+
+		lh.stepBackward();
+		Assert.Equal("twice(x):", Selected().name);
+		lh.togglePlayHistory();
+		EngineHost.RunFrames(6);
+		Assert.Equal(4, lh.slider.value);
+		Assert.Equal("twice", lh.retraceNotes.text);
+
+		lh.removeDups();
+		Assert.Equal(new[] { "9 twice", "5 add", "9 twice" }, lh.lines);
+		Assert.Equal("Entry 1 of 3", lh.readout.text);
+		Assert.Equal(3, lh.slider.maxValue);
+	}
+
+	[Fact]
+	public void SampleTraceFromResourcesLoadsAndSteps()
+	{
+		LoadHistory lh = Replay(Parsed(Write("calc.py", Calc)), "");
+		lh.LoadOneHistory();
+		Assert.Equal("Entry 1 of 5", lh.readout.text);
+		Assert.Equal("1", lh.RangeStart.text);
+		Assert.Equal(4, lh.lineToNodeList.Count);
+		lh.stepForward();
+		Assert.Equal("reachOutTwo", lh.retraceNotes.text);
+		Assert.Same(lh.lineToNodeList[1].GetComponent<Node>(), Selected());
+	}
+
+	// A plain record "L comment" goes to the last part numbered at or below L - 1 (a C part is numbered by
+	// its '{' or ';' line); a gdb log (".gdb" in the name) keeps its "*" thread rows as "line Thread: id"
+	// and its "%" rows under the last row's line and thread.
+	[Theory]
+	[InlineData("run.txt", "header\n4 a\n\n5 b\n", "int add(int a, int b)|return a + b", "a|b")]
+	[InlineData("one.txt", "3 a", "#include <stdio.h>", "a")]
+	[InlineData("end.txt", "20 z", "return 0", "z")]
+	[InlineData("run.gdb", "Breakpoint 1, main () at calc.c:12\n  Id   Target Id                                Frame \n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" main () at calc.c:12\n\n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" twice (x=3) at calc.c:7\n% y=6\n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" add (a=3, b=3) at calc.c:4\n",
+		"int main()|int twice(int x)|int twice(int x)|int add(int a, int b)", "Thread: 0x7ffff7dd2740|Thread: 0x7ffff7dd2740|% y=6\t0x7ffff7dd2740|Thread: 0x7ffff7dd2740")]
+	public void TraceRecordsGoToTheirNodes(string name, string trace, string nodes, string comments)
+	{
+		LoadHistory lh = Replay(Parsed(Write("calc.c", CalcC)), Write(name, trace));
+		Assert.Equal(nodes.Split('|'), Names(lh));
+		Assert.Equal(comments.Split('|'), lh.lineToCommentList);
+	}
+
+	[Fact]
+	public void RepositoryShowsTheDisksUpToTheSlider()
+	{
+		Write("proj/Shapes.cs", "class Square\n{\n\tint Area()\n\t{\n\t\treturn 4;\n\t}\n\tint Twice(int a)\n\t{\n\t\treturn a * 2;\n\t}\n}\n");
+		Load(0);
+		MicroscopeParserInternal mpi = Object.FindObjectOfType<MicroscopeParserInternal>();
+		mpi.sourceInputField.text = Path.Combine(Dir, "proj");
+		mpi.StartParsing();
+		EngineHost.RunFrames(40);
+		GameObject[] disks = GameObject.FindGameObjectsWithTag("Disk");
+		Assert.Equal(4, disks.Length);
+		LoadRepository lr = GameObject.Find("Canvas").transform.Find("RepositoryPanel").GetComponent<LoadRepository>();
+		lr.gameObject.SetActive(true);
+		lr.startDownloadingData();
+		Assert.Equal("Entry 1 of 452", lr.readout.text);
+		Assert.Equal("1", lr.RangeStart.text);
+		Assert.Equal(new[] { true, true, false, false }, disks.Select(d => d.transform.parent.parent.gameObject.activeSelf));
+		Assert.Equal(Color.green, disks[1].GetComponent<Renderer>().material.color);
+
+		lr.stepForward();
+		Assert.Equal("Entry 2 of 452", lr.readout.text);
+		Assert.True(disks[2].activeInHierarchy);
+		Assert.False(disks[3].activeInHierarchy);
+		lr.togglePlayHistory();
+		EngineHost.RunFrames(2);
+		Assert.Equal("Entry 4 of 452", lr.readout.text);
+		Assert.True(disks[3].activeInHierarchy);
+		lr.stepBackward();
+		Assert.Equal("Entry 3 of 452", lr.readout.text);
+		Assert.False(lr.isPlaying);
+	}
+}
