@@ -1398,9 +1398,9 @@ public class MicroscopeParserInternal : MonoBehaviour
         // end).
         includes = new List<string>();
         chunk = "";
-        // Line numbers start at 1 and go up at each newline before the flushed line's number is
-        // set, so a flushed line gets the number of the line after its text.
-        int thisLineNumber = 1;
+        // Line numbers go up at each newline before the flushed line's number is set, so they
+        // start at 0: a flushed line gets the number of its own line.
+        int thisLineNumber = 0;
         int bracketCount = 0;
         int arrayBracketCount = 0;
         bool inSingleQuotes = false;

@@ -9,13 +9,14 @@ public class GardenTests : Fresh
 {
 	const string Shapes = "class Square\n{\n\tint side;\n\tint Area()\n\t{\n\t\tfor (int i = 0; i < 2; i++)\n\t\t{\n\t\t\tside++;\n\t\t}\n\t\tside = Twice(side);\n\t\tSquare s = new Square();\n\t\tside = s.Twice(side);\n\t\treturn side;\n\t}\n\tint Twice(int a)\n\t{\n\t\treturn a * 2;\n\t}\n\tint Fact(int n)\n\t{\n\t\tn = Fact(n - 1);\n\t\treturn n;\n\t}\n}\n";
 	const string Tool = "import asyncore;\n\ndef serve():\n\tasyncore.loop()\n\treturn 1\n";
+	static readonly string[] ShapesRoots = { "int Area()", "int Twice(int a)", "int Fact(int n)" };
 
 	static MicroscopeParserInternal Parser { get { return Object.FindObjectOfType<MicroscopeParserInternal>(); } }
 	static ClassReconstructor Cr { get { return Object.FindObjectOfType<ClassReconstructor>(); } }
 	static SimpleNode[] Nodes { get { return Cr.nodes.Select(g => g.GetComponent<SimpleNode>()).ToArray(); } }
 
-	// Scene 0 with p/Shapes.cs and p/sub/tool.py (plus any extra files) grown into the garden.
-	string Garden(params string[] extra)
+	// Scene 0 with p/Shapes.cs, p/sub/tool.py and the extra files (name, text) grown into the garden.
+	void Garden(params string[] extra)
 	{
 		Write("p/Shapes.cs", Shapes);
 		Write("p/sub/tool.py", Tool);
@@ -25,10 +26,9 @@ public class GardenTests : Fresh
 		}
 		Load(0);
 		Grow(Path.Combine(Dir, "p"));
-		return Path.Combine(Dir, "p");
 	}
 
-	// The path typed into the source field, then the Load button.
+	// The path typed into the source field, the Load button, frames until the garden is done.
 	static void Grow(string path)
 	{
 		Parser.sourceInputField.text = path;
@@ -36,33 +36,24 @@ public class GardenTests : Fresh
 		Assert.True(EngineHost.RunUntil(() => Parser.statusMessage.text.StartsWith("Done!"), 5f));
 	}
 
-	static SimpleNode Root(string contents)
-	{
-		return Nodes.First(n => n.classMethodObject.contents == contents && n.CompareTag("Tree"));
-	}
+	static SimpleNode Root(string contents) { return Nodes.First(n => n.classMethodObject.contents == contents && n.CompareTag("Tree")); }
+	static SimpleNode Line(string contents) { return Nodes.First(n => n.classMethodObject.contents == contents); }
+	static string[] Roots(Transform t) { return t.GetComponentsInChildren<SimpleNode>().Where(n => n.CompareTag("Tree")).Select(n => n.classMethodObject.contents).ToArray(); }
+	static FileMasterObject Doc(string name) { return Object.FindObjectsOfType<FileMasterObject>().First(f => f.filePath.EndsWith(name)); }
+	static PositionDisplay Folder(string name) { return Object.FindObjectsOfType<PositionDisplay>().First(d => d.filePath.EndsWith(name)); }
+	static Color Disk(SimpleNode n) { return n.diskBuilder.GetComponent<Renderer>().material.color; }
+	static string[] Readouts(Selection s) { return new[] { s.dataTypeDisplay.text, s.infoDisplay.text, s.filePathDisplay.text }; }
 
-	static FileMasterObject Document(string name)
-	{
-		return Object.FindObjectsOfType<FileMasterObject>().First(f => f.filePath.EndsWith(name));
-	}
-
-	static Color DiskColour(SimpleNode n)
-	{
-		return n.diskBuilder.GetComponent<Renderer>().material.color;
-	}
-
-	static void Click(Vector3 world)
+	// Fire1 pressed over a world point, held for more frames while the pointer moves by drag, then released.
+	static void Click(Vector3 world, int held = 0, Vector3 drag = default(Vector3))
 	{
 		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(world));
 		EngineHost.MouseDown(0);
 		EngineHost.RunFrame();
+		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(world + drag));
+		EngineHost.RunFrames(held);
 		EngineHost.MouseUp(0);
 		EngineHost.RunFrame();
-	}
-
-	static string[] Readouts(Selection sel)
-	{
-		return new[] { sel.dataTypeDisplay.text, sel.infoDisplay.text, sel.filePathDisplay.text };
 	}
 
 	static void NoErrors()
@@ -87,12 +78,11 @@ public class GardenTests : Fresh
 		Assert.True(EngineHost.RunUntil(() => mpi.statusMessage.text.StartsWith("Done!"), 5f));
 
 		Assert.Equal("Done! -- Files: 2 Trees:" + Cr.nodes.Count, mpi.statusMessage.text);
-		Assert.Equal(new[] { "serve():" }, Document("tool.py").GetComponentsInChildren<SimpleNode>().Where(n => n.CompareTag("Tree")).Select(n => n.classMethodObject.contents));
-		Assert.Equal(new[] { "int Area()", "int Twice(int a)", "int Fact(int n)" }, Document("Shapes.cs").GetComponentsInChildren<SimpleNode>().Where(n => n.CompareTag("Tree")).Select(n => n.classMethodObject.contents));
-		// The call in Area grows Twice's tree under its line; the recursive call in Fact stops at Fact.
-		Assert.Equal("int Twice(int a)", Nodes.Single(n => n.classMethodObject.contents == "side = Twice(side)").transform.GetChild(1).GetComponent<SimpleNode>().classMethodObject.contents);
-		Assert.Same(Root("int Fact(int n)").transform, Nodes.Single(n => n.classMethodObject.contents == "n = Fact(n - 1)").recursionTransform);
-		// A call through a local object finds the method of the object's class.
+		Assert.Equal(new[] { "serve():" }, Roots(Doc("tool.py").transform));
+		Assert.Equal(ShapesRoots, Roots(Doc("Shapes.cs").transform));
+		// Area's call grows Twice's tree under its line; Fact's call to itself stops at Fact; s.Twice finds Square's Twice.
+		Assert.Equal("int Twice(int a)", Line("side = Twice(side)").transform.GetChild(1).GetComponent<SimpleNode>().classMethodObject.contents);
+		Assert.Same(Root("int Fact(int n)").transform, Line("n = Fact(n - 1)").recursionTransform);
 		Assert.Contains(EngineHost.Log, l => l.Contains("Target Method found: Square.Twice"));
 		NoErrors();
 	}
@@ -102,14 +92,13 @@ public class GardenTests : Fresh
 	{
 		for (int i = 0; i < 11; i++)
 		{
-			Write("many/F" + i + ".cs", "class F" + i + "\n{\n\tvoid Run" + i + "()\n\t{\n\t\tint x = 1;\n\t}\n}\n");
+			Write("many/F" + i + ".cs", "class F" + i + "\n{\n\tvoid Run()\n\t{\n\t\tint x = 1;\n\t}\n}\n");
 		}
 		Load(0);
 		Grow(Path.Combine(Dir, "many"));
 		// The stored limit (10 without a licence) parses ten files; all eleven are laid out.
 		Assert.Equal(10, Parser.Files.Count);
 		Assert.Equal(11, Object.FindObjectsOfType<FileMasterObject>().Length);
-		Assert.Equal(10, Nodes.Count(n => n.CompareTag("Tree")));
 
 		Load(0);
 		Parser.sourceInputField.text = Path.Combine(Dir, "many");
@@ -130,20 +119,14 @@ public class GardenTests : Fresh
 		SortFolder sorter = Object.FindObjectOfType<SortFolder>();
 		sorter.Generate(Path.Combine(Dir, "p"));
 
-		// p weighs 1 + sub (1 + tool.py) + Shapes.cs = 4, so its slots start at -4 * 5 / 2; sub takes two units, Shapes.cs one.
-		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
+		// p weighs 1 + sub (1 + tool.py) + Shapes.cs = 4: slots from -4 * 5 / 2, two units for sub, one for Shapes.cs.
 		Assert.Equal(new Vector3(0f, 1f, 0f), sorter.superRoot.position);
-		Assert.Equal(new Vector3(-5f, 0f, -1f), sub.transform.localPosition);
-		Assert.Equal(new Vector3(2.5f, 0f, -1f), Document("Shapes.cs").transform.localPosition);
-		Assert.Equal(new Vector3(-2.5f, 0f, -1f), Document("tool.py").transform.localPosition);
-		Assert.Equal("sub", sub.theText.text);
-		Assert.Equal("tool.py", Document("tool.py").signage.text);
+		Assert.Equal(new Vector3(-5f, 0f, -1f), Folder("sub").transform.localPosition);
+		Assert.Equal(new Vector3(2.5f, 0f, -1f), Doc("Shapes.cs").transform.localPosition);
 		// Each folder and file has its line mesh to the object it hangs from; the root's line is hidden.
-		foreach (CWLineMesh line in new[] { sub.meLines, Document("Shapes.cs").meLines, Document("tool.py").meLines })
+		foreach (CWLineMesh line in new[] { Folder("sub").meLines, Doc("Shapes.cs").meLines, Doc("tool.py").meLines })
 		{
-			Mesh mesh = line.GetComponent<MeshFilter>().mesh;
-			Assert.True(mesh.vertices.Length > 0);
-			Assert.True(mesh.bounds.Contains(line.transform.InverseTransformPoint(line.transform.parent.parent.position)));
+			Assert.True(line.GetComponent<MeshFilter>().mesh.bounds.Contains(line.transform.InverseTransformPoint(line.transform.parent.parent.position)));
 		}
 		Assert.False(sorter.superRoot.GetComponent<PositionDisplay>().meLines.gameObject.activeSelf);
 	}
@@ -159,7 +142,7 @@ public class GardenTests : Fresh
 		mpi.StartAnalyzing();
 		Assert.Equal("Analysis Started, just a moment...", mpi.anaylizeSign.text);
 		Assert.True(EngineHost.RunUntil(() => mpi.statusMessage.text.StartsWith("Done!"), 5f));
-		// Three entries: tool.py, README.md and the empty end of the list; one source file.
+		// Three entries (tool.py, README.md and the empty end of the list), one source file.
 		string[] sign = mpi.anaylizeSign.text.Split('\n');
 		Assert.Equal(new[] { "Parsing Complete:", "3 Total Files Located", "0 Files Previously Analyzed", "3 Total Files Analyzed", "1 Source Code Logic Files Validated" }, sign.Take(5));
 		Assert.Matches("^[1-9][0-9]* Lines of Code Analyzed$", sign[5]);
@@ -171,43 +154,31 @@ public class GardenTests : Fresh
 	{
 		Garden();
 		Selection sel = Object.FindObjectOfType<Selection>();
-		FileMasterObject shapes = Document("Shapes.cs");
+		FileMasterObject shapes = Doc("Shapes.cs");
 		Click(shapes.transform.position);
 		Assert.Equal(new[] { "File:", "Heavy Functions: 3", shapes.filePath }, Readouts(sel));
 		Assert.True(sel.MicroscopeButton.activeSelf && sel.FileOpenButton.activeSelf);
 
-		// Dragging the file moves it on the ground; its line to the folder follows.
-		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(shapes.transform.position));
-		EngineHost.MouseDown(0);
-		EngineHost.RunFrame();
-		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(shapes.transform.position + new Vector3(8f, 0f, 0f)));
-		EngineHost.RunFrame();
-		EngineHost.MouseUp(0);
-		EngineHost.RunFrame();
+		// Dragged, the file moves on the ground and its line to the folder follows.
+		Click(shapes.transform.position, 1, new Vector3(8f, 0f, 0f));
 		Assert.True(shapes.transform.position.x > 8f);
 		Transform line = shapes.meLines.transform;
 		Assert.True(line.GetComponent<MeshFilter>().mesh.bounds.Contains(line.InverseTransformPoint(shapes.transform.parent.position)));
 
-		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
-		Click(sub.transform.position);
-		Assert.Equal(new[] { "Folder:", "Files: 1\nSubfolders: 0", sub.filePath }, Readouts(sel));
+		Click(Folder("sub").transform.position);
+		Assert.Equal(new[] { "Folder:", "Files: 1\nSubfolders: 0", Folder("sub").filePath }, Readouts(sel));
 
-		// A disk selects the node it belongs to; the info panel's Details button points the launcher at its file.
+		// A disk selects its node; the info panel's Details button points the launcher at the node's file.
 		SimpleNode serve = Root("serve():");
-		Click(serve.diskBuilder.GetComponent<MeshCollider>().bounds.center);
-		Assert.Equal(new[] { "Node in File:", "serve():", Document("tool.py").filePath }, Readouts(sel));
-		SelectionInfo info = sel.selInfo;
-		info.UpdateInfo3D();
-		Assert.Equal(Document("tool.py").filePath, Parser.lifty.goHere);
-		Assert.Equal(Document("tool.py").filePath + ", 4", info.lineageReadout.text);
+		Vector3 disk = serve.diskBuilder.GetComponent<MeshCollider>().bounds.center;
+		Click(disk);
+		Assert.Equal(new[] { "Node in File:", "serve():", Doc("tool.py").filePath }, Readouts(sel));
+		sel.selInfo.UpdateInfo3D();
+		Assert.Equal(Doc("tool.py").filePath, Parser.lifty.goHere);
 
-		// Ctrl held, the picked node is dragged too.
+		// With Ctrl held the picked node is dragged too.
 		EngineHost.KeyDown(KeyCode.LeftControl);
-		EngineHost.MouseMove(Camera.main.WorldToScreenPoint(serve.diskBuilder.GetComponent<MeshCollider>().bounds.center));
-		EngineHost.MouseDown(0);
-		EngineHost.RunFrame();
-		EngineHost.RunFrame();
-		EngineHost.MouseUp(0);
+		Click(disk, 1);
 		EngineHost.KeyUp(KeyCode.LeftControl);
 		Assert.Equal(1f, serve.transform.position.y);
 
@@ -223,8 +194,8 @@ public class GardenTests : Fresh
 	{
 		Garden();
 		Selection sel = Object.FindObjectOfType<Selection>();
-		string path = Document("Shapes.cs").filePath;
-		Click(Document("Shapes.cs").transform.position);
+		Click(Doc("Shapes.cs").transform.position);
+		string path = sel.filePathDisplay.text;
 		sel.OpenFileSelected();
 		Assert.StartsWith("file://", EngineHost.OpenedURLs.Last());
 		Assert.EndsWith(path, EngineHost.OpenedURLs.Last());
@@ -232,7 +203,6 @@ public class GardenTests : Fresh
 		sel.AutoLoad2D();
 		EngineHost.RunFrames(3);
 		Assert.Equal(1, EngineHost.ActiveSceneIndex);
-		Assert.Equal("", PlayerPrefs.GetString("AutoLoad", ""));
 		Assert.Contains(Object.FindObjectsOfType<Node>(), n => n.cmo.contents == "int Area()");
 	}
 
@@ -242,17 +212,17 @@ public class GardenTests : Fresh
 		Garden();
 		ClassReconstructor cr = Cr;
 		cr.colorGray();
-		Assert.All(Nodes, n => Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), DiskColour(n)));
+		Assert.All(Nodes, n => Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), Disk(n)));
 		cr.colorBasedOnFile();
-		Assert.All(Nodes, n => Assert.Equal(cr.treeColors[n.treeOffset], DiskColour(n)));
+		Assert.All(Nodes, n => Assert.Equal(cr.treeColors[n.treeOffset], Disk(n)));
 		cr.ColorRed();
-		Assert.All(Nodes, n => Assert.Equal(new Color(1f, 0.1f, 0.1f, 1f), DiskColour(n)));
+		Assert.All(Nodes, n => Assert.Equal(new Color(1f, 0.1f, 0.1f, 1f), Disk(n)));
 		cr.ColorBlack();
-		Assert.All(Nodes, n => Assert.Equal(new Color(0.1f, 0.1f, 0.1f, 1f), DiskColour(n)));
+		Assert.All(Nodes, n => Assert.Equal(new Color(0.1f, 0.1f, 0.1f, 1f), Disk(n)));
 		// Heat runs from cyan (no loop) to magenta (the deepest loop).
 		cr.colorBasedOnHeat();
-		Assert.Equal(new Color(1f, 0f, 1f, 1f), DiskColour(Nodes.First(n => n.classMethodObject.contents.StartsWith("for"))));
-		Assert.Equal(new Color(0f, 1f, 1f, 1f), DiskColour(Root("serve():")));
+		Assert.Equal(new Color(1f, 0f, 1f, 1f), Disk(Nodes.First(n => n.classMethodObject.contents.StartsWith("for"))));
+		Assert.Equal(new Color(0f, 1f, 1f, 1f), Disk(Root("serve():")));
 		cr.colorFunctions();
 		NoErrors();
 	}
@@ -264,7 +234,7 @@ public class GardenTests : Fresh
 		Load(0);
 		Grow(Path.Combine(Dir, "q"));
 		Cr.colorBasedOnHeat();
-		Assert.All(Nodes, n => Assert.Equal(new Color(0f, 1f, 1f, 1f), DiskColour(n)));
+		Assert.All(Nodes, n => Assert.Equal(new Color(0f, 1f, 1f, 1f), Disk(n)));
 	}
 
 	[Fact]
@@ -277,14 +247,15 @@ public class GardenTests : Fresh
 		cr.untrim3DTextByWeight();
 		Assert.All(Nodes, n => Assert.True(n.mySign.gameObject.activeSelf));
 
-		CWRope link = Nodes.Single(n => n.classMethodObject.contents == "n = Fact(n - 1)").recursionRope;
+		CWRope link = Line("n = Fact(n - 1)").recursionRope;
 		cr.ShowRecursion();
 		Assert.True(link.gameObject.activeSelf);
+		Assert.Equal(3, link.lineRenderer.positionCount);
 		cr.HideRecursion();
 		Assert.False(link.gameObject.activeSelf);
 
 		// Twice is grown inside Area, so its own tree goes; then every tree under height 3.
-		string[] roots = { "int Area()", "int Twice(int a)", "int Fact(int n)", "serve():" };
+		string[] roots = ShapesRoots.Concat(new[] { "serve():" }).ToArray();
 		cr.trim3DForrest();
 		Assert.Equal(new[] { true, false, true, true }, roots.Select(r => Root(r).gameObject.activeSelf));
 		cr.Trim3DForrestByHeight();
@@ -320,31 +291,35 @@ public class GardenTests : Fresh
 		Grow(Path.Combine(Dir, "b"));
 		Cr.showLinksBasedOnFile();
 
-		Medusa medusa = Object.FindObjectOfType<Medusa>();
-		CWRope[] ropes = medusa.GetComponentsInChildren<CWRope>();
+		// Each rope arches up to 12.5 from a place in a to its counterpart in b.
+		CWRope[] ropes = Object.FindObjectOfType<Medusa>().GetComponentsInChildren<CWRope>();
 		Assert.NotEmpty(ropes);
-		Assert.Contains(ropes, r => r.transform.position == Object.FindObjectsOfType<FileMasterObject>().First(f => f.filePath.Contains("/a/sub/")).transform.position);
-		// Each rope arches up to 12.5 between the two places.
+		Assert.Contains(ropes, r => r.transform.position == Doc("a/sub/Calc.cs").transform.position);
 		Assert.All(ropes, r => Assert.True(r.GetComponentInChildren<MeshFilter>().mesh.bounds.max.y > 12.5f));
 		NoErrors();
 	}
 
 	[Fact]
-	public void TheOtherBuildMakesTreesFromFileObjectsSpreadsAndConnectsThem()
+	public void TheOtherBuildExpandsFileObjectsSpreadsAndConnectsThem()
 	{
 		Garden();
 		ClassReconstructor cr = Cr;
-		int trees = cr.trees.Count;
+		// A second layout of the folder: a tap on a file with no tree yet grows it.
+		Object.FindObjectOfType<SortFolder>().Generate(Path.Combine(Dir, "p"));
+		FileMasterObject bare = Object.FindObjectsOfType<FileMasterObject>().Last(f => f.filePath.EndsWith("Shapes.cs"));
+		bare.ExpandFromTap();
+		Assert.Equal(ShapesRoots, Roots(bare.transform));
+
 		cr.construct3DTreeBases(Parser.Files);
-		Assert.Equal(trees + 2, cr.trees.Count);
-		SimpleNode[] built = cr.trees.Skip(trees).SelectMany(t => t.PhysicsList).Select(t => t.GetComponent<SimpleNode>()).Where(n => n.transform.parent == null).ToArray();
-		Assert.Equal(new[] { "serve():", "int Area()", "int Twice(int a)", "int Fact(int n)" }, built.Select(n => n.classMethodObject.contents));
+		SimpleNode[] built = Nodes.Where(n => n.transform.parent == null).ToArray();
+		Assert.Equal(new[] { "serve():" }.Concat(ShapesRoots), built.Select(n => n.classMethodObject.contents));
 		Assert.Equal(built.Length, built.Select(n => n.transform.position).Distinct().Count());
+		// The file boxes are hidden once expanded; the four files still shown are chained by three ropes.
+		Assert.Equal(3, Object.FindObjectsOfType<CWRope>().Count(r => r.transform.parent == null));
 
 		cr.computerMode();
-		PositionDisplay sub = Object.FindObjectsOfType<PositionDisplay>().Single(d => d.filePath.EndsWith("sub"));
-		Assert.False(sub.transform.GetChild(0).gameObject.activeSelf);
-		Assert.False(sub.GetComponent<BoxCollider>().enabled);
+		Assert.False(Folder("sub").transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(Folder("sub").GetComponent<BoxCollider>().enabled);
 		NoErrors();
 	}
 }

@@ -55,7 +55,7 @@ public class RetraceTests : Fresh
 		if (!ended) run.Kill();
 		Assert.True(ended);
 		Assert.Equal("6", run.StandardOutput.ReadToEnd().Trim());
-		Assert.Equal("9 twice\n5 add\n", File.ReadAllText(rc.RetraceFilePath.text));
+		Assert.Equal("8 twice\n4 add\n", File.ReadAllText(rc.RetraceFilePath.text));
 
 		LoadHistory lh = Replay(rc, rc.RetraceFilePath.text);
 		Assert.Equal(new[] { "twice(x):", "add(a, b):" }, Names(lh));
@@ -90,7 +90,7 @@ public class RetraceTests : Fresh
 	public void ReplayStepsPlaysSnapsAndCountsHits()
 	{
 		RetraceCommander rc = Parsed(Write("calc.py", Calc));
-		string trace = Write("run.txt", "recorded run\n9 twice\n5 add\n5 add\n\n9 twice\n");
+		string trace = Write("run.txt", "recorded run\n8 twice\n4 add\n4 add\n\n8 twice\n");
 		LoadHistory lh = Replay(rc, trace);
 		Assert.False(rc.MainRetraceWindow.activeSelf);
 		Assert.Equal(trace, PlayerPrefs.GetString("LastRetrace"));
@@ -118,7 +118,7 @@ public class RetraceTests : Fresh
 		Assert.Equal("twice", lh.retraceNotes.text);
 
 		lh.removeDups();
-		Assert.Equal(new[] { "9 twice", "5 add", "9 twice" }, lh.lines);
+		Assert.Equal(new[] { "8 twice", "4 add", "8 twice" }, lh.lines);
 		Assert.Equal("Entry 1 of 3", lh.readout.text);
 		Assert.Equal(3, lh.slider.maxValue);
 	}
