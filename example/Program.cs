@@ -12,6 +12,8 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 120;
+		// The scripts keep their cache in the user's Documents folder, as on a desktop.
+		Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Documents"));
 		EngineHost.PrefsFolder = Environment.GetEnvironmentVariable("EXAMPLE_PREFS") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "ExamplePrefs");
 		EngineHost.AbsoluteURL = ServerSetting.BaseURL + "/";
 		EngineHost.RegisterScene(0, "Main", Scene0.Build);

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: CursorLockMode.
 namespace UnityEngine
 {
-	public enum CursorLockMode { None, Locked, Confined }
+	public enum CursorLockMode { None, Locked }
 }

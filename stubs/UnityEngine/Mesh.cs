@@ -12,7 +12,6 @@ namespace UnityEngine
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
 		public Vector3[] vertices { get { return (Vector3[])verticesValue.Clone(); } set { verticesValue = (Vector3[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])normalsValue.Clone(); } }
 		public Color[] colors { get { return (Color[])colorsValue.Clone(); } set { colorsValue = (Color[])value.Clone(); } }
 		public Bounds bounds { get; private set; }
 

@@ -7,12 +7,10 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static string version { get { return EngineHost.Version; } }
-		public static string absoluteURL { get { return EngineHost.AbsoluteURL; } }
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) { EngineHost.OpenedURLs.Add(url); System.Console.WriteLine("OpenURL: " + url); }
 		public static void Quit() { EngineHost.QuitRequested = true; }
 		public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 	}
 }

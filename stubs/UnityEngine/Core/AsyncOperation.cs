@@ -4,6 +4,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static int ActiveSceneIndex = -1;
 
 		static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
-		static readonly Dictionary<int, string> sceneNames = new Dictionary<int, string>();
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invocations = new List<Invocation>();
@@ -40,7 +39,7 @@ namespace UnityEngine
 		class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
 
 		// ---- scenes and prefabs ----
-		public static void RegisterScene(int buildIndex, string name, Action build) { sceneBuilders[buildIndex] = build; sceneNames[buildIndex] = name; }
+		public static void RegisterScene(int buildIndex, string name, Action build) { sceneBuilders[buildIndex] = build; }
 
 		public static void LoadScene(int buildIndex)
 		{
@@ -53,9 +52,6 @@ namespace UnityEngine
 			finally { loading = false; }
 			foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null).ToList()) if (go.activeInHierarchy) EnableTree(go);
 		}
-
-		public static int SceneIndex(string name) { return sceneNames.First(p => p.Value == name).Key; }
-		public static string SceneName(int buildIndex) { return sceneNames.TryGetValue(buildIndex, out string n) ? n : ""; }
 
 		// Builds a prefab asset: objects made inside build are assets, not scene objects (no life cycle, not found).
 		public static T Prefab<T>(Func<T> build)
@@ -234,8 +230,6 @@ namespace UnityEngine
 		{
 			invocations.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
 		}
-		internal static void CancelInvokes(MonoBehaviour target, string method) { invocations.RemoveAll(i => i.target == target && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour target, string method) { return invocations.Any(i => i.target == target && (method == null || i.method == method)); }
 
 		static void RunInvocations()
 		{
@@ -344,7 +338,6 @@ namespace UnityEngine
 		public static void MouseDown(int button) { Input.SetMouseButton(button, true); }
 		public static void MouseUp(int button) { Input.SetMouseButton(button, false); }
 		public static void Scroll(Vector2 delta) { Input.mouseScrollDelta = delta; }
-		public static void SetAxis(string axis, float value) { Input.SetAxis(axis, value); }
 		public static void SetTouches(params Touch[] touches) { Input.SetTouches(touches); }
 	}
 }

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Input, read from the state the host sets (EngineHost.KeyDown, MouseMove, ...).
 // Down and up states last one frame; "Fire1" is mouse button 0; "Horizontal"/"Vertical" come from the arrow
-// and WASD keys, "Mouse X"/"Mouse Y" from the mouse's move this frame, unless the host sets an axis itself.
+// and WASD keys, "Mouse X"/"Mouse Y" from the mouse's move this frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Vector3 mouse, lastMouse;
 		static Touch[] touches = new Touch[0];
 
@@ -16,8 +15,6 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta { get; internal set; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -31,7 +28,6 @@ namespace UnityEngine
 
 		public static float GetAxis(string name)
 		{
-			if (axes.TryGetValue(name, out float v)) return v;
 			switch (name)
 			{
 				case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
@@ -50,7 +46,6 @@ namespace UnityEngine
 		}
 		internal static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
 		internal static void SetMouse(Vector3 position) { mouse = position; }
-		internal static void SetAxis(string name, float value) { axes[name] = value; }
 		internal static void SetTouches(Touch[] t) { touches = t ?? new Touch[0]; }
 
 		internal static void EndFrame()
@@ -60,7 +55,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mouse = lastMouse = Vector3.zero; mouseScrollDelta = Vector2.zero; touches = new Touch[0];
+			held.Clear(); down.Clear(); up.Clear(); mouse = lastMouse = Vector3.zero; mouseScrollDelta = Vector2.zero; touches = new Touch[0];
 		}
 	}
 }

@@ -3,12 +3,11 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Comma, Period, Slash, LeftBracket, RightBracket, Delete,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Return, Escape, Space, Comma, Period, LeftBracket, RightBracket,
+		Alpha1, Alpha2,
+		A, D, F, O, P, Q, R, S, W, X,
 		UpArrow, DownArrow, RightArrow, LeftArrow,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
 		RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, RightCommand, LeftCommand,
-		Mouse0, Mouse1, Mouse2
+		Mouse0
 	}
 }

@@ -1,12 +1,12 @@
 // Stands in for the Unity engine: EventTrigger, a list of (event type, callback) entries. Nothing raises pointer
-// events by itself here: the host calls OnPointerDown/OnDrag/... with the event data, as the event system would.
+// events by itself here: the host calls OnDrag with the event data, as the event system would.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+	public class EventTrigger : MonoBehaviour
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -28,8 +28,6 @@ namespace UnityEngine.EventSystems
 				if (entries[i].eventID == id && entries[i].callback != null) entries[i].callback.Invoke(eventData);
 		}
 
-		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
 		public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
 	}
 }

@@ -20,8 +20,6 @@ namespace UnityEngine.Events
 		List<Delegate> Calls { get { return runtimeCalls ?? (runtimeCalls = new List<Delegate>()); } }
 
 		protected void AddCall(Delegate call) { Calls.Add(call); }
-		protected void RemoveCall(Delegate call) { Calls.RemoveAll(d => d.Equals(call)); }
-		public void RemoveAllListeners() { Calls.Clear(); }
 
 		public void AddPersistentListener(Object target, string methodName, object argument = null)
 		{

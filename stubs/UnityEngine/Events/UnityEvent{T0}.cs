@@ -7,7 +7,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> call in RuntimeCalls<UnityAction<T0>>()) call(arg0); }
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.Networking
 	{
 		internal byte[] received = new byte[0];
 
-		public byte[] data { get { return received; } }
 		public string text { get { return Encoding.UTF8.GetString(received); } }
 	}
 }

@@ -4,6 +4,5 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(int sceneBuildIndex) { EngineHost.LoadScene(sceneBuildIndex); }
-		public static void LoadScene(string sceneName) { EngineHost.LoadScene(EngineHost.SceneIndex(sceneName)); }
 	}
 }

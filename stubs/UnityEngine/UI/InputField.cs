@@ -1,5 +1,4 @@
-// Stands in for the Unity engine: UI InputField. Setting text to a new value fires onValueChanged; the host
-// ends an edit with onEndEdit.Invoke(text), as pressing Return or leaving the field does.
+// Stands in for the Unity engine: UI InputField. Setting text to a new value fires onValueChanged.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -9,7 +8,6 @@ namespace UnityEngine.UI
 		string textValue = "";
 
 		public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
-		public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
 
 		public string text
 		{
