@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Mesh, vertex and triangle data (per sub-mesh) with its normals and bounds.
+// Stands in for the Unity engine: Mesh, vertex and triangle data (per sub-mesh) with its bounds.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] verticesValue = new Vector3[0];
-		Vector3[] normalsValue = new Vector3[0];
 		Color[] colorsValue = new Color[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
@@ -46,18 +45,7 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		// Each vertex gets the normalised sum of the (area-weighted) normals of the triangles that use it.
-		public void RecalculateNormals()
-		{
-			var sum = new Vector3[verticesValue.Length];
-			foreach (int[] tris in subMeshes)
-				for (int i = 0; i + 2 < tris.Length; i += 3)
-				{
-					Vector3 a = verticesValue[tris[i]], b = verticesValue[tris[i + 1]], c = verticesValue[tris[i + 2]];
-					Vector3 n = Vector3.Cross(b - a, c - a);
-					sum[tris[i]] += n; sum[tris[i + 1]] += n; sum[tris[i + 2]] += n;
-				}
-			normalsValue = sum.Select(n => n.normalized).ToArray();
-		}
+		// Nothing draws, so no normals are kept.
+		public void RecalculateNormals() { }
 	}
 }

@@ -98,12 +98,7 @@ namespace UnityEngine
 			{
 				object copy = RuntimeHelpers.GetUninitializedObject(t);
 				map[value] = copy;
-				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-					foreach (FieldInfo f in bt.GetFields(Fields))
-					{
-						object v = f.IsNotSerialized ? Skip : Map(f.GetValue(value), map);
-						if (v != Skip) f.SetValue(copy, v);
-					}
+				CopyAllFields(value, copy, typeof(object), map);
 				return copy;
 			}
 			return Skip;
@@ -112,11 +107,20 @@ namespace UnityEngine
 		static Object CopyPlain(Object original)
 		{
 			var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-			for (Type t = original.GetType(); t != typeof(Object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(Fields))
-					if (!f.IsNotSerialized) f.SetValue(copy, f.GetValue(original) is IList l && !(l is Array) ? Activator.CreateInstance(f.FieldType, l) : f.GetValue(original) is Array arr ? arr.Clone() : f.GetValue(original));
+			CopyAllFields(original, copy, typeof(Object), new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
 			copy.name = original.name + "(Clone)";
 			return copy;
+		}
+
+		// Copies every field but [NonSerialized] ones of the types from from's own down to (not including) stop.
+		static void CopyAllFields(object from, object to, Type stop, Dictionary<object, object> map)
+		{
+			for (Type t = from.GetType(); t != stop; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					object v = f.IsNotSerialized ? Skip : Map(f.GetValue(from), map);
+					if (v != Skip) f.SetValue(to, v);
+				}
 		}
 	}
 }

@@ -98,7 +98,7 @@ namespace UnityEngine
 					{
 						if (b.started || !b.isActiveAndEnabled || b.destroyed) continue;
 						b.started = true;
-						if (Call(b, "Start") is IEnumerator routine) StartCoroutine(b, routine, null);
+						if (Call(b, "Start") is IEnumerator routine) StartCoroutine(b, routine);
 					}
 				foreach (MonoBehaviour b in Behaviours().ToList()) if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update");
 				RunInvocations();
@@ -169,7 +169,7 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && mb.awoken)
 				{
 					if (mb.enabled) Call(mb, "OnDisable");
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 				}
 			foreach (Transform child in go.transform.children.ToList()) DisableTree(child.gameObject);
 		}
@@ -207,7 +207,7 @@ namespace UnityEngine
 				{
 					if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
 					Call(mb, "OnDestroy");
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 				}
 				c.gameObject.components.Remove(c);
 				c.destroyed = true;
@@ -219,7 +219,7 @@ namespace UnityEngine
 		{
 			foreach (Transform child in go.transform.children.ToList()) DestroyTree(child.gameObject);
 			foreach (Component c in go.components.ToList())
-				if (c is MonoBehaviour mb && mb.awoken) { Call(mb, "OnDestroy"); StopCoroutines(mb, null, null); }
+				if (c is MonoBehaviour mb && mb.awoken) { Call(mb, "OnDestroy"); StopCoroutines(mb); }
 			foreach (Component c in go.components) c.destroyed = true;
 			go.destroyed = true;
 			objects.Remove(go);
@@ -245,9 +245,9 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, methodName = methodName, root = routine };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!"); co.done = true; return co; }
 			coroutines.Add(co);
@@ -255,11 +255,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, Coroutine which, IEnumerator routine = null)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines.ToList())
-				if (co.owner == owner && (methodName == null || co.methodName == methodName) && (which == null || co == which) && (routine == null || co.root == routine))
-				{ co.done = true; coroutines.Remove(co); }
+				if (co.owner == owner) { co.done = true; coroutines.Remove(co); }
 		}
 
 		static void ResumeCoroutines(bool endOfFrame)
