@@ -65,12 +65,15 @@ public class MicroscopeParserInternal : MonoBehaviour
     static IntPtr parsed; // The JSON last handed out by ParseCPP, ParseJAVA or ParsePython, freed by their Cleanup calls.
     // C-family and Java files go to ParserCPP, cleaned, with the conditional blocks that fail for
     // the active defines left out. The defines the file declares or tests are listed in a
-    // "preprocessor" part under the root for the defines panel.
-    public static IntPtr ParseCPP(string input, string defines)
+    // "preprocessor" part under the root for the defines panel. Lines and parts are counted for
+    // the analysis sign, as TreeBuilderPython counts its own.
+    public IntPtr ParseCPP(string input, string defines)
     {
         List<string> found = new List<string>();
         ParserCPP parser = new ParserCPP(input);
-        parser.TreeBuilder(ActiveCode(new Cleaner().cleanText(MicroscopeParser.tools.readafile(input)), defines.Split('\n'), found));
+        string text = new Cleaner().cleanText(MicroscopeParser.tools.readafile(input));
+        lineCount += text.Count(c => c == '\n');
+        parser.TreeBuilder(ActiveCode(text, defines.Split('\n'), found));
         if (found.Count > 0)
         {
             ClassMethodObject preprocessor = new ClassMethodObject();
@@ -82,6 +85,7 @@ public class MicroscopeParserInternal : MonoBehaviour
             parser.methods[0].childNodeIDs.Add(preprocessor.nodeID);
             parser.methods.Add(preprocessor);
         }
+        objectCount += parser.methods.Count;
         return parsed = Marshal.StringToHGlobalAnsi(JsonConvert.SerializeObject(parser.methods, Formatting.Indented));
     }
     // Blanks the conditional directives and the lines of the blocks whose test fails, so line
@@ -124,7 +128,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         }
         return string.Join("\n", lines);
     }
-    public static IntPtr ParseJAVA(string input)
+    public IntPtr ParseJAVA(string input)
     {
         return ParseCPP(input, "");
     }
@@ -1150,9 +1154,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                 aLieBetterBeknown.lineNumber = 0;
 
                 aLieBetterBeknown.nodeID = currentID;  // assign the current one this number, and bump up the base by 1.
-                // The child ID is the fixed value 2, not the class's actual new ID, so it matches
-                // only when the class lands on node 2.
-                aLieBetterBeknown.childNodeIDs.Add(2); // same slot as next above!
+                aLieBetterBeknown.childNodeIDs.Add(currentID + 1); // same slot as next above!
                 aLieBetterBeknown.contents = "global";
                 aLieBetterBeknown.branchTypeAsString = "namespace";
                 Files.Last().methods.Add(aLieBetterBeknown);
@@ -1222,7 +1224,8 @@ public class MicroscopeParserInternal : MonoBehaviour
             me.childNodeIDs.Add(childNode);
         }
 
-        return me.nodeID;
+        // A class that was given the "global" namespace hands its parent the namespace instead.
+        return me.parentID == parentID ? me.nodeID : me.parentID;
     }
 
     #region extraClassMethods
@@ -1688,6 +1691,11 @@ public class MicroscopeParserInternal : MonoBehaviour
                                 }
                             }
                         }
+                    }
+                    else if ((input[j] == '[' || input[j] == '{') && j + 1 < input.Length && input[j + 1] == (input[j] == '[' ? ']' : '}'))
+                    {
+                        // An empty "[]" or "{}" opens no block: its line goes on as one part.
+                        j++;
                     }
                     else if (input[j] == '[')
                     {

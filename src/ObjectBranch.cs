@@ -23,6 +23,7 @@ public class ObjectBranch
 
 	// The type name that the viewers test. The parsers never set a function type: a line or block
 	// whose header declares a function (and that holds the body) is one, and so is a "def" line.
+	// An import is a define, where the viewers look for a file's includes.
 	public string branchTypeAsString()
 	{
 		switch (type)
@@ -33,6 +34,10 @@ public class ObjectBranch
 				return "namespace";
 			case branchType.line:
 			case branchType.container:
+				if (contents.FirstWord() == "import")
+				{
+					return "define";
+				}
 				if (contents.FirstWord() == "def")
 				{
 					return "function";

@@ -79,13 +79,6 @@ public class ParserCPP
 			GenerateObjectWithParentID(branch, 0);
 		}
 
-		if(classIDForNamespaceFix > -1)
-		{
-			// Points the first node's first child at the ID recorded when the "global" namespace
-			// was created. This assumes methods[0] has at least one child ID.
-			methods[0].childNodeIDs[0] =  classIDForNamespaceFix;
-		}
-
 	}
 
 	int findParentFunction(int myID)
@@ -255,9 +248,8 @@ public class ParserCPP
 				// The synthetic namespace takes the ID already given to this class, then the class
 				// moves to the next ID, so both are registered in methods in ascending ID order.
 				namespceBranch.nodeID = currentID;
-				// The child ID written here is overwritten in StartGeneratingObjects with
-				// classIDForNamespaceFix.
-				namespceBranch.childNodeIDs.Add(2);
+				// Its one child is the class, which takes the next ID.
+				namespceBranch.childNodeIDs.Add(currentID + 1);
 
 				namespceBranch.contents = "global";
 				namespceBranch.branchTypeAsString = "namespace";
@@ -320,7 +312,8 @@ public class ParserCPP
 			
 		}
 		
-		return branch.nodeID;
+		// A class that was given the "global" namespace hands its parent the namespace instead.
+		return branch.parentID == parentID ? branch.nodeID : branch.parentID;
 	}
 
 	//---------------------------------------------------
@@ -426,7 +419,9 @@ public class ParserCPP
 		}
 		else
 		{
-			branch.type = branchType.container;
+			// Statements stay lines, as they do inside a class.
+			if(branch.type != branchType.line)
+				branch.type = branchType.container;
 			for(int i = 0; i < branch.children.Count;i ++)
 			{
 				SpelunkForClasses(branch.children[i]);
@@ -629,7 +624,6 @@ public class ParserCPP
 							
 							
 							current.children.Add(newOne);
-							current = newOne;
 							
 							
 							

@@ -8,7 +8,7 @@ using Xunit;
 public class GardenTests : Fresh
 {
 	const string Shapes = "class Square\n{\n\tint side;\n\tint Area()\n\t{\n\t\tfor (int i = 0; i < 2; i++)\n\t\t{\n\t\t\tside++;\n\t\t}\n\t\tside = Twice(side);\n\t\tSquare s = new Square();\n\t\tside = s.Twice(side);\n\t\treturn side;\n\t}\n\tint Twice(int a)\n\t{\n\t\treturn a * 2;\n\t}\n\tint Fact(int n)\n\t{\n\t\tn = Fact(n - 1);\n\t\treturn n;\n\t}\n}\n";
-	const string Tool = "import asyncore;\n\ndef serve():\n\tasyncore.loop()\n\treturn 1\n";
+	const string Tool = "import asyncore\n\ndef serve():\n\tasyncore.loop()\n\treturn 1\n";
 	static readonly string[] ShapesRoots = { "int Area()", "int Twice(int a)", "int Fact(int n)" };
 
 	static MicroscopeParserInternal Parser { get { return Object.FindObjectOfType<MicroscopeParserInternal>(); } }
@@ -135,6 +135,7 @@ public class GardenTests : Fresh
 	public void AnalyzingAFolderCountsItsFiles()
 	{
 		Write("p/a/tool.py", Tool);
+		Write("p/Shapes.cs", Shapes);
 		Write("p/README.md", "notes\n");
 		Load(0);
 		MicroscopeParserInternal mpi = Parser;
@@ -142,10 +143,11 @@ public class GardenTests : Fresh
 		mpi.StartAnalyzing();
 		Assert.Equal("Analysis Started, just a moment...", mpi.anaylizeSign.text);
 		Assert.True(EngineHost.RunUntil(() => mpi.statusMessage.text.StartsWith("Done!"), 5f));
-		// Three entries (tool.py, README.md and the empty end of the list), one source file.
+		// Four entries (Shapes.cs, tool.py, README.md and the empty end of the list), two source files.
 		string[] sign = mpi.anaylizeSign.text.Split('\n');
-		Assert.Equal(new[] { "Parsing Complete:", "3 Total Files Located", "0 Files Previously Analyzed", "3 Total Files Analyzed", "1 Source Code Logic Files Validated" }, sign.Take(5));
-		Assert.Matches("^[1-9][0-9]* Lines of Code Analyzed$", sign[5]);
+		Assert.Equal(new[] { "Parsing Complete:", "4 Total Files Located", "0 Files Previously Analyzed", "4 Total Files Analyzed", "2 Source Code Logic Files Validated" }, sign.Take(5));
+		// Both routes count each line read (25 of Shapes.cs, 6 of tool.py) and each part made.
+		Assert.Equal(new[] { "31 Lines of Code Analyzed", "21 Unique Objects Found and cross-referenced" }, sign.Skip(5).Take(2));
 		NoErrors();
 	}
 
@@ -265,12 +267,13 @@ public class GardenTests : Fresh
 	[Fact]
 	public void MarkersFlagDeprecatedExploitableAndSlowLines()
 	{
-		Garden("Risky.cs", "class Risky\n{\n\tvoid Run()\n\t{\n\t\tx = Eval(a);\n\t\tt = File.ReadAllText(p);\n\t}\n}\n");
+		Garden("Risky.cs", "class Risky\n{\n\tvoid Run()\n\t{\n\t\tx = Eval(a);\n\t\tt = File.ReadAllText(p);\n\t}\n}\n",
+			"Old.java", "import java.util.Vector;\nclass Old {\n\tvoid keep() {\n\t\tv = new Vector();\n\t}\n}\n");
 		ClassReconstructor cr = Cr;
 		cr.LookForDeprecation();
 		cr.LookForExploits();
 		cr.LookForPerformance();
-		Assert.Equal(new[] { "asyncore.loop()" }, Nodes.Where(n => n.feather.activeSelf).Select(n => n.classMethodObject.contents));
+		Assert.Equal(new[] { "asyncore.loop()", "v = new Vector()", "v = new Vector()" }, Nodes.Where(n => n.feather.activeSelf).Select(n => n.classMethodObject.contents));
 		Assert.Equal(new[] { "x = Eval(a)", "x = Eval(a)" }, Nodes.Where(n => n.exploit.activeSelf).Select(n => n.classMethodObject.contents));
 		Assert.Equal(new[] { "t = File.ReadAllText(p)" }, Nodes.Where(n => n.performance.activeSelf).Select(n => n.classMethodObject.contents));
 		cr.HideDeprecations();

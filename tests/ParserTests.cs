@@ -25,13 +25,24 @@ public class ParserTests : Fresh
 		EngineHost.KeyUp(KeyCode.Return);
 	}
 
-	// The list the viewers read: root first with no parent, index == nodeID, every part on the file.
+	// The list the viewers read: root first with no parent, index == nodeID, every part on the file,
+	// every part but the root the child of the one part it names as its parent.
 	static void AssertViewable(List<ClassMethodObject> parts, string path)
 	{
 		Assert.Equal(-1, parts[0].parentID);
 		Assert.Contains(parts[0].contents, path);
 		Assert.All(parts, p => Assert.Equal(parts.IndexOf(p), p.nodeID));
 		Assert.All(parts, p => Assert.Equal(path, p.filePath));
+		Assert.All(parts, p => Assert.All(p.childNodeIDs, c => Assert.Equal(p.nodeID, parts[c].parentID)));
+		Assert.Equal(parts.Count - 1, parts.SelectMany(p => p.childNodeIDs).Distinct().Count());
+	}
+
+	// The tree as its child lists give it, "part(child, child)", a call as ">" and the function it links to.
+	static string Shape(List<ClassMethodObject> parts, int id = 0)
+	{
+		ClassMethodObject part = parts[id];
+		string calls = string.Concat(part.calloutIDs.Select(c => ">" + parts[c].simpleFunctionName.Trim()));
+		return part.contents + calls + (part.childNodeIDs.Count == 0 ? "" : "(" + string.Join(", ", part.childNodeIDs.Select(c => Shape(parts, c))) + ")");
 	}
 
 	static string[] Functions(List<ClassMethodObject> parts)
@@ -39,17 +50,25 @@ public class ParserTests : Fresh
 		return parts.Where(p => p.branchTypeAsString == "function").Select(p => p.simpleFunctionName.Trim()).ToArray();
 	}
 
+	// Includes and defines are one line each; a class after other parts goes under "global"; statements
+	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line.
 	[Theory]
-	[InlineData("Cart.cs", CSharp, "Add,Log")]
-	[InlineData("Cart.java", "package shop;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log")]
-	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log")]
-	public void ViewerShowsTheFilesParts(string name, string text, string functions)
+	[InlineData("Cart.cs", CSharp, "Add,Log", "Cart.cs(Shop(Cart(int count, public void Add(int n)>Log(count += n, Log()>Log), void Log()(Console.WriteLine(count)))))")]
+	[InlineData("Cart.java", "package shop;\nimport java.util.Vector;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log", "Cart.java(package shop, import java.util.Vector, global(Cart(int count, void add(int n)>log(count += n, log()>log), void log()(System.out.println(count)))))")]
+	[InlineData("box.cpp", "#define MAX 3\nclass Box\n{\n\tvoid Run()\n\t{\n\t\tgo();\n\t}\n};\n", "Run", "box.cpp(#define MAX 3, global(Box(void Run()(go()))), , MAX)")]
+	[InlineData("calc.c", "#include <stdio.h>\n#include <string.h>\nint add(int a, int b) {\n\treturn a + b;\n}\nint twice(int x) {\n\treturn add(x, x);\n}\nint main() {\n\tprintf(\"%d\", twice(2));\n\treturn 0;\n}\n", "add,twice,main", "calc.c(#include <stdio.h>, #include <string.h>, int add(int a, int b)(return a + b), int twice(int x)>add(return add(x, x)>add), int main()(printf(\"%d\", twice(2)), return 0))")]
+	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log", "cart.py(import os, add(n):(total = n + 1, log(total)), log(t):(print(t)))")]
+	[InlineData("stack.py", "import asyncore\n\nclass Stack:\n    def __init__(self):\n        self.items = []\n        self.seen = {}\n        self.size = 0\n", "__init__", "stack.py(import asyncore, global(Stack(__init__(self):(self.items =, self.seen =, self.size = 0))))")]
+	public void ViewerShowsTheFilesParts(string name, string text, string functions, string shape)
 	{
 		Load(1);
 		string path = Write(name, text);
 		Enter(path);
 		List<ClassMethodObject> parts = Viewer.parts;
 		AssertViewable(parts, path);
+		Assert.Equal(shape, Shape(parts));
+		// Each line part carries the number of the line it stands on.
+		Assert.All(parts.Where(p => p.branchTypeAsString == "line"), p => Assert.Contains(p.contents, text.Split('\n')[p.lineNumber - 1]));
 		Assert.Equal(functions.Split(','), Functions(parts));
 		Assert.NotEmpty(Viewer.nodes);
 		Assert.False(Parser.FileError.gameObject.activeSelf);
@@ -153,6 +172,7 @@ public class ParserTests : Fresh
 	[Fact]
 	public void TestPluginWritesTheResultFile()
 	{
+		Load(1);
 		string path = Write("Cart.cs", CSharp);
 		string result = Path.Combine(Dir, "results.txt");
 		Write("results.txt", "old");
