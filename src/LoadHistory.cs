@@ -751,6 +751,10 @@ public class LoadHistory : MonoBehaviour {
             return;
         }
 
+        for (var i = 0; i < CRX.nodes.Count; i++)
+        {
+            CRX.nodes[i].GetComponent<Node>().hitCount = 0;
+        }
         GameObject lastObject = null;
         for (var i = 0; i < lines.Count; i++)
         {

@@ -269,7 +269,7 @@ public class LoadRepository : MonoBehaviour
 
 	/// <summary>
 	/// Nodes come from scene objects tagged "Disk" rather than from a download, and the readout and
-	/// slider use a fixed count of 452.
+	/// slider count the disks found.
 	/// </summary>
 	private void GetData()
 	{
@@ -278,12 +278,12 @@ public class LoadRepository : MonoBehaviour
 		allDisks = GameObject.FindGameObjectsWithTag("Disk");
 		lines = new List<string>();
 		print("number of nodes:" + allDisks.Length);
-		readout.text = "Entry 1 of 452";
+		readout.text = "Entry 1 of " + allDisks.Length;
 		slider.value = 1;
-		slider.maxValue = 452;
+		slider.maxValue = allDisks.Length;
 
 		RangeStart.text = "1";
-		RangeEnd.text = (allDisks.Length + 1) + "";
+		RangeEnd.text = allDisks.Length + "";
 
 
 
@@ -440,7 +440,7 @@ public class LoadRepository : MonoBehaviour
 		// grab all the nodes loaded in the scene at the beginning, and order by their time stamp - those are the lines
 		// then show everything equal to and before the slider value
         CRX.ColorBlack();
-		readout.text = "Entry " + slider.value + " of 452";
+		readout.text = "Entry " + slider.value + " of " + allDisks.Length;
 
 		// A slider value beyond the disk count only recolors, and leaves visibility unchanged.
 		if (slider.value > allDisks.Length)

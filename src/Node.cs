@@ -1369,7 +1369,6 @@ public class Node : MonoBehaviour
             Node n = child.gameObject.GetComponent<Node>();
             if (n == null) { continue; }
             n.buildLines();
-            CWLineMesh r = transform.GetComponent<CWLineMesh>();
             // A totalWeight of 0 on a collapsed node makes this division yield infinity under
             // float rules.
             float scale = 4 / totalWeight;
@@ -1377,9 +1376,7 @@ public class Node : MonoBehaviour
 
             childNum++;
 
-            // Nodes fewer than three levels deep get no connector here.
-            if (child.parent == null || child.parent.parent == null || child.parent.parent.parent == null) { continue; }
-            r.createLine(child.gameObject.transform.position, transform.position, transform.position,0.2f);
+            n.buildLineToParent2();
 
             Debug.DrawLine(transform.position, child.gameObject.transform.position, Color.red, 50);
 

@@ -38,10 +38,11 @@ public class NoteController : MonoBehaviour
     }
 
     /// <summary>
-    /// Each new layer takes the current drawing state; the previous layer is replaced, not
-    /// destroyed.
+    /// Each new layer takes the current drawing state; the previous layer stops drawing and is
+    /// replaced, not destroyed.
     /// </summary>
     public void CreateDrawLayer(){
+        if (currentlayer != null) { currentlayer.isActive = false; }
         GameObject myRTobj = Instantiate(layerPrefab);
         currentlayer = myRTobj.GetComponent<PaintBrush>();
         currentlayer.isActive = isDrawing;

@@ -246,13 +246,14 @@ public class Selection : MonoBehaviour
 
     public void startTrackingMouse()
     {
-        
+        startLoc = selectedNode.myTransform.position - cw.ClickedOnPoint(Camera.main, "Ground");
     }
 
 
     public void trackMouse()
     {
-        
+        selectedNode.myTransform.position = cw.ClickedOnPoint(Camera.main, "Ground") + startLoc;
+        selectedNode.UpdateAfterMove();
     }
 
 

@@ -98,6 +98,9 @@ public class HelperTests : Fresh
 		nc.CreateDrawLayer();
 		Assert.NotSame(first, nc.currentlayer);
 		Assert.True(nc.currentlayer.isActive);
+		Mouse(Centre, r);
+		Assert.Empty(first.painters);
+		Assert.Single(nc.currentlayer.painters);
 	}
 
 	[Fact]
@@ -169,6 +172,11 @@ public class HelperTests : Fresh
 		Mouse(grab, grab + V(90f, 0f), grab + V(180f, 0f), grab + V(270f, 0f));
 		Assert.Equal(nodeAt + V(200f, 0f), area.transform.position);
 		Assert.True(area.hasCustomLocation);
+		// DragSelection on the node: the node stays under the pointer while held (the view pans too).
+		area.gameObject.AddComponent<DragSelection>().selection = sel;
+		at = cam.WorldToScreenPoint(area.transform.position);
+		Mouse(Enumerable.Range(0, 6).Select(i => at + V(27f * i, 0f)).ToArray());
+		Assert.Equal(at + V(135f, 0f), cam.WorldToScreenPoint(area.transform.position));
 
 		// A box in front of the ground passes its click on by name: here it stops a spinner.
 		CWSpinObject spinner = new GameObject("Spinner").AddComponent<CWSpinObject>();

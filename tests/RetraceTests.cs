@@ -120,6 +120,7 @@ public class RetraceTests : Fresh
 		lh.removeDups();
 		Assert.Equal(new[] { "8 twice", "4 add", "8 twice" }, lh.lines);
 		Assert.Equal("Entry 1 of 3", lh.readout.text);
+		Assert.Equal(1, lh.lineToNodeList[1].GetComponent<Node>().hitCount);
 		Assert.Equal(3, lh.slider.maxValue);
 	}
 
@@ -166,21 +167,22 @@ public class RetraceTests : Fresh
 		LoadRepository lr = GameObject.Find("Canvas").transform.Find("RepositoryPanel").GetComponent<LoadRepository>();
 		lr.gameObject.SetActive(true);
 		lr.startDownloadingData();
-		Assert.Equal("Entry 1 of 452", lr.readout.text);
+		Assert.Equal("Entry 1 of 4", lr.readout.text);
 		Assert.Equal("1", lr.RangeStart.text);
+		Assert.Equal("4", lr.RangeEnd.text);
 		Assert.Equal(new[] { true, true, false, false }, disks.Select(d => d.transform.parent.parent.gameObject.activeSelf));
 		Assert.Equal(Color.green, disks[1].GetComponent<Renderer>().material.color);
 
 		lr.stepForward();
-		Assert.Equal("Entry 2 of 452", lr.readout.text);
+		Assert.Equal("Entry 2 of 4", lr.readout.text);
 		Assert.True(disks[2].activeInHierarchy);
 		Assert.False(disks[3].activeInHierarchy);
 		lr.togglePlayHistory();
 		EngineHost.RunFrames(2);
-		Assert.Equal("Entry 4 of 452", lr.readout.text);
+		Assert.Equal("Entry 4 of 4", lr.readout.text);
 		Assert.True(disks[3].activeInHierarchy);
 		lr.stepBackward();
-		Assert.Equal("Entry 3 of 452", lr.readout.text);
+		Assert.Equal("Entry 3 of 4", lr.readout.text);
 		Assert.False(lr.isPlaying);
 	}
 }

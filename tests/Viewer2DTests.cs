@@ -52,6 +52,17 @@ public class Viewer2DTests : Fresh
 		EngineHost.RunFrame();
 	}
 
+	// Every shown connector is the one drawn afresh from where its node and parent are now.
+	void LinesFollow()
+	{
+		foreach (Node n in cr.nodes.Select(g => g.GetComponent<Node>()).Where(n => n.gameObject.activeInHierarchy))
+		{
+			Bounds line = n.GetComponent<MeshFilter>().mesh.bounds;
+			n.buildLineToParent2();
+			Assert.Equal(line, n.GetComponent<MeshFilter>().mesh.bounds);
+		}
+	}
+
 	static Color Colour(Node n) { return n.GetComponent<MeshRenderer>().material.color; }
 
 	static void Near(Color expected, Color actual)
@@ -88,6 +99,7 @@ public class Viewer2DTests : Fresh
 		GameObject body = N("a += side").gameObject;
 		Tap(area.transform);
 		Tool("Collapse");
+		LinesFollow();
 		Assert.True(loop.activeSelf);
 		Assert.False(body.activeSelf);
 		Keys(KeyCode.LeftControl, KeyCode.LeftArrow);
@@ -98,6 +110,7 @@ public class Viewer2DTests : Fresh
 		Keys(KeyCode.LeftControl, KeyCode.RightArrow);
 		Assert.True(body.activeSelf);
 		Tool("ToggleAll");
+		LinesFollow();
 		Assert.False(loop.activeSelf);
 		Tool("ToggleAll");
 		Assert.True(body.activeInHierarchy);
