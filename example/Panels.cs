@@ -87,7 +87,6 @@ public static class Panels
 		scv.searchItem = Prefabs.VariableItem;
 		scv.searchTerms = Make.Field("Terms", t);
 		Make.Button("Search", t, "Search", scv, "SearchNow");
-		Make.Button("Reload", t, "Reload", scv, "reloadClassVariables");
 		Make.Button("Close", t, "Close", panel, "SetActive", false);
 		scv.contents = Make.Panel("Results", t, true).transform;
 		VariableTracker tracker = Make.Add<VariableTracker>(Make.Panel("VariableMarkers", canvas.transform, true));

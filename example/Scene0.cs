@@ -82,6 +82,7 @@ public static class Scene0
 		Make.Button("Defines", open, "Defines", defines.gameObject, "SetActive", true);
 		Make.Button("Retrace", open, "Retrace", retrace.MainRetraceWindow, "SetActive", true);
 		Make.Button("Repository", open, "Repository", repository, "SetActive", true);
+		Make.Button("Source", open, "Source Window", mpi.sourceWindow, "SetActive", true);
 	}
 
 	// The licence gate: the loading screen, the registration screen with the key field, the stored parse limit
@@ -95,6 +96,7 @@ public static class Scene0
 		reg.MainMenu = menu;
 		reg.LoadingScreen = Make.Panel("LoadingScreen", t, true);
 		Make.Text("Title", reg.LoadingScreen.transform, "Loading...");
+		Make.Button("Register", reg.LoadingScreen.transform, "Enter Licence Key", reg, "BeginRegistration");
 
 		reg.RegistrationScreen = Make.Panel("RegistrationScreen", t, false);
 		Transform screen = reg.RegistrationScreen.transform;

@@ -104,5 +104,6 @@ public static class Scene1
 		Make.Button("Variables", tools, "Class Variables", variables.gameObject, "SetActive", true);
 		Make.Button("Defines", tools, "Defines", defines.gameObject, "SetActive", true);
 		Make.Button("Retrace", tools, "Retrace", retrace.MainRetraceWindow, "SetActive", true);
+		Make.Button("Source", tools, "Source Window", mpi.sourceWindow, "SetActive", true);
 	}
 }

@@ -55,6 +55,19 @@ public class LicenceTests : Fresh
 	}
 
 	[Fact]
+	public void ARefusedStoredKeyLeavesTheLoadingScreenWhoseButtonOpensRegistration()
+	{
+		PlayerPrefs.SetString("RegistrationKey", "ABCD-1234");
+		Load(0);
+		Registration reg = UnityEngine.Object.FindObjectOfType<Registration>();
+		Assert.True(EngineHost.RunUntil(() => reg.ProgressText.text == "Verification Error: bad"));
+		Assert.True(reg.LoadingScreen.activeInHierarchy);
+		Click(reg.LoadingScreen.transform, "Register");
+		Assert.True(reg.RegistrationScreen.activeInHierarchy);
+		Assert.False(reg.LoadingScreen.activeInHierarchy || reg.MainMenu.activeInHierarchy);
+	}
+
+	[Fact]
 	public void UpdateLicenceReopensRegistrationAndFiveRsResetEverything()
 	{
 		Load(0);

@@ -261,6 +261,10 @@ public class Viewer2DTests : Fresh
 		Assert.False(oldRoot.activeSelf);
 		Assert.NotSame(oldRoot, cr.nodes[0]);
 		Assert.True(N("int Double(int x)").gameObject.activeInHierarchy);
+		Tool("Source");
+		parser.sourceInputField.text = Write("Other.cs", "class Other\n{\n}\n");
+		Click("Canvas/SourceWindow/Load");
+		Assert.Equal("Other.cs", cr.nodes[0].GetComponent<Node>().cmo.contents);
 	}
 
 	[Fact]
