@@ -99,7 +99,6 @@ public class TalonLite : MonoBehaviour
             dataTextbox.text = ("Code Characters: " + www.downloadHandler.text.Length);
             dataBucket = www.downloadHandler.text;
             listTextbox.text = ("Loaded Document:" + dataURL);
-            updateInfo();
         }
     }
 
@@ -206,6 +205,7 @@ public class TalonLite : MonoBehaviour
         myBase.gameObject.name = "namespace cylemex";
         myBase.SendMessage("configure");
         FireWhenReady();
+        updateInfo();
     }
 
     void OpenNow()

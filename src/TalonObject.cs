@@ -49,8 +49,16 @@ public class TalonObject : MonoBehaviour
         goButton = GameObject.FindWithTag("GoButton");
         if (goButton != null)
         {
+          goButton.GetComponent<Button>().onClick.AddListener(Go);
           goButton.SetActive(false);
         }
+    }
+
+    public void Go()
+    {
+        PlayerPrefs.SetString("dataURL", dataURL);
+        PlayerPrefs.SetString("humanReadablefileName", parts[0].contents);
+        SceneManager.LoadScene(nextLevelName);
     }
 
     public void loadDataNow(string fromWhere)

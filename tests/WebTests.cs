@@ -15,7 +15,7 @@ public class WebTests : Fresh
 		server = new StandInServer(Path.Combine(Dir, "site"), 0);
 		EngineHost.AbsoluteURL = server.URL + "/";
 		EngineHost.RegisterScene(2, "Documents", WebScenes.Picker);
-		EngineHost.RegisterScene(3, "Outline", WebScenes.Outline);
+		EngineHost.RegisterScene(3, "2 - Display Screen", WebScenes.Outline);
 	}
 
 	public override void Dispose()
@@ -35,16 +35,17 @@ public class WebTests : Fresh
 	static Text Tagged(string tag) { return GameObject.FindWithTag(tag).GetComponent<Text>(); }
 
 	[Fact]
-	public void TheListGivesOneButtonPerDocumentAndAButtonLoadsItsDocument()
+	public void TheListGivesOneButtonPerDocumentAButtonLoadsItsDocumentAndGoShowsItsOutline()
 	{
-		Write("site/5", "[{\"contents\":\"Shapes.cs\",\"branchTypeAsString\":\"filepath\"},{\"contents\":\"Shapes\",\"branchTypeAsString\":\"namespace\"},"
+		Write("site/micro/6", "Shapes\t1\n\tSquare\t1\nSides\t1\n");
+		Write("site/6", "[{\"contents\":\"Shapes.cs\",\"branchTypeAsString\":\"filepath\"},{\"contents\":\"Shapes\",\"branchTypeAsString\":\"namespace\"},"
 			+ "{\"contents\":\"class Square\",\"branchTypeAsString\":\"class\"},{\"contents\":\"int Area()\",\"branchTypeAsString\":\"function\"}]");
 		Write("site/7", "[{\"contents\":\"Empty.cs\",\"branchTypeAsString\":\"filepath\"}]");
 		EngineHost.LoadScene(2);
 		Transform list = GameObject.Find("DocumentList").GetComponent<LoadList>().parentTransform;
 		Assert.True(EngineHost.RunUntil(() => list.childCount == 2));
 		ItemController[] items = list.GetComponentsInChildren<ItemController>();
-		Assert.Equal(new[] { "5 Shapes.cs", "7 Empty.cs" }, items.Select(i => i.itemURL + " " + i.description.text));
+		Assert.Equal(new[] { "6 Shapes.cs", "7 Empty.cs" }, items.Select(i => i.itemURL + " " + i.description.text));
 		Assert.Null(GameObject.FindWithTag("GoButton"));
 		EngineHost.RunFrame();
 
@@ -58,6 +59,14 @@ public class WebTests : Fresh
 		Assert.True(EngineHost.RunUntil(() => Tagged("InfoText").text.StartsWith("Error")));
 		Assert.Equal("Error: no document 9", Tagged("InfoText").text);
 		Assert.False(talon.goButton.activeSelf);
+
+		items[0].GetComponent<Button>().onClick.Invoke();
+		Assert.True(EngineHost.RunUntil(() => talon.goButton.activeSelf));
+		talon.goButton.GetComponent<Button>().onClick.Invoke();
+		TalonLite lite = Object.FindObjectOfType<TalonLite>();
+		Assert.True(EngineHost.RunUntil(() => lite.myBaseT.name == "namespace cylemex"));
+		Assert.NotNull(lite.myBaseT.Find("Shapes/Square"));
+		Assert.Equal("Name: \nNodes: 3 | Loaded Document:Shapes.cs", lite.listTextbox.text + " | " + lite.dataTextbox.text);
 	}
 
 	[Fact]

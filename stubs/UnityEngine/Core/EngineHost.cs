@@ -28,6 +28,7 @@ namespace UnityEngine
 		public static int ActiveSceneIndex = -1;
 
 		static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
+		internal static readonly Dictionary<string, int> sceneIndices = new Dictionary<string, int>();
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invocation> invocations = new List<Invocation>();
@@ -39,7 +40,7 @@ namespace UnityEngine
 		class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
 
 		// ---- scenes and prefabs ----
-		public static void RegisterScene(int buildIndex, string name, Action build) { sceneBuilders[buildIndex] = build; }
+		public static void RegisterScene(int buildIndex, string name, Action build) { sceneBuilders[buildIndex] = build; sceneIndices[name] = buildIndex; }
 
 		public static void LoadScene(int buildIndex)
 		{

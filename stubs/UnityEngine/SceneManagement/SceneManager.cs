@@ -4,5 +4,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(int sceneBuildIndex) { EngineHost.LoadScene(sceneBuildIndex); }
+		public static void LoadScene(string sceneName) { EngineHost.LoadScene(EngineHost.sceneIndices[sceneName]); }
 	}
 }
