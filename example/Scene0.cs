@@ -26,7 +26,6 @@ public static class Scene0
 		cr.FileObjectPrefab = Prefabs.FileObject;
 		cr.ropePrefab = Prefabs.Rope.GetComponent<CWRope>();
 		cr.depfunctions = Resources.Load<TextAsset>("DeprecatedFunctions");
-		cr.exploitFunctions = Resources.Load<TextAsset>("ExploitFunctions");
 		ZoomToFocus ztf = Make.Add<ZoomToFocus>(cam);
 		ztf.myCamera = camera;
 		CameraMover mover = Make.Add<CameraMover>(cam);

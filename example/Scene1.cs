@@ -22,7 +22,6 @@ public static class Scene1
 		ClassReconstructor cr = Make.Add<ClassReconstructor>(cam);
 		cr.node = Prefabs.Node;
 		cr.depfunctions = Resources.Load<TextAsset>("DeprecatedFunctions");
-		cr.exploitFunctions = Resources.Load<TextAsset>("ExploitFunctions");
 		ZoomToFocus ztf = Make.Add<ZoomToFocus>(cam);
 		ztf.myCamera = camera;
 		CameraController controller = Make.Add<CameraController>(cam);

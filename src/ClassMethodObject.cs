@@ -46,7 +46,7 @@ public class ClassMethodObject
     public string filePath;
     public List<string> tags;
     public string _contents;
-    public string simpleFunctionName = "";
+    public string simpleFunctionName;
     public List<int> calloutIDs;
 
     /// <summary>

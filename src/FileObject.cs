@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 
 // One parsed source file: its path, the JSON node list that the viewers load, and the lists the
 // parser fills while it works on the file.
@@ -16,12 +15,10 @@ public class FileObject
 	public int JsonNodes;
 
 	string jsonData;
-	string cleansedFileData;
 
 	public FileObject(string filePath)
 	{
 		FilePath = filePath;
-		ShortFileName = Path.GetFileName(filePath);
 	}
 
 	public void SetJSONData(string data)
@@ -34,9 +31,8 @@ public class FileObject
 		return jsonData;
 	}
 
-	// Keeps the cleaned source text for later display.
+	// The parser hands on the cleaned source text; nothing reads it back.
 	public void SetCleansedFileData(string data)
 	{
-		cleansedFileData = data;
 	}
 }

@@ -700,8 +700,8 @@ public class MicroscopeParserInternal : MonoBehaviour
     {
 
         FileObject f = new FileObject(filePath);
-        // Plain-text tokenizing stores its cache under a project name separate from the native
-        // parser route.
+        // Plain-text tokenizing stores its cache under a project name separate from the parser
+        // routes of ConstructHighSpeedObject.
         currentProject = "ExamplePythonRepo";
         Files.Add(f);
         Cleaner c = new Cleaner();
@@ -815,8 +815,8 @@ public class MicroscopeParserInternal : MonoBehaviour
             MicroscopeParser.tools.writeafile(retraceInfoFilePath, fileData, false); // Write the returned data
         }
         f.SetJSONData(fileData); // store cwx file...
-        // JsonNodes counts methods, which the native path never fills, so it is 0 here unless
-        // something else adds to methods.
+        // JsonNodes counts methods, which only the Python route (TreeBuilderPython) fills, so it is
+        // 0 here for the other file types.
         f.JsonNodes = Files.Last().methods.Count;
         string shortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
         f.ShortFileName = shortFileName;

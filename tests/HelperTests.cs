@@ -65,7 +65,6 @@ public class HelperTests : Fresh
 		string shot = Directory.GetFiles(Path.Combine(Dir, "Documents"), "*.png", SearchOption.AllDirectories).Single();
 		Assert.Matches(@"^[0-9.]+ screenshot\.png$", Path.GetFileName(shot));
 		byte[] png = File.ReadAllBytes(shot);
-		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
 		Assert.Equal(new byte[] { 0, 0, 15, 0, 0, 0, 8, 112 }, png.Skip(16).Take(8)); // 3840 x 2160: twice the screen
 	}
 

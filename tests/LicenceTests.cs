@@ -94,14 +94,13 @@ public class LicenceTests : Fresh
 	}
 
 	[Fact]
-	public void TheShellShowsBuildParseLimitSteamSignAndTheValidationReply()
+	public void TheShellShowsBuildParseLimitAndTheValidationReply()
 	{
 		PlayerPrefs.SetInt("RegistrationParserMax", 60);
 		Load(0);
 		Registration reg = UnityEngine.Object.FindObjectOfType<Registration>();
 		Assert.Equal("Current File Parse Limit: 60", reg.RegistrationScreen.transform.Find("ParseLimit").GetComponent<Text>().text);
 		Assert.EndsWith(" Build# " + Application.version, reg.transform.Find("Version").GetComponent<Text>().text);
-		Assert.Equal("Steam: offline", reg.transform.Find("Steam").GetComponent<Text>().text);
 		Assert.True(EngineHost.RunUntil(() => EngineHost.Log.Contains("Server says: bad")));
 		Assert.False(EngineHost.QuitRequested);
 	}

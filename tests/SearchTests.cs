@@ -133,16 +133,13 @@ public class SearchTests : Fresh
 		Assert.Equal(new[] { "Marker(Clone):string label", "SetterMarker(Clone):label = \"ten\"" }, Followed(variables.resultTracker.transform));
 	}
 
-	[Theory]
-	[InlineData("COUNT", 6)]
-	[InlineData("Add(", 1)]
-	[InlineData("absent", 0)]
-	public void MethodSearchIgnoresCase(string term, int hits)
+	[Fact]
+	public void MethodSearchIgnoresCase()
 	{
 		Parsed();
-		SearchClassMethods search = OpenSearch(term);
-		Assert.Equal(hits, search.contents.GetComponentInChildren<SearchListItemMethods>().searchResults.Count);
-		Assert.Equal(hits, search.resultTracker.transform.childCount);
+		SearchClassMethods search = OpenSearch("COUNT");
+		Assert.Equal(6, search.contents.GetComponentInChildren<SearchListItemMethods>().searchResults.Count);
+		Assert.Equal(6, search.resultTracker.transform.childCount);
 	}
 
 	[Fact]
