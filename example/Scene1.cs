@@ -66,18 +66,10 @@ public static class Scene1
 		cr.SliderVerticalDistance = Make.Slider("VerticalSpacing", tools, 5f, 100f, 20f, cr, "SetHorizontalDistanceFromSlider");
 		Make.Add<SliderDrag>(cr.SliderHorizontalDistance.gameObject).selector = sel;
 		Make.Add<SliderDrag>(cr.SliderVerticalDistance.gameObject).selector = sel;
-		SelectionExpandButton expand = Make.Add<SelectionExpandButton>(Make.Button("Expand", tools, "Expand", null, null).gameObject);
-		expand.sel = sel;
-		expand.GetComponent<Button>().onClick.AddPersistentListener(expand, "xMouseDown");
-		SelectionCollapseAllButton collapse = Make.Add<SelectionCollapseAllButton>(Make.Button("Collapse", tools, "Collapse", null, null).gameObject);
-		collapse.sel = sel;
-		collapse.GetComponent<Button>().onClick.AddPersistentListener(collapse, "xMouseDown");
-		SelectionToggleAllFromHere toggleAll = Make.Add<SelectionToggleAllFromHere>(Make.Button("ToggleAll", tools, "Toggle All", null, null).gameObject);
-		toggleAll.sel = sel;
-		toggleAll.GetComponent<Button>().onClick.AddPersistentListener(toggleAll, "xMouseDown");
-		SelectionToggleOneLevelFromHere toggleOne = Make.Add<SelectionToggleOneLevelFromHere>(Make.Button("ToggleOne", tools, "Toggle One", null, null).gameObject);
-		toggleOne.sel = sel;
-		toggleOne.GetComponent<Button>().onClick.AddPersistentListener(toggleOne, "xMouseDown");
+		SelectionButton<SelectionExpandButton>("Expand", tools, "Expand").sel = sel;
+		SelectionButton<SelectionCollapseAllButton>("Collapse", tools, "Collapse").sel = sel;
+		SelectionButton<SelectionToggleAllFromHere>("ToggleAll", tools, "Toggle All").sel = sel;
+		SelectionButton<SelectionToggleOneLevelFromHere>("ToggleOne", tools, "Toggle One").sel = sel;
 		string[] handlers = {
 			"Functions", "colorFunctions", "Call Stack", "colorCallStack", "Heat", "colorHeat", "History", "colorHistory",
 			"Trim History", "TrimHistory", "Trim", "trim2DTree", "Untrim", "untrim2DTree", "Functions Only", "functions2DTree",
@@ -104,5 +96,13 @@ public static class Scene1
 		Make.Button("Defines", tools, "Defines", defines.gameObject, "SetActive", true);
 		Make.Button("Retrace", tools, "Retrace", retrace.MainRetraceWindow, "SetActive", true);
 		Make.Button("Source", tools, "Source Window", mpi.sourceWindow, "SetActive", true);
+	}
+
+	// A toolbar button whose component T takes the click (xMouseDown), as the Selection* buttons do.
+	static T SelectionButton<T>(string name, Transform tools, string label) where T : MonoBehaviour
+	{
+		T button = Make.Add<T>(Make.Button(name, tools, label, null, null).gameObject);
+		button.GetComponent<Button>().onClick.AddPersistentListener(button, "xMouseDown");
+		return button;
 	}
 }
