@@ -25,6 +25,8 @@ public static class Scene0
 		cr.simpleNodePrefab = Prefabs.SimpleNode;
 		cr.FileObjectPrefab = Prefabs.FileObject;
 		cr.ropePrefab = Prefabs.Rope.GetComponent<CWRope>();
+		// redistributeNodes casts against the layer the file boxes are on.
+		cr.objectLayer = 1 << Prefabs.Document.layer;
 		cr.depfunctions = Resources.Load<TextAsset>("DeprecatedFunctions");
 		cr.exploitFunctions = Resources.Load<TextAsset>("ExploitFunctions");
 		ZoomToFocus ztf = Make.Add<ZoomToFocus>(cam);

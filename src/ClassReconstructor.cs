@@ -6,6 +6,7 @@ using System.Diagnostics;
 using UnityEngine.Assertions;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 public class ClassReconstructor : MonoBehaviour {
 
@@ -354,6 +355,8 @@ public class ClassReconstructor : MonoBehaviour {
   public void colorFunctions()
   {
     functionColors = new Dictionary<string, Color>();
+    // In 3D the field parts holds only the last tree built, so the colours come from every tree.
+    List<ClassMethodObject> parts = is3DVersion ? trees.SelectMany(t => t.parts).ToList() : this.parts;
     for (int i = 0; i < parts.Count; i++)
     {
       if (parts[i].branchTypeAsString == "function")
@@ -381,8 +384,8 @@ public class ClassReconstructor : MonoBehaviour {
       }
     }
 
-    if (nodes.Count > 0)
-      colorFunctionsRecursively(nodes[0], Color.white);
+    foreach (GameObject root in is3DVersion ? GameObject.FindGameObjectsWithTag("Tree") : nodes.Take(1))
+      colorFunctionsRecursively(root, Color.white);
   }
 
   public void HideDefinesRecursively(GameObject go)
@@ -471,13 +474,11 @@ public class ClassReconstructor : MonoBehaviour {
       if (theRing.gameObject.activeSelf)
       {
         Transform theSleeve = goT.GetChild(0);
-        if (theSleeve.childCount > 0)
-        {
-          MeshRenderer semr = theSleeve.GetComponent<MeshRenderer>();
-          if (semr != null)
-            semr.material.color = currentColor;
-        }
+        MeshRenderer semr = theSleeve.GetComponent<MeshRenderer>();
+        if (semr != null)
+          semr.material.color = currentColor;
         theRing.GetChild(0).GetComponent<TextMesh>().color = currentColor;
+        sn.myFlatSign.color = currentColor;
       }
 
       for (int i = 1; i < go.transform.childCount; i++)
@@ -1430,9 +1431,7 @@ public class ClassReconstructor : MonoBehaviour {
     {
       TTTTT("---");
 
-      // A substring match: the first tree whose filePath appears inside the requested path wins,
-      // so a shorter path listed earlier can capture a longer one.
-      if (filePath.Contains(trees[i].filePath))
+      if (filePath == trees[i].filePath)
       {
         thisTreeObject = trees[i];
         break;
@@ -1666,9 +1665,9 @@ public class ClassReconstructor : MonoBehaviour {
     theNewTree.parts = parts;
     // The offset is the tree's index in trees, taken before the Add below.
     theNewTree.treeOffset = trees.Count;
-    // By convention parts[0] is the filepath node, so its contents name the file. An empty parse
-    // fails here.
-    theNewTree.filePath = parts[0].contents;
+    // By convention parts[0] is the filepath node, which holds the file's full path. An empty
+    // parse fails here.
+    theNewTree.filePath = parts[0].filePath;
     theNewTree.cacheFilePath = cacheFilePath;
 
     // When the caller gives no includes, they are taken from define nodes that mention "import".
@@ -1707,7 +1706,8 @@ public class ClassReconstructor : MonoBehaviour {
       yield return null;
       // With no FileNode objects, hopper is empty and this index throws on the first pass.
       FileMasterObject fmo = hopper[currentFileOffset].GetComponent<FileMasterObject>();
-      if (fmo)
+      // Only a file box with no tree yet (its icon and line) grows one, so earlier folders keep theirs.
+      if (fmo && fmo.transform.childCount == 2)
       {
         constructTreeForPath(fmo.filePath, hopper[currentFileOffset].transform);
       }

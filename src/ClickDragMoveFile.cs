@@ -122,6 +122,7 @@ public class ClickDragMoveFile : MonoBehaviour
                     target = whatSimple.gameObject;                
                     selection.lockOntoObject(target.transform);
                     selection.setSelection3D(whatSimple);
+                    offset = target.transform.position - ground_point;
                 }
                 // Without Ctrl or Cmd held, the node is selected but target is cleared, so it does
                 // not drag. Holding either key lets the drag continue.

@@ -68,8 +68,8 @@ public class Medusa : MonoBehaviour {
 		AddChildNodesToList(t2);
 
 		print("----------about to go here...");
-		// File nodes are paired by index, so t2 needs at least as many file nodes as t1.
-		for (var i = 0; i < currentList1.Count; i++)
+		// File nodes are paired by index; the files past the shorter list have no counterpart.
+		for (var i = 0; i < Mathf.Min(currentList1.Count, currentList2.Count); i++)
 		{
 			var fmo1 = currentList1[i];
 			var fmo2 = currentList2[i];

@@ -477,6 +477,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                     // rather than parse the directory ahead of time, spontaneously parse files once the next frame is available.
                     hopper = textList.Split('\n');
                     currentFileOffset = 0;
+                    Files.Clear();
                     // Defaults to 10 files when no limit is stored.
                     regCountFromServer = PlayerPrefs.GetInt("RegistrationParserMax", 10);
                     StartCoroutine("parseNextFileWhenYouHaveTime");
@@ -498,6 +499,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                 string textList = FolderContents(sourceInputField.text); // returns a long string of file paths.
                 hopper = textList.Split('\n');
                 currentFileOffset = 0;
+                Files.Clear();
                 regCountFromServer = PlayerPrefs.GetInt("RegistrationParserMax", 10);
                 StartCoroutine("parseNextFileWhenYouHaveTime");
             }

@@ -566,6 +566,7 @@ public class SimpleNode : MonoBehaviour
                             TransformList.Add(monkeyRoper.transform);
                             monkeyRoper.transform.SetParent(transform);
 
+                            CRX.allItemsInUse.Add(foundTree + "," + foundPart);
                             ClassMethodObject thisPart2 = CRX.trees[foundTree].parts[foundPart];
 
                             monkeyRoper.treeOffset = foundTree;

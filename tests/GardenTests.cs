@@ -176,11 +176,12 @@ public class GardenTests : Fresh
 		sel.selInfo.UpdateInfo3D();
 		Assert.Equal(Doc("tool.py").filePath, Parser.lifty.goHere);
 
-		// With Ctrl held the picked node is dragged too.
+		// With Ctrl held the picked node is dragged too: held still, it keeps its place on the ground.
+		Vector3 from = serve.transform.position;
 		EngineHost.KeyDown(KeyCode.LeftControl);
 		Click(disk, 1);
 		EngineHost.KeyUp(KeyCode.LeftControl);
-		Assert.Equal(1f, serve.transform.position.y);
+		Assert.True(new Vector3(from.x, 1f, from.z) == serve.transform.position);
 
 		// A press on empty ground clears the readouts and hides the two buttons.
 		Click(new Vector3(40f, 0f, 40f));
@@ -223,7 +224,13 @@ public class GardenTests : Fresh
 		cr.colorBasedOnHeat();
 		Assert.Equal(new Color(1f, 0f, 1f, 1f), Disk(Nodes.First(n => n.classMethodObject.contents.StartsWith("for"))));
 		Assert.Equal(new Color(0f, 1f, 1f, 1f), Disk(Root("serve():")));
+		// Every tree's function nodes take their function's colour on sleeve and sign, as Twice grown in Area does Twice's.
 		cr.colorFunctions();
+		Assert.All(Nodes.Where(n => n.classMethodObject.branchTypeAsString == "function"), n =>
+		{
+			Assert.NotEqual(Color.white, n.myFlatSign.color);
+			Assert.Equal(Root(n.classMethodObject.contents).myFlatSign.color, n.transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.color);
+		});
 		NoErrors();
 	}
 
@@ -240,7 +247,7 @@ public class GardenTests : Fresh
 	[Fact]
 	public void TrimsHideLeafSignsUsedRootsAndShortTreesAndRecursionShows()
 	{
-		Garden();
+		Garden("Main.cs", "class Program\n{\n\tvoid Main()\n\t{\n\t\tSquare q = new Square();\n\t\tq.Fact(2);\n\t}\n}\n");
 		ClassReconstructor cr = Cr;
 		cr.trim3DTextByWeight();
 		Assert.All(Nodes, n => Assert.Equal(n.transform.childCount > 1, n.mySign.gameObject.activeSelf));
@@ -254,10 +261,10 @@ public class GardenTests : Fresh
 		cr.HideRecursion();
 		Assert.False(link.gameObject.activeSelf);
 
-		// Twice is grown inside Area, so its own tree goes; then every tree under height 3.
+		// Twice is grown inside Area and Fact through q.Fact in Main, so their own trees go; then every tree under height 3.
 		string[] roots = ShapesRoots.Concat(new[] { "serve():" }).ToArray();
 		cr.trim3DForrest();
-		Assert.Equal(new[] { true, false, true, true }, roots.Select(r => Root(r).gameObject.activeSelf));
+		Assert.Equal(new[] { true, false, false, true }, roots.Select(r => Root(r).gameObject.activeSelf));
 		cr.Trim3DForrestByHeight();
 		Assert.Equal(new[] { true, false, false, false }, roots.Select(r => Root(r).gameObject.activeSelf));
 	}
@@ -284,12 +291,17 @@ public class GardenTests : Fresh
 	{
 		const string calc = "class Calc\n{\n\tint Add()\n\t{\n\t\treturn 1;\n\t}\n}\n";
 		Write("a/sub/Calc.cs", calc);
-		Write("b/sub/Calc.cs", calc.Replace("return 1;", "return 1;\n\t}\n\tint Sub()\n\t{\n\t\treturn 2;"));
+		string calc2 = calc.Replace("return 1;", "return 1;\n\t}\n\tint Sub()\n\t{\n\t\treturn 2;");
+		Write("b/sub/Calc.cs", calc2);
 		Write("b/Extra.cs", calc.Replace("Calc", "Extra"));
+		Write("c/Calc.cs", calc2);
 		Load(0);
 		Grow(Path.Combine(Dir, "a"));
 		Grow(Path.Combine(Dir, "b"));
 		Cr.showLinksBasedOnFile();
+		// b's Calc.cs shows its own tree, not a's; the files parsed are b's.
+		Assert.Equal(new[] { "int Add()", "int Sub()" }, Roots(Doc("b/sub/Calc.cs").transform));
+		Assert.Equal(2, Parser.Files.Count);
 
 		// Each rope arches up to 12.5 from a place in a to its counterpart in b.
 		CWRope[] ropes = Object.FindObjectOfType<Medusa>().GetComponentsInChildren<CWRope>();
@@ -297,6 +309,24 @@ public class GardenTests : Fresh
 		Assert.Contains(ropes, r => r.transform.position == Doc("a/sub/Calc.cs").transform.position);
 		Assert.All(ropes, r => Assert.True(r.GetComponentInChildren<MeshFilter>().mesh.bounds.max.y > 12.5f));
 		NoErrors();
+
+		// The bigger folder first, then a smaller one like its subfolder (through Load All): each parse grows its own files once, no rope.
+		Load(0);
+		Grow(Path.Combine(Dir, "b"));
+		Parser.loadAllFiles.isOn = true;
+		Grow(Path.Combine(Dir, "c/Calc.cs"));
+		Cr.showLinksBasedOnFile();
+		Assert.Single(Parser.Files);
+		Assert.Empty(Object.FindObjectOfType<Medusa>().GetComponentsInChildren<CWRope>());
+	}
+
+	[Fact]
+	public void RedistributePutsEachFileBoxInItsOwnPlace()
+	{
+		Garden("a.py", Tool, "b.py", Tool, "c.py", Tool);
+		Cr.redistributeNodes();
+		Vector3[] at = Object.FindObjectsOfType<FileMasterObject>().Select(f => f.transform.position).ToArray();
+		Assert.All(at, p => Assert.Single(at, q => Vector3.Distance(p, q) < 1f));
 	}
 
 	[Fact]
