@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: Mesh, vertex and triangle data (per sub-mesh) with its bounds.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,7 +15,6 @@ namespace UnityEngine
 
 		public int subMeshCount
 		{
-			get { return subMeshes.Count; }
 			set
 			{
 				while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1);
@@ -24,12 +22,8 @@ namespace UnityEngine
 			}
 		}
 
-		// All sub-meshes' triangles together; setting them makes one sub-mesh.
-		public int[] triangles
-		{
-			get { return subMeshes.SelectMany(t => t).ToArray(); }
-			set { subMeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); }
-		}
+		// Setting the triangles makes one sub-mesh.
+		public int[] triangles { set { subMeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); } }
 
 		public void SetTriangles(int[] triangles, int submesh)
 		{

@@ -1,23 +1,11 @@
-// Stands in for the Unity engine: Rect.
-using System;
-using System.Globalization;
-
+// Stands in for the Unity engine: Rect. Only its size is read (Texture2D.ReadPixels).
 namespace UnityEngine
 {
-    public struct Rect : IEquatable<Rect>
-    {
-        float m_XMin, m_YMin, m_Width, m_Height;
+	public struct Rect
+	{
+		public Rect(float x, float y, float width, float height) { this.width = width; this.height = height; }
 
-        public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
-
-        public float x { get => m_XMin; set => m_XMin = value; }
-        public float y { get => m_YMin; set => m_YMin = value; }
-        public float width { get => m_Width; set => m_Width = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-
-        public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-    }
+		public float width { get; }
+		public float height { get; }
+	}
 }

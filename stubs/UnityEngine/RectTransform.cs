@@ -14,8 +14,8 @@ namespace UnityEngine
 			set { sizeDeltaValue = value; }
 		}
 
-		public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
-		public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
+		public Vector2 anchorMin { set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
+		public Vector2 anchorMax { set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
 
 		public Vector2 anchoredPosition
 		{
