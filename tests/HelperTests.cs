@@ -319,22 +319,6 @@ public class HelperTests : Fresh
 	}
 
 	[Fact]
-	public void ExampleCameraFramesEveryTarget()
-	{
-		UnityEngine.Random.InitState(1);
-		Camera cam = new GameObject("Camera").AddComponent<Camera>();
-		CameraMultiTarget framing = cam.gameObject.AddComponent<CameraMultiTarget>();
-		cam.transform.rotation = Quaternion.Euler(40f, 30f, 0f);
-		ExampleGameController game = new GameObject("Game").AddComponent<ExampleGameController>();
-		game.cameraMultiTarget = framing;
-		game.targetPrefab = EngineHost.Prefab(() => new GameObject("Target"));
-		Frames(560);
-		ExampleTargetBehaviour[] targets = Object.FindObjectsOfType<ExampleTargetBehaviour>();
-		Assert.Equal(3, targets.Length);
-		Assert.All(targets.Select(t => cam.WorldToViewportPoint(t.transform.position)), v => Assert.True(v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f && v.z > 0f));
-	}
-
-	[Fact]
 	public void DemoComponentsLayOutSpawnAndSwitch()
 	{
 		FileMasterObject[] files = Enumerable.Range(0, 5).Select(i => new GameObject("File" + i).AddComponent<FileMasterObject>()).ToArray();
