@@ -126,7 +126,9 @@ public class GardenTests : Fresh
 		// Each folder and file has its line mesh to the object it hangs from; the root's line is hidden.
 		foreach (CWLineMesh line in new[] { Folder("sub").meLines, Doc("Shapes.cs").meLines, Doc("tool.py").meLines })
 		{
-			Assert.True(line.GetComponent<MeshFilter>().mesh.bounds.Contains(line.transform.InverseTransformPoint(line.transform.parent.parent.position)));
+			Bounds b = line.GetComponent<MeshFilter>().mesh.bounds;
+			Vector3 end = line.transform.InverseTransformPoint(line.transform.parent.parent.position);
+			Assert.Equal(end, Vector3.Max(b.min, Vector3.Min(b.max, end)));
 		}
 		Assert.False(sorter.superRoot.GetComponent<PositionDisplay>().meLines.gameObject.activeSelf);
 	}
@@ -165,7 +167,9 @@ public class GardenTests : Fresh
 		Click(shapes.transform.position, 1, new Vector3(8f, 0f, 0f));
 		Assert.True(shapes.transform.position.x > 8f);
 		Transform line = shapes.meLines.transform;
-		Assert.True(line.GetComponent<MeshFilter>().mesh.bounds.Contains(line.InverseTransformPoint(shapes.transform.parent.position)));
+		Bounds b = line.GetComponent<MeshFilter>().mesh.bounds;
+		Vector3 end = line.InverseTransformPoint(shapes.transform.parent.position);
+		Assert.Equal(end, Vector3.Max(b.min, Vector3.Min(b.max, end)));
 
 		Click(Folder("sub").transform.position);
 		Assert.Equal(new[] { "Folder:", "Files: 1\nSubfolders: 0", Folder("sub").filePath }, Readouts(sel));
@@ -298,7 +302,7 @@ public class GardenTests : Fresh
 		CWRope[] ropes = Object.FindObjectOfType<Medusa>().GetComponentsInChildren<CWRope>();
 		Assert.NotEmpty(ropes);
 		Assert.Contains(ropes, r => r.transform.position == Doc("a/sub/Calc.cs").transform.position);
-		Assert.All(ropes, r => Assert.True(r.GetComponentInChildren<MeshFilter>().mesh.bounds.max.y > 12.5f));
+		Assert.All(ropes, r => Assert.True(r.GetComponentsInChildren<MeshFilter>()[0].mesh.bounds.max.y > 12.5f));
 		NoErrors();
 	}
 

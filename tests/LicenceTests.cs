@@ -45,7 +45,7 @@ public class LicenceTests : Fresh
 
 		Assert.Equal("Verification Error: bad | Sorry, there was a problem with that registration key. Please verify that it is correct, and try again.", Refusal(reg, "ABCD-1234"));
 		Assert.True(reg.RegistrationErrorField.activeInHierarchy);
-		Assert.False(PlayerPrefs.HasKey("RegistrationParserMax") || PlayerPrefs.HasKey("DemoMode") || PlayerPrefs.HasKey("RegistrationKey"));
+		Assert.Equal((10, 0, ""), (PlayerPrefs.GetInt("RegistrationParserMax", 10), PlayerPrefs.GetInt("DemoMode", 0), PlayerPrefs.GetString("RegistrationKey", "")));
 		Assert.Equal("Verification Error: missing key | Sorry, that license key is blank. Please enter a valid license key.", Refusal(reg, ""));
 
 		Click(reg.RegistrationScreen.transform, "Demo");
@@ -72,7 +72,7 @@ public class LicenceTests : Fresh
 			EngineHost.KeyUp(KeyCode.R);
 			EngineHost.RunFrame();
 		}
-		Assert.False(PlayerPrefs.HasKey("LastPath"));
+		Assert.Equal("", PlayerPrefs.GetString("LastPath", ""));
 		Registration again = UnityEngine.Object.FindObjectOfType<Registration>();
 		Assert.NotSame(reg, again);
 		EngineHost.RunFrame();

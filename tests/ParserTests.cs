@@ -129,11 +129,11 @@ public class ParserTests : Fresh
 		DefinesDisplay panel = Object.FindObjectOfType<DefinesDisplay>();
 		DefinesListItem fast = panel.definesListItems.Single(d => d.searchTerm == "FAST");
 		fast.invisibleButton.GetComponent<Button>().onClick.Invoke();
-		Assert.Equal("FAST", PlayerPrefs.GetString("ActiveDefines"));
+		Assert.Equal("FAST", PlayerPrefs.GetString("ActiveDefines", ""));
 		GameObject.Find("Reload").GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(new[] { "Quick" }, Functions(Viewer.parts));
 		fast.visibleButton.GetComponent<Button>().onClick.Invoke();
-		Assert.Equal("", PlayerPrefs.GetString("ActiveDefines"));
+		Assert.Equal("", PlayerPrefs.GetString("ActiveDefines", ""));
 	}
 
 	[Fact]

@@ -93,7 +93,7 @@ public class RetraceTests : Fresh
 		string trace = Write("run.txt", "recorded run\n8 twice\n4 add\n4 add\n\n8 twice\n");
 		LoadHistory lh = Replay(rc, trace);
 		Assert.False(rc.MainRetraceWindow.activeSelf);
-		Assert.Equal(trace, PlayerPrefs.GetString("LastRetrace"));
+		Assert.Equal(trace, PlayerPrefs.GetString("LastRetrace", ""));
 		Assert.Equal(4, lh.lines.Count);
 		Assert.Equal("1", lh.RangeStart.text);
 		Assert.Equal("twice", lh.retraceNotes.text);
@@ -171,7 +171,7 @@ public class RetraceTests : Fresh
 		Assert.Equal("1", lr.RangeStart.text);
 		Assert.Equal("4", lr.RangeEnd.text);
 		Assert.Equal(new[] { true, true, false, false }, disks.Select(d => d.transform.parent.parent.gameObject.activeSelf));
-		Assert.Equal(Color.green, disks[1].GetComponent<Renderer>().material.color);
+		Assert.Equal(new Color(0f, 1f, 0f), disks[1].GetComponent<Renderer>().material.color);
 
 		lr.stepForward();
 		Assert.Equal("Entry 2 of 4", lr.readout.text);

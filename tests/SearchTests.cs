@@ -54,7 +54,7 @@ public class SearchTests : Fresh
 		EngineHost.RunFrame();
 		foreach (Tracking t in entry.searchResults)
 		{
-			Assert.True(Vector2.Distance(new Vector2(t.objectToFollow.position.x, t.objectToFollow.position.y) * 1.35f, t.GetComponent<RectTransform>().anchoredPosition) < 0.01f);
+			Assert.True((1.35f * new Vector2(t.objectToFollow.position.x, t.objectToFollow.position.y) - t.GetComponent<RectTransform>().anchoredPosition).magnitude < 0.01f);
 		}
 		Assert.Equal(1620f, entry.searchResults[0].GetComponent<RectTransform>().anchoredPosition.x, 2);
 
@@ -86,7 +86,7 @@ public class SearchTests : Fresh
 		Object.FindObjectOfType<DropDownActivator>().myDrop.value = 5;
 		EngineHost.RunFrame();
 		SearchClassMethods search = Object.FindObjectOfType<SearchClassMethods>();
-		Assert.Equal("Add", search.contents.GetComponentInChildren<SearchListItemMethods>().searchTerm);
+		Assert.Equal("Add", search.contents.GetComponentsInChildren<SearchListItemMethods>()[0].searchTerm);
 		Assert.Equal(new[] { "Marker(Clone):public void Add(int n)" }, Followed(search.resultTracker.transform));
 
 		Click("Canvas/Toolbar/functionsShowOnlySearchResults");
@@ -141,7 +141,7 @@ public class SearchTests : Fresh
 	{
 		Parsed();
 		SearchClassMethods search = OpenSearch(term);
-		Assert.Equal(hits, search.contents.GetComponentInChildren<SearchListItemMethods>().searchResults.Count);
+		Assert.Equal(hits, search.contents.GetComponentsInChildren<SearchListItemMethods>()[0].searchResults.Count);
 		Assert.Equal(hits, search.resultTracker.transform.childCount);
 	}
 

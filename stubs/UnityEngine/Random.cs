@@ -3,9 +3,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { rng = new System.Random(seed); }
+		static readonly System.Random rng = new System.Random();
 
 		// A float in [0, 1], both ends included.
 		public static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }

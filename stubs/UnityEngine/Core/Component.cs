@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
