@@ -202,7 +202,6 @@ public static class Prefabs
 		lh.readout = Make.Text("Readout", t, "");
 		lh.retraceNotes = Make.Text("Notes", t, "");
 		lh.slider = Make.Slider("Slider", t, 1f, 1f, 1f, lh, "sliderChanged");
-		lh.slider.wholeNumbers = true;
 		lh.RangeStart = Make.Text("RangeStart", t, "");
 		lh.RangeEnd = Make.Text("RangeEnd", t, "");
 		Button play = Make.Button("PlayPause", t, "Play", lh, "togglePlayHistory");

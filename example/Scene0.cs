@@ -184,7 +184,6 @@ public static class Scene0
 		lr.readout = Make.Text("Readout", t, "");
 		lr.retraceNotes = Make.Text("Notes", t, "");
 		lr.slider = Make.Slider("Slider", t, 1f, 1f, 1f, lr, "sliderChanged");
-		lr.slider.wholeNumbers = true;
 		lr.RangeStart = Make.Text("RangeStart", t, "");
 		lr.RangeEnd = Make.Text("RangeEnd", t, "");
 		Button play = Make.Button("PlayPause", t, "Play", lr, "togglePlayHistory");

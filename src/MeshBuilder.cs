@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Collects coloured triangles, each with its own three vertices, in a number of submeshes, and
-// turns them into a Mesh.
+// Collects triangles, each with its own three vertices, in a number of submeshes, and turns them
+// into a Mesh. Nothing draws, so the triangles' colour is not kept.
 public class MeshBuilder {
 	private List<Vector3> vertices = new List<Vector3>();
-	private List<Color> colors = new List<Color>();
 	private List<int>[] submeshIndices;
 
 	public MeshBuilder(int submeshCount) {
@@ -20,9 +19,6 @@ public class MeshBuilder {
 		vertices.Add(p0);
 		vertices.Add(p1);
 		vertices.Add(p2);
-		colors.Add(color);
-		colors.Add(color);
-		colors.Add(color);
 		submeshIndices[submesh].Add(first);
 		submeshIndices[submesh].Add(first + 1);
 		submeshIndices[submesh].Add(first + 2);
@@ -31,7 +27,6 @@ public class MeshBuilder {
 	public Mesh CreateMesh() {
 		Mesh mesh = new Mesh();
 		mesh.vertices = vertices.ToArray();
-		mesh.colors = colors.ToArray();
 		mesh.subMeshCount = submeshIndices.Length;
 		for(int i = 0; i < submeshIndices.Length; i++) {
 			mesh.SetTriangles(submeshIndices[i].ToArray(), i);

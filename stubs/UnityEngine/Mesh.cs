@@ -6,11 +6,9 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] verticesValue = new Vector3[0];
-		Color[] colorsValue = new Color[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
 		public Vector3[] vertices { get { return (Vector3[])verticesValue.Clone(); } set { verticesValue = (Vector3[])value.Clone(); } }
-		public Color[] colors { get { return (Color[])colorsValue.Clone(); } set { colorsValue = (Color[])value.Clone(); } }
 		public Bounds bounds { get; private set; }
 
 		public int subMeshCount

@@ -43,20 +43,20 @@ namespace UnityEngine
 					Bounds box = col.WorldBounds();
 					Bounds grown = box;
 					grown.extents += new Vector3(radius, radius, radius);
-					if (!Enter(grown, origin, dir, out float t, out Vector3 normal) || t > maxDistance) continue;
+					if (!Enter(grown, origin, dir, out float t) || t > maxDistance) continue;
 					Vector3 at = origin + dir * t;
-					hits.Add(new RaycastHit { hitCollider = col, point = radius > 0f ? Vector3.Max(box.min, Vector3.Min(box.max, at)) : at, normal = normal, distance = t });
+					hits.Add(new RaycastHit { hitCollider = col, point = radius > 0f ? Vector3.Max(box.min, Vector3.Min(box.max, at)) : at, distance = t });
 				}
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		static bool Enter(Bounds b, Vector3 o, Vector3 d, out float distance, out Vector3 normal)
+		static bool Enter(Bounds b, Vector3 o, Vector3 d, out float distance)
 		{
 			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
 			int axis = -1;
 			Vector3 lo = b.min, hi = b.max;
-			distance = 0f; normal = Vector3.zero;
+			distance = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Mathf.Abs(d[i]) < 1e-12f)
@@ -71,7 +71,6 @@ namespace UnityEngine
 			}
 			if (axis < 0 || tMin > tMax || tMin < 0f) return false;
 			distance = tMin;
-			normal[axis] = d[axis] > 0f ? -1f : 1f;
 			return true;
 		}
 	}

@@ -1,12 +1,8 @@
-// Stands in for the Unity engine: WWWForm, the fields of a web form.
-using System.Collections.Generic;
-
+// Stands in for the Unity engine: WWWForm. The scripts fill one in but send none, so no field is kept.
 namespace UnityEngine
 {
 	public class WWWForm
 	{
-		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField(string fieldName, string value) { }
 	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
 				case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
 				case "Mouse X": return (mouse.x - lastMouse.x) * 0.1f;
 				case "Mouse Y": return (mouse.y - lastMouse.y) * 0.1f;
-				case "Mouse ScrollWheel": return mouseScrollDelta.y * 0.1f;
 			}
 			return 0f;
 		}

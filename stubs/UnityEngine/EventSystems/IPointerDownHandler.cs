@@ -3,6 +3,5 @@ namespace UnityEngine.EventSystems
 {
 	public interface IPointerDownHandler
 	{
-		void OnPointerDown(PointerEventData eventData);
 	}
 }

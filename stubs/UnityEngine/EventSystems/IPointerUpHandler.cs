@@ -3,6 +3,5 @@ namespace UnityEngine.EventSystems
 {
 	public interface IPointerUpHandler
 	{
-		void OnPointerUp(PointerEventData eventData);
 	}
 }
