@@ -1,22 +1,18 @@
 // Stands in for the Unity engine: Mesh, vertex and triangle data (per sub-mesh) with its bounds.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
 	public class Mesh : Object
 	{
 		Vector3[] verticesValue = new Vector3[0];
-		Color[] colorsValue = new Color[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
 		public Vector3[] vertices { get { return (Vector3[])verticesValue.Clone(); } set { verticesValue = (Vector3[])value.Clone(); } }
-		public Color[] colors { get { return (Color[])colorsValue.Clone(); } set { colorsValue = (Color[])value.Clone(); } }
 		public Bounds bounds { get; private set; }
 
 		public int subMeshCount
 		{
-			get { return subMeshes.Count; }
 			set
 			{
 				while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1);
@@ -24,12 +20,8 @@ namespace UnityEngine
 			}
 		}
 
-		// All sub-meshes' triangles together; setting them makes one sub-mesh.
-		public int[] triangles
-		{
-			get { return subMeshes.SelectMany(t => t).ToArray(); }
-			set { subMeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); }
-		}
+		// Setting the triangles makes one sub-mesh.
+		public int[] triangles { set { subMeshes = new List<int[]> { (int[])value.Clone() }; RecalculateBounds(); } }
 
 		public void SetTriangles(int[] triangles, int submesh)
 		{
