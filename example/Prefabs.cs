@@ -1,5 +1,6 @@
 // Stands in for the Unity host's prefabs: the assets the scripts instantiate, built once per program (again after
 // EngineHost.Reset) inside EngineHost.Prefab, with the names, tags, child order and components the scripts look up.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -111,30 +112,35 @@ public static class Prefabs
 	// previous file. Trees grown on the file come after these two.
 	static GameObject FileBox(string name)
 	{
-		GameObject root = Make.Object(name, null);
-		root.tag = "FileNode";
-		Make.Box(root, Vector3.zero, Vector3.one);
-		root.AddComponent<MeshRenderer>().material = Make.Material();
-		FileMasterObject fmo = Make.Add<FileMasterObject>(root);
-		fmo.signage = root.AddComponent<TextMesh>();
-		Make.Shape("Icon", root.transform);
-		fmo.meLines = Make.Add<CWLineMesh>(Make.Shape("Line", root.transform));
-		return root;
+		FileMasterObject fmo = Box<FileMasterObject>(name, "FileNode");
+		fmo.signage = fmo.GetComponent<TextMesh>();
+		fmo.meLines = fmo.transform.GetChild(1).GetComponent<CWLineMesh>();
+		return fmo.gameObject;
 	}
 
 	// Root: PositionDisplay with its sign, collider, tag "FolderNode"; child 0 the icon, child 1 the line to
 	// the parent folder. Subfolders and files come after these two.
 	static GameObject BuildDirectory()
 	{
-		GameObject root = Make.Object("Directory", null);
-		root.tag = "FolderNode";
+		PositionDisplay pd = Box<PositionDisplay>("Directory", "FolderNode");
+		pd.theText = pd.GetComponent<TextMesh>();
+		pd.meLines = pd.transform.GetChild(1).GetComponent<CWLineMesh>();
+		return pd.gameObject;
+	}
+
+	// A file or folder box: the tagged root with collider, renderer, the component T and a sign; child 0 the
+	// icon, child 1 the line.
+	static T Box<T>(string name, string tag) where T : Component
+	{
+		GameObject root = Make.Object(name, null);
+		root.tag = tag;
 		Make.Box(root, Vector3.zero, Vector3.one);
 		root.AddComponent<MeshRenderer>().material = Make.Material();
-		PositionDisplay pd = Make.Add<PositionDisplay>(root);
-		pd.theText = root.AddComponent<TextMesh>();
+		T box = Make.Add<T>(root);
+		root.AddComponent<TextMesh>();
 		Make.Shape("Icon", root.transform);
-		pd.meLines = Make.Add<CWLineMesh>(Make.Shape("Line", root.transform));
-		return root;
+		Make.Add<CWLineMesh>(Make.Shape("Line", root.transform));
+		return box;
 	}
 
 	static GameObject BuildRope()
@@ -197,26 +203,34 @@ public static class Prefabs
 		Transform t = root.transform;
 		LoadHistory lh = Make.Add<LoadHistory>(root);
 		lh.filePathLabel = Make.Text("FileName", t, "");
-		lh.filenamer = Make.Text("ListFile", t, "");
-		lh.statusSign = Make.Text("Status", t, "");
-		lh.readout = Make.Text("Readout", t, "");
-		lh.retraceNotes = Make.Text("Notes", t, "");
-		lh.slider = Make.Slider("Slider", t, 1f, 1f, 1f, lh, "sliderChanged");
-		lh.RangeStart = Make.Text("RangeStart", t, "");
-		lh.RangeEnd = Make.Text("RangeEnd", t, "");
-		Button play = Make.Button("PlayPause", t, "Play", lh, "togglePlayHistory");
-		lh.playPauseSign = play.gameObject.AddComponent<Image>();
-		Button back = Make.Button("StepBackward", t, "<", lh, "stepBackward");
-		Button forward = Make.Button("StepForward", t, ">", lh, "stepForward");
-		Button dups = Make.Button("RemoveDuplicates", t, "Remove Duplicates", lh, "removeDups");
+		List<GameObject> controls = Player(t, lh, out lh.filenamer, out lh.statusSign, out lh.readout, out lh.retraceNotes, out lh.slider, out lh.RangeStart, out lh.RangeEnd, out lh.playPauseSign);
+		controls.Add(Make.Button("RemoveDuplicates", t, "Remove Duplicates", lh, "removeDups").gameObject);
 		Make.Button("LoadSample", t, "Load Sample", lh, "LoadOneHistory");
 		lh.snapMode = Make.Toggle("Snap", t, "Snap", null, null);
-		lh.dataControls = new GameObject[] { lh.slider.gameObject, play.gameObject, back.gameObject, forward.gameObject, dups.gameObject };
+		lh.dataControls = controls.ToArray();
 		lh.dropMenu = Make.Dropdown("TraceList", t);
 		Button list = Make.Button("LoadList", t, "List Traces", lh, "startDownloadingList");
 		Button data = Make.Button("LoadTrace", t, "Load Trace", lh, "startDownloadingData");
 		lh.listControls = new GameObject[] { lh.dropMenu.gameObject, list.gameObject, data.gameObject };
 		return root;
+	}
+
+	// A trace player's (LoadHistory's, LoadRepository's) readouts, slider, range labels and play and step buttons,
+	// wired to its handlers. Gives the slider and the buttons, which the player shows only once it has data.
+	public static List<GameObject> Player(Transform t, MonoBehaviour player, out Text filenamer, out Text statusSign, out Text readout, out Text retraceNotes, out Slider slider, out Text rangeStart, out Text rangeEnd, out Image playPauseSign)
+	{
+		filenamer = Make.Text("ListFile", t, "");
+		statusSign = Make.Text("Status", t, "");
+		readout = Make.Text("Readout", t, "");
+		retraceNotes = Make.Text("Notes", t, "");
+		slider = Make.Slider("Slider", t, 1f, 1f, 1f, player, "sliderChanged");
+		rangeStart = Make.Text("RangeStart", t, "");
+		rangeEnd = Make.Text("RangeEnd", t, "");
+		Button play = Make.Button("PlayPause", t, "Play", player, "togglePlayHistory");
+		playPauseSign = play.gameObject.AddComponent<Image>();
+		Button back = Make.Button("StepBackward", t, "<", player, "stepBackward");
+		Button forward = Make.Button("StepForward", t, ">", player, "stepForward");
+		return new List<GameObject> { slider.gameObject, play.gameObject, back.gameObject, forward.gameObject };
 	}
 
 	static GameObject BuildPathSnake()
