@@ -19,7 +19,7 @@ public class ObjectBranch
 
 	// Words that open a block or start a statement, so a header beginning with one of them is not
 	// a function even when it reads like one ("else if (a)", "return Run(b)"). Headers such as
-	// "while (a)" or "catch (E e)" are already rejected by DetectFunctionDeclaration.
+	// "switch (a)" or "catch (E e)" are already rejected by DetectFunctionDeclaration.
 	static readonly string[] notFunctionWords = { "if", "else", "elif", "for", "while", "case", "with", "return", "throw", "new", "await", "yield" };
 
 	// The type name that the viewers test. The parsers never set a function type: a line or block
