@@ -1365,6 +1365,50 @@ public class MicroscopeParserInternal : MonoBehaviour
 
     int regCountFromServer;
 
+    // if this line is indented by more than the "home branch" then it is subordinate of the home branch, else, it becomes the new home branch.
+    // unless the new home branch is out due to index, and therefore is adjusted seperatly depending on when the string gets here.
+    private void PlaceByIndentation(ObjectBranch home, ObjectBranch line)
+    {
+        if (line.indentation.Length > home.indentation.Length)
+        {
+            home.children.Add(line);
+            line.parent = home;
+        }
+        else if (line.indentation.Length == home.indentation.Length)
+        {
+            // The file root has no parent, so a line at the root's own (empty)
+            // indentation is added directly under the root instead of under
+            // home.parent.
+            if (home.type != branchType.filepath)
+            {
+                home.parent.children.Add(line);
+                line.parent = home.parent;
+            }
+            else
+            {
+                home.children.Add(line);
+                line.parent = home;
+            }
+        }
+        else
+        {
+            // Climbs until the indentation length matches exactly or the root
+            // is hit. If no ancestor has the same length, the line goes under
+            // the root.
+            do
+            {
+                if (home.type == branchType.filepath)
+                {
+                    break;
+                }
+                home = home.parent;
+            }
+            while (line.indentation.Length != home.indentation.Length);
+            line.parent = home.type == branchType.filepath ? home : home.parent;
+            line.parent.children.Add(line);
+        }
+    }
+
     /// <summary>
     /// The master version of the differential token parser.
     /// contained some minor changes for Json-C# tokenizing.
@@ -1526,8 +1570,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                     lineCount++;
                     // read the indentation of the next line
                     squigMode = true;
-                    // Blank lines produce no branch, and indentation is not reset for them, so it
-                    // keeps building up until the next non-empty line is flushed.
+                    // Blank lines produce no branch.
                     if (chunk != "")
                     {
                         // skipSemi is never set in this method, so this branch cannot run here. It
@@ -1556,56 +1599,22 @@ public class MicroscopeParserInternal : MonoBehaviour
                             line.lineNumber = thisLineNumber;
                             line.filePath = home.filePath;
                             line.indentation = indentation;
-                            // if this line is indented by more than the "home branch" then it is subordinate of the home branch, else, it becomes the new home branch.
-                            // unless the new home branch is out due to index, and therefore is adjusted seperatly depending on when the string gets here.
-                            if (indentation.Length > home.indentation.Length)
+                            // Inside a list, each line is an element of the list's line (home).
+                            if (arrayBracketCount > 0)
                             {
                                 home.children.Add(line);
                                 line.parent = home;
-                                home = line;
-                            }
-                            else if (indentation.Length == home.indentation.Length)
-                            {
-                                // The file root has no parent, so a line at the root's own (empty)
-                                // indentation is added directly under the root instead of under
-                                // home.parent.
-                                if (home.type != branchType.filepath)
-                                {
-                                    home.parent.children.Add(line);
-                                    line.parent = home.parent;
-                                }
-                                else
-                                {
-                                    home.children.Add(line);
-                                    line.parent = home;
-                                }
-                                home = line;
                             }
                             else
                             {
-                                // Climbs until the indentation length matches exactly or the root
-                                // is hit. If no ancestor has the same length, the loop stops at
-                                // the root, and home.parent is then null at the next line, which
-                                // throws.
-                                do
-                                {
-                                    if (home.type == branchType.filepath)
-                                    {
-                                        break;
-                                    }
-                                    home = home.parent;
-                                }
-                                while (indentation.Length != home.indentation.Length);
-                                home.parent.children.Add(line);
-                                line.parent = home.parent;
+                                PlaceByIndentation(home, line);
                                 home = line;
                             }
-                            // Indentation is cleared only after a line is flushed into the tree;
-                            // the skipSemi path above leaves it as it was.
-                            indentation = "";
                             chunk = "";
                         }
                     }
+                    // Each line's indentation is read afresh, also after a blank line or a list's closing line.
+                    indentation = "";
                 }
                 else
                 {
@@ -1696,8 +1705,9 @@ public class MicroscopeParserInternal : MonoBehaviour
                     }
                     else if ((input[j] == '[' || input[j] == '{') && j + 1 < input.Length && input[j + 1] == (input[j] == '[' ? ']' : '}'))
                     {
-                        // An empty "[]" or "{}" opens no block: its line goes on as one part.
-                        j++;
+                        // An empty "[]" or "{}" opens no block: its line goes on as one part, holding the "[]"
+                        // (GenerateInlineFunctions would split a line at a "{}").
+                        chunk += input[j++] == '[' ? "[]" : "";
                     }
                     else if (input[j] == '[')
                     {
@@ -1706,15 +1716,23 @@ public class MicroscopeParserInternal : MonoBehaviour
                         line.parent = home;
                         line.contents = chunk.TrimAndReduce();
                         line.type = branchType.line;
-                        line.lineNumber = thisLineNumber;
+                        line.lineNumber = thisLineNumber + 1;
                         line.filePath = home.filePath;
                         line.indentation = indentation;
                         chunk = "";
 
-                        home.children.Add(line);
+                        // An outer list's line stands where its indentation puts it, an inner one in the list around it.
+                        if (arrayBracketCount == 0)
+                        {
+                            PlaceByIndentation(home, line);
+                        }
+                        else
+                        {
+                            home.children.Add(line);
+                            line.parent = home;
+                        }
 
                         // add a home and set it for this data
-                        line.parent = home;
                         home = line;
                         arrayBracketCount++;
 
@@ -1727,20 +1745,25 @@ public class MicroscopeParserInternal : MonoBehaviour
                         {
                             ObjectBranch line = new ObjectBranch();
                             objectCount++;
-                            line.parent = home.parent;
+                            line.parent = home;
                             line.contents = chunk.TrimAndReduce();
                             line.type = branchType.line;
-                            line.lineNumber = thisLineNumber;
+                            line.lineNumber = thisLineNumber + 1;
                             line.filePath = home.filePath;
                             line.indentation = indentation;
                             chunk = "";
-                            home.parent.children.Add(line);
+                            home.children.Add(line);
                         }
 
                         arrayBracketCount--;
+                        // The outer list's line stays home, so the next statement is its sibling.
                         if (arrayBracketCount == 0)
                         {
                             squigMode = true;
+                        }
+                        else
+                        {
+                            home = home.parent;
                         }
                     }
                     else if (input[j] == '{')

@@ -419,8 +419,8 @@ public class ParserCPP
 		}
 		else
 		{
-			// Statements stay lines, as they do inside a class.
-			if(branch.type != branchType.line)
+			// Statements stay lines and includes stay defines, as they do inside a class.
+			if(branch.type != branchType.line && branch.type != branchType.define)
 				branch.type = branchType.container;
 			for(int i = 0; i < branch.children.Count;i ++)
 			{
@@ -467,6 +467,8 @@ public class ParserCPP
 		chunk = "";
 		
 		int currentLineNumber = 1;
+		// The count goes up after the newline, so a preprocessor line, which ends at its newline, keeps its own number.
+		bool lineEnded = false;
 
 		bool inApostrophe = false;
 		bool inQuote= false;
@@ -477,6 +479,8 @@ public class ParserCPP
 		for(i = 0; i < inputData.Length; i++) 
 		{
 			char currentCharacter = inputData[i];
+			if(lineEnded) currentLineNumber ++;
+			lineEnded = false;
 
 			//set up escape logic.
 
@@ -579,7 +583,7 @@ public class ParserCPP
 				if(inputData[i] == '\n')
 				{
 					
-					currentLineNumber ++;
+					lineEnded = true;
 					
 					
 					if(inPreProcessorInstruction)

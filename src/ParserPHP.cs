@@ -47,25 +47,17 @@ public class ParserPHP
     bool foundClass = false;
 
     /// <summary>
-    /// Flattens every root into methods. The first root gets parent 0 and every later root gets
+    /// Flattens every root into methods. The first root gets no parent (-1) and every later root gets
     /// parent 1. namespaceName is not read.
     /// </summary>
     void StartGeneratingObjects(string namespaceName)
     {
-        GenerateObjectWithParentID(roots[0], 0);
+        GenerateObjectWithParentID(roots[0], -1);
 
         for (int i = 1; i < roots.Count; i++)
         {
             ObjectBranch myBranch = roots[i];
             GenerateObjectWithParentID(myBranch, 1);
-        }
-
-        //some php files don't have a namespace declaration, which means it's put in the parent (global) namespace. we need to insert another to do that.
-        if (classIDForNamespaceFix > -1)
-        {
-            // Done after generation because node 0's child list is filled while the recursion is
-            // still running. Its first child is repointed at the made-up namespace.
-            methods[0].childNodeIDs[0] = classIDForNamespaceFix;
         }
 
     }
@@ -159,8 +151,9 @@ public class ParserPHP
                                 //if we have an exact match, register this as a reference
                                 thisObject.calloutIDs.Add(thatObject.nodeID);
                                 // Also records the call on the enclosing function, so a function's
-                                // outgoing calls can be read without visiting its lines.
-                                methods[thisObject.functionID].calloutIDs.Add(thatObject.nodeID);
+                                // outgoing calls can be read without visiting its lines; a call outside any function has none.
+                                if (thisObject.functionID != -1)
+                                    methods[thisObject.functionID].calloutIDs.Add(thatObject.nodeID);
                                 thatObject.isCalled = true;
                             }
                         }
@@ -220,8 +213,8 @@ public class ParserPHP
                     newNamespaceObject.parentID = parentID;
                     newNamespaceObject.lineNumber = 0;
                     newNamespaceObject.nodeID = currentID;
-                    // Child ID 2 is fixed here and not computed.
-                    newNamespaceObject.childNodeIDs.Add(2);
+                    // Its one child is the class, which takes the next ID.
+                    newNamespaceObject.childNodeIDs.Add(currentID + 1);
                     newNamespaceObject.contents = "global";
                     newNamespaceObject.branchTypeAsString = "namespace";
                     methods.Add(newNamespaceObject);
@@ -275,7 +268,8 @@ public class ParserPHP
         }
 
 
-        return newObject.nodeID;
+        // A class that was given the "global" namespace hands its parent the namespace instead.
+        return newObject.parentID == parentID ? newObject.nodeID : newObject.parentID;
     }
 
 
@@ -853,8 +847,8 @@ public class ParserPHP
             List<ClassMethodObject> hierarchyList = new List<ClassMethodObject>();
             int nextParent = evaluateMe.parentID;
 
-            // Climbs until it reaches node 0, so every chain must end at node 0.
-            while (nextParent != 0)  //using a while instead a for because i don't know my stop sequence.
+            // Climbs until it reaches node 0, so every chain must end at node 0 (whose own parent is -1).
+            while (nextParent > 0)  //using a while instead a for because i don't know my stop sequence.
             {
                 ClassMethodObject thatObject = methods[evaluateMe.parentID];
                 thatObject = methods[nextParent];

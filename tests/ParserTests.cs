@@ -25,14 +25,20 @@ public class ParserTests : Fresh
 		EngineHost.KeyUp(KeyCode.Return);
 	}
 
-	// The list the viewers read: root first with no parent, index == nodeID, every part on the file,
-	// every part but the root the child of the one part it names as its parent.
+	// The list the viewers read: a tree, every part on the file.
 	static void AssertViewable(List<ClassMethodObject> parts, string path)
 	{
-		Assert.Equal(-1, parts[0].parentID);
+		AssertTree(parts);
 		Assert.Contains(parts[0].contents, path);
-		Assert.All(parts, p => Assert.Equal(parts.IndexOf(p), p.nodeID));
 		Assert.All(parts, p => Assert.Equal(path, p.filePath));
+	}
+
+	// Root first with no parent, index == nodeID, every part but the root the child of the one part it
+	// names as its parent.
+	static void AssertTree(List<ClassMethodObject> parts)
+	{
+		Assert.Equal(-1, parts[0].parentID);
+		Assert.All(parts, p => Assert.Equal(parts.IndexOf(p), p.nodeID));
 		Assert.All(parts, p => Assert.All(p.childNodeIDs, c => Assert.Equal(p.nodeID, parts[c].parentID)));
 		Assert.Equal(parts.Count - 1, parts.SelectMany(p => p.childNodeIDs).Distinct().Count());
 	}
@@ -51,14 +57,16 @@ public class ParserTests : Fresh
 	}
 
 	// Includes and defines are one line each; a class after other parts goes under "global"; statements
-	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line.
+	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line, and a list's
+	// line holds its elements.
 	[Theory]
 	[InlineData("Cart.cs", CSharp, "Add,Log", "Cart.cs(Shop(Cart(int count, public void Add(int n)>Log(count += n, Log()>Log), void Log()(Console.WriteLine(count)))))")]
 	[InlineData("Cart.java", "package shop;\nimport java.util.Vector;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log", "Cart.java(package shop, import java.util.Vector, global(Cart(int count, void add(int n)>log(count += n, log()>log), void log()(System.out.println(count)))))")]
 	[InlineData("box.cpp", "#define MAX 3\nclass Box\n{\n\tvoid Run()\n\t{\n\t\tgo();\n\t}\n};\n", "Run", "box.cpp(#define MAX 3, global(Box(void Run()(go()))), , MAX)")]
 	[InlineData("calc.c", "#include <stdio.h>\n#include <string.h>\nint add(int a, int b) {\n\treturn a + b;\n}\nint twice(int x) {\n\treturn add(x, x);\n}\nint main() {\n\tprintf(\"%d\", twice(2));\n\treturn 0;\n}\n", "add,twice,main", "calc.c(#include <stdio.h>, #include <string.h>, int add(int a, int b)(return a + b), int twice(int x)>add(return add(x, x)>add), int main()(printf(\"%d\", twice(2)), return 0))")]
 	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log", "cart.py(import os, add(n):(total = n + 1, log(total)), log(t):(print(t)))")]
-	[InlineData("stack.py", "import asyncore\n\nclass Stack:\n    def __init__(self):\n        self.items = []\n        self.seen = {}\n        self.size = 0\n", "__init__", "stack.py(import asyncore, global(Stack(__init__(self):(self.items =, self.seen =, self.size = 0))))")]
+	[InlineData("stack.py", "import asyncore\n\nclass Stack:\n    def __init__(self):\n        self.items = []\n        self.seen = {}\n        self.size = 0\n", "__init__", "stack.py(import asyncore, global(Stack(__init__(self):(self.items = [], self.seen =, self.size = 0))))")]
+	[InlineData("list.py", "def build():\n    x = [\n        1,\n        2\n    ]\n    y = [3,\n        4]\n    return len(x)\n", "build", "list.py(build():(x =(1,, 2), y =(3,, 4), return len(x)))")]
 	public void ViewerShowsTheFilesParts(string name, string text, string functions, string shape)
 	{
 		Load(1);
@@ -67,8 +75,9 @@ public class ParserTests : Fresh
 		List<ClassMethodObject> parts = Viewer.parts;
 		AssertViewable(parts, path);
 		Assert.Equal(shape, Shape(parts));
-		// Each line part carries the number of the line it stands on.
-		Assert.All(parts.Where(p => p.branchTypeAsString == "line"), p => Assert.Contains(p.contents, text.Split('\n')[p.lineNumber - 1]));
+		// Each line and define part carries the number of the line it stands on; includes and imports are defines.
+		Assert.All(parts.Where(p => p.branchTypeAsString == "line" || p.branchTypeAsString == "define"), p => Assert.Contains(p.contents, text.Split('\n')[p.lineNumber - 1]));
+		Assert.All(parts.Where(p => p.contents.StartsWith("#") || p.contents.StartsWith("import ")), p => Assert.Equal("define", p.branchTypeAsString));
 		Assert.Equal(functions.Split(','), Functions(parts));
 		Assert.NotEmpty(Viewer.nodes);
 		Assert.False(Parser.FileError.gameObject.activeSelf);
@@ -151,6 +160,17 @@ public class ParserTests : Fresh
 		Assert.Equal(new[] { "add", "log" }, Functions(php.methods));
 		Assert.Equal(new[] { php.methods.Single(m => m.simpleFunctionName == "log").nodeID }, php.methods.Single(m => m.simpleFunctionName == "add").calloutIDs);
 		Assert.Equal(php.methods.Count, JsonConvert.DeserializeObject<List<ClassMethodObject>>(File.ReadAllText(Path.Combine(Dir, "out.json"))).Count);
+	}
+
+	// A function, a class and a call outside both: each part stands once, under its real parent.
+	[Fact]
+	public void PhpParserGivesTheFilesTree()
+	{
+		string path = Write("till.php", "<?php\nfunction total($a) { return $a + 1; }\nclass Till { function pay() { return total(2); } }\necho total(3);\n");
+		ParserPHP php = new ParserPHP(path, Dir, Path.Combine(Dir, "out.json"));
+		php.TreeBuilder(File.ReadAllText(path));
+		AssertTree(php.methods);
+		Assert.Equal("till.php(<?php function total($a)(return $a + 1), global(Till(function pay()>total(return total(2)>total))), echo total(3)>total)", Shape(php.methods));
 	}
 
 	[Fact]
