@@ -334,11 +334,10 @@ public class LoadRepository : MonoBehaviour
 	public void goForwardOnce(bool alsoSnap = false)
 	{
 
-		// A step past the end sets the value to maxValue-1 and stops playback; with maxValue 10
-		// and value 10, it becomes 9.
+		// A step past the end stays on the last entry (maxValue) and stops playback.
 		if (slider.value+1 > slider.maxValue)
 		{
-			slider.value = slider.maxValue-1;
+			slider.value = slider.maxValue;
 			pauseHistory();
 		}
 		else
@@ -449,18 +448,18 @@ public class LoadRepository : MonoBehaviour
 			return;
 		}
 
-        // With slider value 3, disks 0 to 3 are shown, disk 3 is green and disks from 4 on are
-        // hidden.
+        // With slider value 3 (entry 3), disks 0 to 2 are shown, disk 2 is green and disks from 3
+        // on are hidden.
         for (int i = 0; i < allDisks.Length; i++)
         {
             // if equal to slider, color appropriately
-            if (slider.value < i)
+            if (slider.value < i + 1)
             {
                 // The grandparent of each disk is toggled, so every disk must sit two levels below
                 // its SimpleNode.
                 allDisks[i].transform.parent.parent.gameObject.SetActive(false);
             }
-            else if (slider.value == i)
+            else if (slider.value == i + 1)
             {
                 allDisks[i].transform.parent.parent.gameObject.SetActive(true);
                 allDisks[i].transform.parent.parent.GetComponent<SimpleNode>().showFileColor(0, 1, 0);
