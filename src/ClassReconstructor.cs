@@ -1267,6 +1267,7 @@ public class ClassReconstructor : MonoBehaviour {
     if (nodes.Count > 0)
     {
       nodes[0].gameObject.SendMessage("BalanceStart");
+      redrawAll();
     }
   }
 

@@ -182,6 +182,17 @@ public class Viewer2DTests : Fresh
 	}
 
 	[Fact]
+	public void OnlyThisPathJoinsEachShownNodeToItsParent()
+	{
+		Open();
+		Tap(N("return x * 2").transform);
+		Tap(sel.transform.Find("Handle"));
+		Object.FindObjectOfType<DropDownActivator>().myDrop.value = 6;
+		Assert.Equal(6, cr.nodes.Count(g => g.activeInHierarchy));
+		LinesFollow();
+	}
+
+	[Fact]
 	public void ColourModesPaintTheNodes()
 	{
 		Open();
