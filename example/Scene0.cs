@@ -140,7 +140,6 @@ public static class Scene0
 		// Where the parser writes the JSON of a file of unknown type (an analysis lists every file).
 		mpi.finalFileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "UnknownFiles.json");
 		Make.Add<TakeScreenshot>(Make.Button("Screenshot", menu, "Screenshot", null, null).gameObject).myCamera = camera;
-		Make.Button("Reload", menu, "Reload File", mpi, "ReloadFile");
 		Make.Button("Bump", menu, "New Checkin", mpi, "BumpVersionAndRetokenize");
 		Make.Button("Clean", menu, "Clean", mpi, "StartCleaning");
 		cr.SignageForNamespace = Make.Text("Signage", menu, "");
