@@ -153,8 +153,9 @@ public class RetraceTests : Fresh
 		Assert.Equal(comments.Split('|'), lh.lineToCommentList);
 	}
 
-	// Scene 0 with a folder of one file parsed into the garden (4 disks) and the repository scrubber loaded.
-	LoadRepository Repository(out GameObject[] disks)
+	// Entry n shows disks 1 to n with the nth green; playing or stepping past the end stays on the last entry.
+	[Fact]
+	public void RepositoryShowsTheDisksUpToTheSlider()
 	{
 		Write("proj/Shapes.cs", "class Square\n{\n\tint Area()\n\t{\n\t\treturn 4;\n\t}\n\tint Twice(int a)\n\t{\n\t\treturn a * 2;\n\t}\n}\n");
 		Load(0);
@@ -162,47 +163,22 @@ public class RetraceTests : Fresh
 		mpi.sourceInputField.text = Path.Combine(Dir, "proj");
 		mpi.StartParsing();
 		EngineHost.RunFrames(40);
-		disks = GameObject.FindGameObjectsWithTag("Disk");
+		GameObject[] disks = GameObject.FindGameObjectsWithTag("Disk");
 		Assert.Equal(4, disks.Length);
 		LoadRepository lr = GameObject.Find("Canvas").transform.Find("RepositoryPanel").GetComponent<LoadRepository>();
 		lr.gameObject.SetActive(true);
 		lr.startDownloadingData();
-		return lr;
-	}
-
-	[Fact]
-	public void RepositoryShowsTheDisksUpToTheSlider()
-	{
-		GameObject[] disks;
-		LoadRepository lr = Repository(out disks);
+		Color green = new Color(0f, 1f, 0f);
 		Assert.Equal("Entry 1 of 4", lr.readout.text);
 		Assert.Equal("1", lr.RangeStart.text);
 		Assert.Equal("4", lr.RangeEnd.text);
+		Assert.Equal(new[] { true, false, false, false }, disks.Select(d => d.activeInHierarchy));
+		Assert.Equal(green, disks[0].GetComponent<Renderer>().material.color);
 
 		lr.stepForward();
 		Assert.Equal("Entry 2 of 4", lr.readout.text);
 		Assert.True(disks[1].activeInHierarchy);
 		Assert.False(disks[2].activeInHierarchy);
-		lr.togglePlayHistory();
-		EngineHost.RunFrames(2);
-		Assert.Equal("Entry 4 of 4", lr.readout.text);
-		Assert.True(disks[3].activeInHierarchy);
-		lr.stepBackward();
-		Assert.Equal("Entry 3 of 4", lr.readout.text);
-		Assert.False(lr.isPlaying);
-	}
-
-	// Entry n shows disks 1 to n with the nth green; playing or stepping past the end stays on the last entry.
-	[Fact]
-	public void RepositoryEntryNShowsTheFirstNDisksWithTheNthGreen()
-	{
-		GameObject[] disks;
-		LoadRepository lr = Repository(out disks);
-		Color green = new Color(0f, 1f, 0f);
-		Assert.Equal("Entry 1 of 4", lr.readout.text);
-		Assert.Equal(new[] { true, false, false, false }, disks.Select(d => d.activeInHierarchy));
-		Assert.Equal(green, disks[0].GetComponent<Renderer>().material.color);
-
 		lr.togglePlayHistory();
 		EngineHost.RunFrames(5);
 		Assert.Equal("Entry 4 of 4", lr.readout.text);
@@ -211,5 +187,8 @@ public class RetraceTests : Fresh
 		Assert.All(disks, d => Assert.True(d.activeInHierarchy));
 		Assert.Equal(green, disks[3].GetComponent<Renderer>().material.color);
 		Assert.NotEqual(green, disks[2].GetComponent<Renderer>().material.color);
+		lr.stepBackward();
+		Assert.Equal("Entry 3 of 4", lr.readout.text);
+		Assert.False(lr.isPlaying);
 	}
 }
