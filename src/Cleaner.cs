@@ -137,7 +137,7 @@ public class Cleaner
                 }
                 if (currentTag == "STYLE")
                 {
-                    script = true;
+                    style = true;
                 }
                 if (currentTag == "/SCRIPT")
                 {
@@ -145,7 +145,7 @@ public class Cleaner
                 }
                 if (currentTag == "/STYLE")
                 {
-                    script = false;
+                    style = false;
                 }
                 currentTag = "";
             }
@@ -153,11 +153,12 @@ public class Cleaner
             {
                 t += " ";
             }
-            else if (script)
+            // Inside a script or style block only a closing tag ("</") is read as a tag, and kept.
+            else if (script && !tag && !(c == '<' && nextC == '/'))
             {
                 t += " ";
             }
-            else if (style)
+            else if (style && !tag && !(c == '<' && nextC == '/'))
             {
                 t += " ";
             }
@@ -336,7 +337,6 @@ public class Cleaner
                         if (prevC == '*') // closing the block comment
                         {
                             slashcommented = false;
-                            escaped = true;
                         }
                         continue;
                     }

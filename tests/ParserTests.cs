@@ -146,9 +146,15 @@ public class ParserTests : Fresh
 	}
 
 	[Fact]
-	public void CleanerDropsCommentsAndKeepsStrings()
+	public void CleanerAndTokenizerKeepLiteralsWhole()
 	{
 		Assert.Equal("a = \"x // y /* z */\"; \n b = '/'; \nc;", new Cleaner().cleanText("a = \"x // y /* z */\"; /*note\n*/ b = '/'; // tail\nc;"));
+		Assert.Equal("x = \"a // b\";", new Cleaner().cleanText("x = /* n */\"a // b\";"));
+		Assert.Equal("<b> </b><SCRIPT>      </SCRIPT><i>  </i>", new Cleaner().cleanHTML("<b>x</b><SCRIPT>var a;</SCRIPT><i>hi</i>"));
+		// A quoted literal is one token with its quotes; a triple-quoted one ends where it closes.
+		List<string> tokens = MicroscopeParser.tools.PartsList("x = 'a' + b;\ns = \"\"\"doc\"\"\" + f(1)");
+		Assert.Equal(new[] { "x", "=", "'a'", "+", "b", ";", "s", "=" }, tokens.Take(8));
+		Assert.Equal(new[] { "+", "f", "(", "1", ")" }, tokens.Skip(9));
 	}
 
 	[Fact]

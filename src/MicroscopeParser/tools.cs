@@ -165,6 +165,8 @@ namespace MicroscopeParser
                             total += "\"\"";
                             isEscaped = true;
                             listone.Add(total);
+                            total = "";
+                            inquote_double = false; // set by the first of the opening quotes
                             continue;
                         }
                         //now we ignore newlines, tabs, extra spaces
@@ -223,7 +225,7 @@ namespace MicroscopeParser
                     {
                         inquote_single = true;
                         if (total != "") listone.Add(total);
-                        total = "'";
+                        total = ""; // the quote is added below
                     }
                     else
                     {
