@@ -651,12 +651,9 @@ public class MicroscopeParserInternal : MonoBehaviour
             FileError.text = "Error: Unknown File Type:" + getFileType(sourceInput);
 
             error.filePath = sourceInput;
-            // The error object is added to the previous file's methods. With an empty Files list,
-            // Last() throws.
-            Files.Last().methods.Add(error);
 
-            // Write the file out as Json format for GD2
-            saveObject(finalFileName);
+            // Write the error out as Json format for GD2, apart from the files parsed before it
+            MicroscopeParser.tools.writeafile(finalFileName, JsonConvert.SerializeObject(new List<ClassMethodObject> { error }, Formatting.Indented), false);
             return;
         }
 
@@ -1469,9 +1466,9 @@ public class MicroscopeParserInternal : MonoBehaviour
             if (home != null)
             {
                 char thisChar = input[j];
-                // squigMode is only true right after a newline or a closing ']' at depth zero, so
-                // only leading spaces and tabs are collected as indentation; the first other
-                // character ends the run and is then handled normally.
+                // squigMode is only true right after a newline, so only leading spaces and tabs are
+                // collected as indentation; the first other character ends the run and is then
+                // handled normally.
                 if(squigMode)
                 {
                     if(thisChar==' '||thisChar=='\t')
@@ -1570,8 +1567,8 @@ public class MicroscopeParserInternal : MonoBehaviour
                     lineCount++;
                     // read the indentation of the next line
                     squigMode = true;
-                    // Blank lines produce no branch.
-                    if (chunk != "")
+                    // Blank lines, and the spaces that end a line, produce no branch.
+                    if (chunk.Trim() != "")
                     {
                         // skipSemi is never set in this method, so this branch cannot run here. It
                         // would attach the line to home and not move home.
@@ -1756,12 +1753,9 @@ public class MicroscopeParserInternal : MonoBehaviour
                         }
 
                         arrayBracketCount--;
-                        // The outer list's line stays home, so the next statement is its sibling.
-                        if (arrayBracketCount == 0)
-                        {
-                            squigMode = true;
-                        }
-                        else
+                        // The outer list's line stays home, so the next statement is its sibling;
+                        // the rest of the line goes on at the line's own indentation.
+                        if (arrayBracketCount > 0)
                         {
                             home = home.parent;
                         }

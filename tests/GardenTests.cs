@@ -138,7 +138,7 @@ public class GardenTests : Fresh
 	{
 		Write("p/a/tool.py", Tool);
 		Write("p/Shapes.cs", Shapes);
-		Write("p/README.md", "notes\n");
+		Write("p/a/b/README.md", "notes\n");
 		Load(0);
 		MicroscopeParserInternal mpi = Parser;
 		mpi.sourceInputField.text = Path.Combine(Dir, "p");
@@ -150,6 +150,8 @@ public class GardenTests : Fresh
 		Assert.Equal(new[] { "Parsing Complete:", "4 Total Files Located", "0 Files Previously Analyzed", "4 Total Files Analyzed", "2 Source Code Logic Files Validated" }, sign.Take(5));
 		// Both routes count each line read (25 of Shapes.cs, 6 of tool.py) and each part made.
 		Assert.Equal(new[] { "31 Lines of Code Analyzed", "21 Unique Objects Found and cross-referenced" }, sign.Skip(5).Take(2));
+		// README.md, listed first, is written out as an unknown file.
+		Assert.Contains("Unrecognized file extension: md", File.ReadAllText(mpi.finalFileName));
 		NoErrors();
 	}
 

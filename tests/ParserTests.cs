@@ -57,8 +57,8 @@ public class ParserTests : Fresh
 	}
 
 	// Includes and defines are one line each; a class after other parts goes under "global"; statements
-	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line, and a list's
-	// line holds its elements.
+	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line, a list's
+	// line holds its elements, and what follows a list on its line stands beside it.
 	[Theory]
 	[InlineData("Cart.cs", CSharp, "Add,Log", "Cart.cs(Shop(Cart(int count, public void Add(int n)>Log(count += n, Log()>Log), void Log()(Console.WriteLine(count)))))")]
 	[InlineData("Cart.java", "package shop;\nimport java.util.Vector;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log", "Cart.java(package shop, import java.util.Vector, global(Cart(int count, void add(int n)>log(count += n, log()>log), void log()(System.out.println(count)))))")]
@@ -66,7 +66,7 @@ public class ParserTests : Fresh
 	[InlineData("calc.c", "#include <stdio.h>\n#include <string.h>\nint add(int a, int b) {\n\treturn a + b;\n}\nint twice(int x) {\n\treturn add(x, x);\n}\nint main() {\n\tprintf(\"%d\", twice(2));\n\treturn 0;\n}\n", "add,twice,main", "calc.c(#include <stdio.h>, #include <string.h>, int add(int a, int b)(return a + b), int twice(int x)>add(return add(x, x)>add), int main()(printf(\"%d\", twice(2)), return 0))")]
 	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log", "cart.py(import os, add(n):(total = n + 1, log(total)), log(t):(print(t)))")]
 	[InlineData("stack.py", "import asyncore\n\nclass Stack:\n    def __init__(self):\n        self.items = []\n        self.seen = {}\n        self.size = 0\n", "__init__", "stack.py(import asyncore, global(Stack(__init__(self):(self.items = [], self.seen =, self.size = 0))))")]
-	[InlineData("list.py", "def build():\n    x = [\n        1,\n        2\n    ]\n    y = [3,\n        4]\n    return len(x)\n", "build", "list.py(build():(x =(1,, 2), y =(3,, 4), return len(x)))")]
+	[InlineData("list.py", "def build():\n    x = [\n        1,\n        2\n    ]\n    y = [3,\n        4]\n    z = x[0] + x[1]  \n    return len(x)\n", "build", "list.py(build():(x =(1,, 2), y =(3,, 4), z = x(0), + x(1), return len(x)))")]
 	public void ViewerShowsTheFilesParts(string name, string text, string functions, string shape)
 	{
 		Load(1);
