@@ -200,7 +200,9 @@ public class ParserPHP
 
 
 
-        if (newObject.contents.FirstWord() == "class")
+        // SpelunkForClasses has typed each class and rewritten it to "class Namespace.Class"; a
+        // statement such as "$class = 1" is no class.
+        if (ob.type == branchType.classs)
         {
             foundClass = true;
 
@@ -276,15 +278,15 @@ public class ParserPHP
 
 
     /// <summary>
-    /// The class name is the last word before the first ':' or, with no ':', the last word of the
-    /// line. For example, "class Foo : Bar" gives "Foo".
+    /// The class name is the last word before the first ':' or, with no ':', the last word before
+    /// "extends" or "implements". For example, "class Foo : Bar" and "class Foo extends Bar" give "Foo".
     /// </summary>
     string extractClassName(string theLine)
     {
         string result = "";
         if (theLine.IndexOf(':') == -1)
         {
-            result = theLine.LastWord();
+            result = theLine.Split(new string[] { " extends ", " implements " }, StringSplitOptions.None)[0].LastWord();
         }
         else
         {
@@ -356,15 +358,16 @@ public class ParserPHP
     }
 
     /// <summary>
-    /// Does nothing until a class has been seen. A branch whose text holds the word "class" is
+    /// Does nothing unless the file has a class. A block whose header declares a class is
     /// rewritten to "class Namespace.Class", typed as a class and not descended into. Any other
-    /// branch becomes a container and the recursion continues into it.
+    /// block becomes a container and the recursion continues into it; statements and defines keep
+    /// their type.
     /// </summary>
     void SpelunkForClasses(ObjectBranch branch)
     {
         if (foundClass)
         {
-            if (branch.contents.ContainsWord("class"))
+            if (branch.type == branchType.container && MicroscopeParser.tools.DetectClassDeclaration(branch.contents))
             {
                 //all classes are now or should be declared with a long string.
                 string newClassName = climbForLongName(branch);
@@ -372,7 +375,7 @@ public class ParserPHP
                 branch.type = branchType.classs;
                 return;
             }
-            else
+            else if (branch.type != branchType.line && branch.type != branchType.define)
             {
                 branch.type = branchType.container;
             }
@@ -456,6 +459,8 @@ public class ParserPHP
 
         bool isSquareBracketOpen = false;
         bool isImmortalCommentOpen = false;
+        bool isLineCommentOpen = false;
+        bool isBlockCommentOpen = false;
 
         List<string> otherIncludeTags = new List<string>();
 
@@ -473,6 +478,27 @@ public class ParserPHP
         for (i = 0; i < letters.Length; i++)
         {
             char character = letters[i];
+
+            // A '#' line is gathered whole and a "//" or "/*" comment is skipped, so quotes, braces
+            // and semicolons in them open and end nothing. Newlines still count.
+            if (isImmortalCommentOpen && character != '\n')
+            {
+                chunk += character;
+                continue;
+            }
+            if ((isLineCommentOpen && character != '\n') || isBlockCommentOpen)
+            {
+                if (character == '\n') lineNumber++;
+                if (character == '/' && letters[i - 1] == '*') isBlockCommentOpen = false;
+                continue;
+            }
+            isLineCommentOpen = false;
+            if (character == '/' && i + 1 < letters.Length && (letters[i + 1] == '/' || letters[i + 1] == '*') && !containsOpenQuote && !containsClosedQuote)
+            {
+                isLineCommentOpen = letters[i + 1] == '/';
+                isBlockCommentOpen = letters[++i] == '*';
+                continue;
+            }
 
             // Inside a string, each backslash toggles the escape flag, so a doubled backslash
             // leaves no escape pending.
@@ -582,8 +608,7 @@ public class ParserPHP
                     {
                         // "#if", "#region" and "include" open a nested branch. "#else" and "#elif"
                         // climb up and open a sibling. "#endif" and "#endregion" climb up. The
-                        // rest become leaves. When nothing matches, the chunk is kept and the
-                        // directive flag stays set.
+                        // rest become leaves.
                         if (chunk.TrimAndReduce().IndexOf("#if") == 0)
                         {
                             ObjectBranch newBranch = new ObjectBranch();
@@ -725,7 +750,10 @@ public class ParserPHP
                             chunk = "";
                             continue;
                         }
-
+                        // Any other '#' line is a comment, and is dropped.
+                        isImmortalCommentOpen = false;
+                        chunk = "";
+                        continue;
                     }
                 }
                 // Tracking parenthesis depth keeps the ';' inside a header such as for(;;) from
@@ -780,12 +808,16 @@ public class ParserPHP
                     endBranch.lineNumber = lineNumber;
                     chunk = "";
                     spider.children.Add(endBranch);
+                    // Seen here, so that ExpandClassnames, which runs before the flattening, types the classes.
+                    foundClass = foundClass || MicroscopeParser.tools.DetectClassDeclaration(endBranch.contents);
 
                     spider = endBranch;
                 }
                 else if (letters[i] == '}')
                 {
-                    spider = spider.parent;
+                    // An unmatched brace leaves the root as it is.
+                    if (spider.parent != null)
+                        spider = spider.parent;
                     chunk = "";
                 }
                 else

@@ -168,15 +168,16 @@ public class ParserTests : Fresh
 		Assert.Equal(php.methods.Count, JsonConvert.DeserializeObject<List<ClassMethodObject>>(File.ReadAllText(Path.Combine(Dir, "out.json"))).Count);
 	}
 
-	// A function, a class and a call outside both: each part stands once, under its real parent.
+	// A function, a statement, a class and a call outside them: each part stands once, under its real
+	// parent; comments are no code, and a class is named by its own name.
 	[Fact]
 	public void PhpParserGivesTheFilesTree()
 	{
-		string path = Write("till.php", "<?php\nfunction total($a) { return $a + 1; }\nclass Till { function pay() { return total(2); } }\necho total(3);\n");
+		string path = Write("till.php", "<?php\n// it's the total {\nfunction total($a) { return $a + 1; } // ends }\n/* don't } */\n# it's\n$class = 1;\nfinal class Till extends Base implements Shop { function pay() { return total(2); } }\necho total(3);\n");
 		ParserPHP php = new ParserPHP(path, Dir, Path.Combine(Dir, "out.json"));
 		php.TreeBuilder(File.ReadAllText(path));
 		AssertTree(php.methods);
-		Assert.Equal("till.php(<?php function total($a)(return $a + 1), global(Till(function pay()>total(return total(2)>total))), echo total(3)>total)", Shape(php.methods));
+		Assert.Equal("till.php(<?php function total($a)(return $a + 1), $class = 1, global(Till(function pay()>total(return total(2)>total))), echo total(3)>total)", Shape(php.methods));
 	}
 
 	[Fact]
