@@ -276,7 +276,7 @@ public class ParserCPP
 		if(CustomExtensions.StringExtension.FirstWord(branch.contents) == "namespace")
 		{TTTTT(705,"" );
 			
-			string temp =CustomExtensions.StringExtension.TrimAndReduce(branch.contents).Substring("namespace".Length + 1);
+			string temp =CustomExtensions.StringExtension.TrimAndReduce(branch.contents).Substring("namespace".Length).Trim();
 			
 			branch.branchTypeAsString = "namespace";
 			
@@ -371,9 +371,8 @@ public class ParserCPP
 			{
 				int index = parent.contents.IndexOf("namespace");
 
-				// Takes the text after "namespace " as the name; this assumes at least one
-				// character follows the keyword.
-				tempNamespaceName =  CustomExtensions.StringExtension.TrimAndReduce(parent.contents.Substring(index+ "namespace".Length + 1));
+				// Takes the text after "namespace" as the name; an anonymous namespace has none.
+				tempNamespaceName =  CustomExtensions.StringExtension.TrimAndReduce(parent.contents.Substring(index+ "namespace".Length));
 				
 				break;
 			}
@@ -407,8 +406,9 @@ public class ParserCPP
 		TTTTT(840,"" );
 
 		// Once a branch is recognised as a class, its children are not searched, so nested classes
-		// keep their original contents.
-		if(CustomExtensions.StringExtension.ContainsWord(branch.contents, "class"))
+		// keep their original contents. A template's parameter list ("template<class T>") declares
+		// no class, so only the text after it counts.
+		if(CustomExtensions.StringExtension.ContainsWord(branch.contents.StartsWith("template") ? branch.contents.Substring(branch.contents.IndexOf('>') + 1) : branch.contents, "class"))
 		{
 			string longName = climbForLongName(branch);
 			// Rewrites the contents as "class Namespace.Name"; GenerateObjectWithParentID later
@@ -500,6 +500,16 @@ public class ParserCPP
 					chunk += currentCharacter.ToString();
 					continue;
 				}
+			}
+
+			// A comment is passed over, its line ends counted, so nothing in it reaches the tree.
+			if(!inApostrophe && !inQuote && currentCharacter == '/' && i + 1 < inputData.Length && (inputData[i + 1] == '/' || inputData[i + 1] == '*'))
+			{
+				int end = inputData[i + 1] == '/' ? input.IndexOf('\n', i) : input.IndexOf("*/", i + 2);
+				end = end == -1 ? inputData.Length : inputData[i + 1] == '/' ? end : end + 2;
+				currentLineNumber += input.Substring(i, end - i).Split('\n').Length - 1;
+				i = end - 1;
+				continue;
 			}
 
 			if(currentCharacter == '\'')
@@ -869,6 +879,22 @@ public class ParserCPP
 							chunk = "";
 							continue;
 						}
+
+						//-------------------------
+						//any other (#pragma...)
+						//-------------------------
+						if(CustomExtensions.StringExtension.TrimAndReduce(chunk).IndexOf("#") == 0)
+						{
+							ObjectBranch newOne = new ObjectBranch();
+							newOne.parent = current;
+							newOne.type = branchType.define;
+							newOne.lineNumber = currentLineNumber;
+							newOne.contents = CustomExtensions.StringExtension.TrimAndReduce(chunk);
+							current.children.Add(newOne);
+							inPreProcessorInstruction = false;
+							chunk = "";
+							continue;
+						}
 					}
 				}//NEW LINE
 				
@@ -1051,9 +1077,9 @@ public class ParserCPP
 
             int parentID = passedInLine.parentID;
 
-            // Collects every ancestor from the nearest parent up to the root, so the last entry is
-            // the file root, the one before it is the top-level container and the one before that
-            // is the next level down.
+            // Collects every ancestor but namespaces from the nearest parent up to the root, so the
+            // last entry is the file root, the one before it is the top-level container and the one
+            // before that is the next level down.
             while (parentID != -1)
             {
 
@@ -1064,7 +1090,10 @@ public class ParserCPP
 
                 parent = methods[parentID];
 
-                namespaceParents.Add(parent);
+                // Namespaces below the root, the synthetic "global" one too, are passed over, so a
+                // class stays second from the top whether or not a namespace holds it.
+                if(parent.branchTypeAsString != "namespace" || parent.parentID == -1)
+                	namespaceParents.Add(parent);
 
 	            parentID = parent.parentID;
 

@@ -56,13 +56,15 @@ public class ParserTests : Fresh
 		return parts.Where(p => p.branchTypeAsString == "function").Select(p => p.simpleFunctionName.Trim()).ToArray();
 	}
 
-	// Includes and defines are one line each; a class after other parts goes under "global"; statements
+	// Includes, defines and other directives are one line each; a class after other parts goes under
+	// "global", one in an unnamed namespace does not; a template's "class T" makes no class; statements
 	// outside a class are lines that link calls; Python's empty "[]" and "{}" end no line, and a list's
 	// line holds its elements.
 	[Theory]
 	[InlineData("Cart.cs", CSharp, "Add,Log", "Cart.cs(Shop(Cart(int count, public void Add(int n)>Log(count += n, Log()>Log), void Log()(Console.WriteLine(count)))))")]
 	[InlineData("Cart.java", "package shop;\nimport java.util.Vector;\nclass Cart {\n\tint count;\n\tvoid add(int n) {\n\t\tcount += n;\n\t\tlog();\n\t}\n\tvoid log() {\n\t\tSystem.out.println(count);\n\t}\n}\n", "add,log", "Cart.java(package shop, import java.util.Vector, global(Cart(int count, void add(int n)>log(count += n, log()>log), void log()(System.out.println(count)))))")]
 	[InlineData("box.cpp", "#define MAX 3\nclass Box\n{\n\tvoid Run()\n\t{\n\t\tgo();\n\t}\n};\n", "Run", "box.cpp(#define MAX 3, global(Box(void Run()(go()))), , MAX)")]
+	[InlineData("hidden.cpp", "#pragma once\nnamespace\n{\n\tclass Box\n\t{\n\t\tvoid Run()\n\t\t{\n\t\t\tgo();\n\t\t}\n\t};\n}\ntemplate<class T>\nT biggest(T a, T b)\n{\n\treturn a;\n}\n", "Run,biggest", "hidden.cpp(#pragma once, (Box(void Run()(go())), ), template<class T> T biggest(T a, T b)(return a))")]
 	[InlineData("calc.c", "#include <stdio.h>\n#include <string.h>\nint add(int a, int b) {\n\treturn a + b;\n}\nint twice(int x) {\n\treturn add(x, x);\n}\nint main() {\n\tprintf(\"%d\", twice(2));\n\treturn 0;\n}\n", "add,twice,main", "calc.c(#include <stdio.h>, #include <string.h>, int add(int a, int b)(return a + b), int twice(int x)>add(return add(x, x)>add), int main()(printf(\"%d\", twice(2)), return 0))")]
 	[InlineData("cart.py", "import os\n\ndef add(n):\n    total = n + 1\n    log(total)\n\ndef log(t):\n    print(t)\n", "add,log", "cart.py(import os, add(n):(total = n + 1, log(total)), log(t):(print(t)))")]
 	[InlineData("stack.py", "import asyncore\n\nclass Stack:\n    def __init__(self):\n        self.items = []\n        self.seen = {}\n        self.size = 0\n", "__init__", "stack.py(import asyncore, global(Stack(__init__(self):(self.items = [], self.seen =, self.size = 0))))")]
@@ -171,6 +173,20 @@ public class ParserTests : Fresh
 		php.TreeBuilder(File.ReadAllText(path));
 		AssertTree(php.methods);
 		Assert.Equal("till.php(<?php function total($a)(return $a + 1), global(Till(function pay()>total(return total(2)>total))), echo total(3)>total)", Shape(php.methods));
+	}
+
+	// The text as it is: comments change nothing but the line count, and a part in a method has its class and method as lineage.
+	[Fact]
+	public void CppParserGivesTheFilesTree()
+	{
+		string path = Write("box.cpp", "// Box's parts {\nclass Box\n{\n\t/* Run's; }\n\t*/\n\tvoid Run()\n\t{\n\t\tgo();\n\t}\n};\n");
+		ParserCPP cpp = new ParserCPP(path);
+		cpp.TreeBuilder(File.ReadAllText(path));
+		AssertTree(cpp.methods);
+		Assert.Equal("box.cpp(global(Box(void Run()(go()))), )", Shape(cpp.methods));
+		ClassMethodObject go = cpp.methods.Single(m => m.contents == "go()");
+		Assert.Equal(8, go.lineNumber);
+		Assert.Equal("Box.Run", go.lineage);
 	}
 
 	[Fact]
