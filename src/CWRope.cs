@@ -126,9 +126,9 @@ public class CWRope : MonoBehaviour {
 			go.GetComponent<MeshRenderer>().material = RopeMaterial;
 			MeshFilter mf = go.GetComponent<MeshFilter>();
 			MeshBuilder mb = new MeshBuilder(6);
-			// Each chunk starts at life*j but runs to the end of the path, so later chunks overlap
-			// earlier ones.
-			for(int i = (life*j); i <Points.Count-1; i++) {
+			// Each chunk runs from point life*j to the next chunk's start; the last one runs to the
+			// end of the path.
+			for(int i = (life*j); i <(j < mesh-1 ? life*(j+1) : Points.Count-1); i++) {
 				Vector3 p0 = Points[i];
 				Vector3 p1 = Points[i+1];
 				// Colour i is applied to the segment from point i to point i+1; with fewer colours
@@ -149,9 +149,7 @@ public class CWRope : MonoBehaviour {
 			}
 			mf.mesh = mb.CreateMesh();
 			if(useMeshCollider) {
-				// This expects a MeshCollider on the new object, but only a MeshFilter and
-				// MeshRenderer are added.
-				go.GetComponent<MeshCollider>().sharedMesh = mf.mesh;
+				go.AddComponent<MeshCollider>().sharedMesh = mf.mesh;
 			}
 			Vector3[] poopies = mf.mesh.vertices;
 			
@@ -182,7 +180,7 @@ public class CWRope : MonoBehaviour {
 			go.GetComponent<MeshRenderer>().material = RopeMaterial;
 			MeshFilter mf = go.GetComponent<MeshFilter>();
 			MeshBuilder mb = new MeshBuilder(6);
-			for(int i = (life*j); i <Points.Count-1; i++) {
+			for(int i = (life*j); i <(j < mesh-1 ? life*(j+1) : Points.Count-1); i++) {
 				Vector3 p0 = Points[i];
 				Vector3 p1 = Points[i+1];
 				if(Colors != null) {
@@ -200,7 +198,7 @@ public class CWRope : MonoBehaviour {
 			}
 			mf.mesh = mb.CreateMesh();
 			if(useMeshCollider) {
-				go.GetComponent<MeshCollider>().sharedMesh = mf.mesh;
+				go.AddComponent<MeshCollider>().sharedMesh = mf.mesh;
 			}
 			Vector3[] poopies = mf.mesh.vertices;
 			

@@ -425,11 +425,32 @@ public class SimpleNode : MonoBehaviour
                             {
                                 print("<color='white'>searching for : </color>" + findMe2);
                                 string pickASubTreeAndPartID = SearchForObjectMethod(foundObjectType, findMe2);
-                                // Resolving a dotted candidate ends the whole Zipper call. No node
-                                // is built here, and the remaining candidates are skipped.
+                                // A resolved dotted candidate is built in full from the target
+                                // tree, as in the branch without "=".
                                 if (pickASubTreeAndPartID != "")
                                 {
-                                    return;
+                                    string[] fullArray = pickASubTreeAndPartID.Split(',');
+                                    int foundTree = int.Parse(fullArray[0]);
+                                    int foundPart = int.Parse(fullArray[1]);
+
+                                    recursionTransform = AmIRecursive(foundTree, foundPart);
+                                    if (recursionTransform != null)
+                                    {
+                                        print("<color='green'>Recursions!!:</color> \n" + foundTree + "," + foundPart);
+                                        return;
+                                    }
+
+                                    SimpleNode monkeyRoper = CRX.NewSimpleNode();
+                                    monkeyRoper.name = findMe2;
+                                    TransformList.Add(monkeyRoper.transform);
+                                    monkeyRoper.transform.SetParent(transform);
+
+                                    CRX.allItemsInUse.Add(foundTree + "," + foundPart);
+                                    monkeyRoper.treeOffset = foundTree;
+                                    monkeyRoper.classMethodObject = CRX.trees[foundTree].parts[foundPart];
+
+                                    CRX.trees[treeOffset].PhysicsList.Add(monkeyRoper.transform);
+                                    monkeyRoper.StartConstruct();
                                 }
                             }
                         }
@@ -1044,8 +1065,8 @@ public class SimpleNode : MonoBehaviour
 
     /// <summary>
     /// Looks for a variable's type, climbing from this part's parent up to the root. At each level
-    /// the first sibling tagged "variable" decides: a match returns its type, and any other result
-    /// returns "" with no further search.
+    /// the siblings tagged "variable" are searched for the name; the first match returns its type,
+    /// and "" means no scope declares it.
     /// </summary>
     string SearchForLocalObjectType(TreeObject thisTree, int nodeID, string objectName)
     {
@@ -1091,7 +1112,6 @@ public class SimpleNode : MonoBehaviour
                             return leftSide.Substring(0, leftSide.Length - myObjectName.Length).Trim().LastWord();
                         }
                     }
-                    return "";
                 }
             }
 

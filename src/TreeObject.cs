@@ -44,7 +44,8 @@ public class TreeObject
         {
 
             // While X is held, any pair closer than 1 unit is pushed apart by moving node y 10
-            // units away from node i. The loop exits only after a full pass with no close pair.
+            // units away from node i (along x when both share a place). The loop exits only after a
+            // full pass with no close pair.
             float minDistance = 1;
 
             bool canWeBreak = false;
@@ -64,6 +65,10 @@ public class TreeObject
                         {
                             allBreak = false;
                             Vector3 myDistance = (theList[y].position - theList[i].position).normalized;
+                            if (myDistance == Vector3.zero)
+                            {
+                                myDistance = Vector3.right;
+                            }
                             theList[y].position = theList[y].position + myDistance * 10;
                         }
                     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -80,8 +81,9 @@ public class GardenTests : Fresh
 		Assert.Equal("Done! -- Files: 2 Trees:" + Cr.nodes.Count, mpi.statusMessage.text);
 		Assert.Equal(new[] { "serve():" }, Roots(Doc("tool.py").transform));
 		Assert.Equal(ShapesRoots, Roots(Doc("Shapes.cs").transform));
-		// Area's call grows Twice's tree under its line; Fact's call to itself stops at Fact; s.Twice finds Square's Twice.
+		// Area's calls grow Twice's tree under their lines, s.Twice through Square; Fact's call to itself stops at Fact.
 		Assert.Equal("int Twice(int a)", Line("side = Twice(side)").transform.GetChild(1).GetComponent<SimpleNode>().classMethodObject.contents);
+		Assert.Equal("int Twice(int a)", Line("side = s.Twice(side)").transform.GetChild(1).GetComponent<SimpleNode>().classMethodObject.contents);
 		Assert.Same(Root("int Fact(int n)").transform, Line("n = Fact(n - 1)").recursionTransform);
 		Assert.Contains(EngineHost.Log, l => l.Contains("Target Method found: Square.Twice"));
 		NoErrors();
@@ -253,7 +255,7 @@ public class GardenTests : Fresh
 	[Fact]
 	public void TrimsHideLeafSignsUsedRootsAndShortTreesAndRecursionShows()
 	{
-		Garden("Main.cs", "class Program\n{\n\tvoid Main()\n\t{\n\t\tSquare q = new Square();\n\t\tq.Fact(2);\n\t}\n}\n");
+		Garden("Main.cs", "class Program\n{\n\tvoid Main()\n\t{\n\t\tProgram p = new Program();\n\t\tSquare q = new Square();\n\t\tq.Fact(2);\n\t}\n}\n");
 		ClassReconstructor cr = Cr;
 		cr.trim3DTextByWeight();
 		Assert.All(Nodes, n => Assert.Equal(n.transform.childCount > 1, n.mySign.gameObject.activeSelf));
@@ -267,7 +269,7 @@ public class GardenTests : Fresh
 		cr.HideRecursion();
 		Assert.False(link.gameObject.activeSelf);
 
-		// Twice is grown inside Area and Fact through q.Fact in Main, so their own trees go; then every tree under height 3.
+		// Twice is grown inside Area and Fact through q.Fact in Main (q declared after p), so their own trees go; then every tree under height 3.
 		string[] roots = ShapesRoots.Concat(new[] { "serve():" }).ToArray();
 		cr.trim3DForrest();
 		Assert.Equal(new[] { true, false, false, true }, roots.Select(r => Root(r).gameObject.activeSelf));
@@ -357,6 +359,21 @@ public class GardenTests : Fresh
 		cr.computerMode();
 		Assert.False(Folder("sub").transform.GetChild(0).gameObject.activeSelf);
 		Assert.False(Folder("sub").GetComponent<BoxCollider>().enabled);
+
+		// A long rope, straight or sprayed, is split into chunks holding each of its 2999 segments once (4 sides of 6
+		// vertices), each chunk with its collider.
+		List<Vector3> path = Enumerable.Range(0, 3000).Select(i => new Vector3(i, 0f, 0f)).ToList();
+		foreach (bool spray in new[] { false, true })
+		{
+			CWRope rope = Object.Instantiate(cr.ropePrefab);
+			rope.useMeshCollider = true;
+			if (spray) rope.setPointsSprayOut(path);
+			else rope.setPoints(path);
+			MeshFilter[] chunks = rope.GetComponentsInChildren<MeshFilter>();
+			Assert.Equal(2, chunks.Length);
+			Assert.Equal(2999 * 4 * 6, chunks.Sum(m => m.mesh.vertices.Length));
+			Assert.All(chunks, m => Assert.Same(m.mesh, m.GetComponent<MeshCollider>().sharedMesh));
+		}
 		NoErrors();
 	}
 }
