@@ -1705,8 +1705,8 @@ public class ClassReconstructor : MonoBehaviour {
     while (currentFileOffset != -1)
     {
       yield return null;
-      // With no FileNode objects, hopper is empty and this index throws on the first pass.
-      FileMasterObject fmo = hopper[currentFileOffset].GetComponent<FileMasterObject>();
+      // With no FileNode objects there is nothing to build, and the first pass ends the walk.
+      FileMasterObject fmo = hopper.Length > 0 ? hopper[currentFileOffset].GetComponent<FileMasterObject>() : null;
       // Only a file box with no tree yet (its icon and line) grows one, so earlier folders keep theirs.
       if (fmo && fmo.transform.childCount == 2)
       {
@@ -1719,7 +1719,7 @@ public class ClassReconstructor : MonoBehaviour {
       }
 
       currentFileOffset++;
-      if (currentFileOffset == hopper.Length)
+      if (currentFileOffset >= hopper.Length)
       {
         yield return null;
         currentFileOffset = -1;

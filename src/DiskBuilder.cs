@@ -16,14 +16,14 @@ public class DiskBuilder : MonoBehaviour
 
     /// <summary>
     /// Builds a flat fan: a centre vertex plus howManyDots + 1 rim points. The first and last rim
-    /// points share an angle, which closes the ring. With howManyDots 4, the rim sits at 0°, 90°,
-    /// 180°, 270° and 360°.
+    /// points share an angle, which closes the ring. With newStart 0 and howManyDots 4, the rim sits
+    /// at 0°, 90°, 180°, 270° and 360°.
     /// </summary>
     public void createDisk(float newStart, float newRadius, float heightModifier, int howManyDots)
     {
 
         myRadius = newRadius;
-        whatStart = 0f;
+        whatStart = newStart;
 
         List<Vector3> verts = new List<Vector3>();
         List<int> tris = new List<int>();

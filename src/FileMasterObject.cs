@@ -61,7 +61,7 @@ public class FileMasterObject : MonoBehaviour {
 		}
 		else
 		{
-			signage.text = MyFileObject.ShortFileName;
+			signage.text = fakeName;
 		}
 		float ex = fakeSize;
 

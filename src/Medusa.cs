@@ -106,7 +106,7 @@ public class Medusa : MonoBehaviour {
 				childrenMatch = CompareTwoTransforms(t1.GetChild(i), t2.GetChild(i));
 				if (!childrenMatch)
 				{
-					AddRope(t1.GetChild(i).position, t2.GetChild(i).position);
+					AddRope(t1.position, t2.position);
 					return false;
 				}
 			}
