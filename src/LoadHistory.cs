@@ -105,10 +105,7 @@ public class LoadHistory : MonoBehaviour {
             return;
         }
 
-        if (ThisRetraceFilePath.Contains(".gdb"))
-        {
-            isGDBThreaded = true;
-        }
+        isGDBThreaded = ThisRetraceFilePath.Contains(".gdb");
         
 
         sel = selectionbox.gameObject.GetComponent<Selection>();
@@ -558,8 +555,8 @@ public class LoadHistory : MonoBehaviour {
     public void stepBackward()
     {
         pauseHistory();
-        // Stops at the first entry. The lookup below does not check the list length, unlike
-        // goForwardOnce.
+        // Stops at the first entry. As in goForwardOnce, nothing is looked up past the end of
+        // the node list.
         if (slider.value - 1 < 1)
         {
             slider.value = slider.minValue;
@@ -567,6 +564,10 @@ public class LoadHistory : MonoBehaviour {
         else
         {
             slider.value = slider.value - 1;
+        }
+        if (slider.value - 1 >= lineToNodeList.Count)
+        {
+            return;
         }
 
         Transform theAgent = lineToNodeList[(int)slider.value - 1];
@@ -778,10 +779,9 @@ public class LoadHistory : MonoBehaviour {
                     theCommentString = theLine.Substring(numbersOnly);
                 }
 
-                // Throws if the first word is not an integer. The GDB path builds lines as "time
-                // Thread: id", whose first word can be a decimal time, so that format can throw
-                // here.
-                int theNumber = int.Parse(theNumberString);
+                // The first word is read as a number, so a decimal such as "12.5" counts as line
+                // 12.
+                int theNumber = (int)Double.Parse(theNumberString);
 
                 // Trace line numbers are taken as one-based and CRX.parts line numbers as
                 // zero-based, so trace line 12 becomes 11 before the search.

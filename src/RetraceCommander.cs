@@ -64,6 +64,7 @@ public class RetraceCommander : MonoBehaviour
         List<int> curlyLineNumbers = new List<int>();
         string output = "";
         bool wVar = false;
+        int depth = 0;
         for (int a = 0; a < lines.Length; a++)
         {
             bool foundOne = false;
@@ -97,7 +98,17 @@ public class RetraceCommander : MonoBehaviour
             }
             if (wVar == true)
             {
-                if (thisLine.IndexOf(":") > -1)
+                // The header ends at the first ':' outside brackets, so annotated parameters
+                // on the header's lines are passed over.
+                bool headerEnds = false;
+                for (int b = 0; b < thisLine.Length && !headerEnds; b++)
+                {
+                    char c = thisLine[b];
+                    if (c == '(' || c == '[' || c == '{') depth++;
+                    if (c == ')' || c == ']' || c == '}') depth--;
+                    if (c == ':' && depth == 0) headerEnds = true;
+                }
+                if (headerEnds)
                 {
                     wVar = false;
                     string spaces = firstSpaces(lines[a + 1]);
@@ -123,13 +134,13 @@ public class RetraceCommander : MonoBehaviour
         PlayerPrefs.SetString("LastRetrace", retraceFile);
         RetraceFilePath.text = retraceFile;
         string retraceFileInjection = MPI.RetraceInjectionPy.text;
-        retraceFileInjection = retraceFileInjection.Replace("[[RetraceDataFilePath]]", retraceDataFolder);
+        retraceFileInjection = retraceFileInjection.Replace("[[RetraceDataFilePath]]", retraceDataFolder.Replace("\\", "\\\\"));
         string srcFolder = new System.IO.DirectoryInfo(MPI.currentFilepath).Parent.FullName;
         System.IO.Directory.CreateDirectory(codeWalkerFolder + "python");
         MicroscopeParser.tools.writeafile(codeWalkerFolder + "python" + System.IO.Path.DirectorySeparatorChar + "codewalker.py", retraceFileInjection, true);
         
         header += "import sys\n";
-        header += "sys.path.append(\"" + codeWalkerFolder + "python" + System.IO.Path.DirectorySeparatorChar + "\")\n";
+        header += "sys.path.append(\"" + (codeWalkerFolder + "python" + System.IO.Path.DirectorySeparatorChar).Replace("\\", "\\\\") + "\")\n";
         header += "from codewalker import TTTTT\n\n";
         theFileContents = header + theFileContents; //put it at the top to keep line numbers consistent
         MicroscopeParser.tools.writeafile(crFilePath, theFileContents, false);

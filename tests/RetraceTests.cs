@@ -39,6 +39,16 @@ public class RetraceTests : Fresh
 		return Object.FindObjectOfType<Selection>().selectedNode;
 	}
 
+	// Runs an instrumented copy with python3 and gives what it printed.
+	static string RunPython(string copy)
+	{
+		Process run = Process.Start(new ProcessStartInfo("python3", "\"" + copy + "\"") { RedirectStandardOutput = true });
+		bool ended = run.WaitForExit(10000);
+		if (!ended) run.Kill();
+		Assert.True(ended);
+		return run.StandardOutput.ReadToEnd().Trim();
+	}
+
 	[Fact]
 	public void InstrumentedPythonCopyRunsAndItsTraceReplaysOverTheTree()
 	{
@@ -50,17 +60,20 @@ public class RetraceTests : Fresh
 		string copy = Directory.GetFiles(Dir, "calc_T_*.py").Single();
 		Assert.Contains("def add(a, b):\n    TTTTT()\n    return a + b\n", File.ReadAllText(copy));
 
-		Process run = Process.Start(new ProcessStartInfo("python3", "\"" + copy + "\"") { RedirectStandardOutput = true });
-		bool ended = run.WaitForExit(10000);
-		if (!ended) run.Kill();
-		Assert.True(ended);
-		Assert.Equal("6", run.StandardOutput.ReadToEnd().Trim());
+		Assert.Equal("6", RunPython(copy));
 		Assert.Equal("8 twice\n4 add\n", File.ReadAllText(rc.RetraceFilePath.text));
 
 		LoadHistory lh = Replay(rc, rc.RetraceFilePath.text);
 		Assert.Equal(new[] { "twice(x):", "add(a, b):" }, Names(lh));
 		Assert.Equal("y = add(x, x)", lh.lineToNodeList[1].parent.name);
 		Assert.Equal("twice(x):", Selected().name);
+
+		// A signature over two lines with annotated parameters gets the call in its body.
+		rc = Parsed(Write("sig.py", "def add(a: int,\n        b: int) -> int:\n    return a + b\n\nprint(add(1, 2))\n"));
+		rc.AutoGenerate();
+		copy = Directory.GetFiles(Dir, "sig_T_*.py").Single();
+		Assert.Contains("        b: int) -> int:\n    TTTTT()\n    return a + b\n", File.ReadAllText(copy));
+		Assert.Equal("3", RunPython(copy));
 	}
 
 	[Fact]
@@ -122,12 +135,27 @@ public class RetraceTests : Fresh
 		Assert.Equal("Entry 1 of 3", lh.readout.text);
 		Assert.Equal(1, lh.lineToNodeList[1].GetComponent<Node>().hitCount);
 		Assert.Equal(3, lh.slider.maxValue);
+
+		// The same retracer reading a gdb log and then this trace again reads the trace's plain records.
+		lh.ThisRetraceFilePath = Write("run.gdb", "* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calc\" twice (x=3) at calc.py:8\n");
+		lh.LoadLocalRetraceFile();
+		Assert.Equal(new[] { "8 Thread: 0x7ffff7dd2740" }, lh.lines);
+		lh.ThisRetraceFilePath = trace;
+		lh.LoadLocalRetraceFile();
+		Assert.Equal(4, lh.lines.Count);
 	}
 
 	[Fact]
 	public void SampleTraceFromResourcesLoadsAndSteps()
 	{
-		LoadHistory lh = Replay(Parsed(Write("calc.py", Calc)), "");
+		// Before a file is parsed there are no nodes, and a step back stays on the first entry.
+		Load(1);
+		LoadHistory lh = Replay(Object.FindObjectOfType<RetraceCommander>(), "");
+		lh.LoadOneHistory();
+		lh.stepBackward();
+		Assert.Equal(1, lh.slider.value);
+
+		lh = Replay(Parsed(Write("calc.py", Calc)), "");
 		lh.LoadOneHistory();
 		Assert.Equal("Entry 1 of 5", lh.readout.text);
 		Assert.Equal("1", lh.RangeStart.text);
@@ -138,12 +166,13 @@ public class RetraceTests : Fresh
 	}
 
 	// A plain record "L comment" goes to the last part numbered at or below L - 1 (a C part is numbered by
-	// its '{' or ';' line); a gdb log (".gdb" in the name) keeps its "*" thread rows as "line Thread: id"
-	// and its "%" rows under the last row's line and thread.
+	// its '{' or ';' line; a decimal L by its whole part); a gdb log (".gdb" in the name) keeps its "*"
+	// thread rows as "line Thread: id" and its "%" rows under the last row's line and thread.
 	[Theory]
 	[InlineData("run.txt", "header\n4 a\n\n5 b\n", "int add(int a, int b)|return a + b", "a|b")]
 	[InlineData("one.txt", "3 a", "#include <stdio.h>", "a")]
 	[InlineData("end.txt", "20 z", "return 0", "z")]
+	[InlineData("dec.txt", "4.5 a", "int add(int a, int b)", "a")]
 	[InlineData("run.gdb", "Breakpoint 1, main () at calc.c:12\n  Id   Target Id                                Frame \n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" main () at calc.c:12\n\n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" twice (x=3) at calc.c:7\n% y=6\n* 1    Thread 0x7ffff7dd2740 (LWP 1674) \"calcg\" add (a=3, b=3) at calc.c:4\n",
 		"int main()|int twice(int x)|int twice(int x)|int add(int a, int b)", "Thread: 0x7ffff7dd2740|Thread: 0x7ffff7dd2740|% y=6\t0x7ffff7dd2740|Thread: 0x7ffff7dd2740")]
 	public void TraceRecordsGoToTheirNodes(string name, string trace, string nodes, string comments)
