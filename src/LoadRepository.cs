@@ -62,7 +62,7 @@ public class LoadRepository : MonoBehaviour
 		if (Application.isEditor || Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.WindowsPlayer)
 		{
 			var lastLocalArchText = PlayerPrefs.GetString("LastRetrace", "");
-			RetraceFilePath.text = "/git/repos/FBXExporter";
+			RetraceFilePath.text = lastLocalArchText != "" ? lastLocalArchText : "/git/repos/FBXExporter";
 			statusSign.text = "";
 			sel = selectionbox.gameObject.GetComponent<Selection>();
 			pauseHistory();
