@@ -27,9 +27,10 @@ public class SearchListItemMethods : MonoBehaviour
 
     public void Search(string searchString, SearchClassMethods newSearchEngine)
     {
-        // The result list is replaced before the early returns, so a failed lookup still leaves an
-        // empty list and the Find methods do nothing.
+        // The result list and its cursor are reset before the early returns, so a failed lookup still
+        // leaves an empty list and the Find methods do nothing.
         searchResults = new List<Tracking>();
+        currentRResult = 0;
 
         GameObject CrestructorGO = GameObject.FindWithTag("MainCamera");
         if (CrestructorGO == null)
@@ -76,8 +77,6 @@ public class SearchListItemMethods : MonoBehaviour
             return;
         }
 
-        // currentRResult is not reset by Search, so after a re-search with fewer hits it can be
-        // past the end of the list.
         Tracking trk = searchResults[currentRResult];
         Node node = trk.objectToFollow.gameObject.GetComponent<Node>();
 

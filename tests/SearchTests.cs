@@ -71,6 +71,14 @@ public class SearchTests : Fresh
 		Assert.Equal(2, search.resultTracker.transform.childCount);
 		Assert.Equal(2, entry.searchResults.Count);
 
+		// With the second hit deleted, searching again finds one, and Find starts over at it.
+		Click("Canvas/Toolbar/Delete");
+		Click("Canvas/SearchPanel/Results/SearchItem(Clone)/Again");
+		EngineHost.RunFrame();
+		Assert.Single(entry.searchResults);
+		Click("Canvas/SearchPanel/Results/SearchItem(Clone)/Find");
+		Assert.Equal("string label", sel.GetCurrentSelectedNode().name);
+
 		Click("Canvas/SearchPanel/Results/SearchItem(Clone)/Delete");
 		EngineHost.RunFrame();
 		Assert.Equal(0, search.contents.childCount);
