@@ -395,8 +395,8 @@ public class Selection : MonoBehaviour
             // anything to expand into.
             if (selectedNode.gameObject.transform.childCount > 1) // More than 1 extra since the first child is the line to the parent node
             {
-                // Finds the first visible child; if none is visible, the index stays 0 and
-                // selection lands on the line object.
+                // Finds the first visible child; if none is visible, the node is expanded one level
+                // below and selection lands on its first child.
                 for (int i = 1; i < selectedNode.gameObject.transform.childCount; i++)
                 {
                     if (selectedNode.gameObject.transform.GetChild(i).gameObject.activeInHierarchy)
@@ -426,6 +426,11 @@ public class Selection : MonoBehaviour
                     return;
                 }
 
+                if (firstSetTargetIndex == 0)
+                {
+                    selectedNode.ExpandOneLevel();
+                    firstSetTargetIndex = 1;
+                }
 
                 focus();
             }

@@ -119,6 +119,12 @@ public class Viewer2DTests : Fresh
 		Tool("ToggleOne");
 		Assert.True(loop.activeSelf);
 		Assert.Same(area, sel.selectedNode);
+		// Alt+Right on the loop, whose body is hidden, shows the body and selects it.
+		Tap(loop.transform);
+		Assert.False(body.activeSelf);
+		Keys(KeyCode.LeftAlt, KeyCode.RightArrow);
+		Assert.True(body.activeSelf);
+		Assert.Same(body.GetComponent<Node>(), sel.selectedNode);
 	}
 
 	[Fact]
