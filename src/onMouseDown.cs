@@ -24,8 +24,10 @@ public class onMouseDown : MonoBehaviour {
     {
         int youTap = 0; //0 = no tap, 1 = let go, 2 = first tap, 3 = still held
         newTapTarget = null;
-        // Clicks over UI are left to the UI and never reach scene objects.
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+        // Clicks over UI are left to the UI and never reach scene objects. A press begun on a scene
+        // object is still followed over UI, where nothing is hit, so its release is seen there.
+        bool overUI = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject();
+        if (overUI && firstTapTarget == null)
         {
             return;
         }
@@ -41,7 +43,7 @@ public class onMouseDown : MonoBehaviour {
         {
             youTap = (int)mouse.still;
         }
-        if (youTap > 0)
+        if (youTap > 0 && !overUI)
         {
             RaycastHit[] raycastAllHits = Physics.RaycastAll(this.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition));
             float closestDist = Mathf.Infinity;
