@@ -288,9 +288,7 @@ public class ClassReconstructor : MonoBehaviour {
 
   public void hideAlreadyUsedNodes()
   {
-    // This loops over trees.Count but indexes parts, so it assumes at least as many parts as
-    // trees.
-    for (int i = 0; i < trees.Count; i++)
+    for (int i = 0; i < parts.Count; i++)
     {
       if (parts[i].branchTypeAsString == "class")
         AllClasses.Add(parts[i]);

@@ -814,8 +814,7 @@ public class Selection : MonoBehaviour
         }
 
         lockOn = true;
-        // A list with only one node leaves the selection null; lockOn is set either way.
-        if (crm.nodes.Count > 1)
+        if (crm.nodes.Count > 0)
         {
             selectedNode = crm.nodes[0].GetComponent<Node>();
         }

@@ -6,7 +6,7 @@ public class SelectionToggleOneLevelFromHere : MonoBehaviour
 
 	public void xMouseDown()
 	{
-        // Throws if no node is selected, because selectedNode is used without a check.
+        if (sel.selectedNode == null) { return; }
         sel.selectedNode.ToggleOneLevel();
 	}
 
