@@ -78,6 +78,7 @@ public class LoadList : MonoBehaviour {
             }
 
         }
+        www.Dispose();
         
     }
     

@@ -114,8 +114,8 @@ public class TalonObject : MonoBehaviour
            {
               Text text=infoTextObject.GetComponent<Text>();
               // Json.NET builds a List for an IEnumerable target, so the cast holds. A JSON "null"
-              // body leaves parts null.
-              parts = JsonConvert.DeserializeObject<IEnumerable<ClassMethodObject>>(fullData) as List<ClassMethodObject>;
+              // body reads as an empty list.
+              parts = JsonConvert.DeserializeObject<IEnumerable<ClassMethodObject>>(fullData) as List<ClassMethodObject> ?? new List<ClassMethodObject>();
               // in the event of an error, let the user know
               if (parts.Count < 2)
               {
@@ -171,5 +171,6 @@ public class TalonObject : MonoBehaviour
               loadingSign.SetActive(false);
             }
         }
+        www.Dispose();
     }
 }

@@ -54,6 +54,11 @@ public class WebTests : Fresh
 		Assert.True(EngineHost.RunUntil(() => talon.goButton.activeSelf));
 		Assert.Equal("Namespace : Shapes\nClass : class Square\nParts : 1\nActive Lines : 4\n", Tagged("InfoText").text);
 		Assert.False(talon.loadingSign.activeSelf);
+		Write("site/8", "null");
+		talon.loadDataNow("8");
+		Assert.True(EngineHost.RunUntil(() => talon.fullData == "null"));
+		EngineHost.RunFrame();
+		Assert.False(talon.loadingSign.activeSelf);
 
 		talon.loadDataNow("9");
 		Assert.True(EngineHost.RunUntil(() => Tagged("InfoText").text.StartsWith("Error")));
