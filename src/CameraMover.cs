@@ -207,19 +207,18 @@ public class CameraMover : MonoBehaviour {
 					float diffY = startY-Input.GetAxis("Mouse Y");
 					startX = -Input.GetAxis("Mouse X");
 					startY= -Input.GetAxis("Mouse Y");
-					// Pan speed scales with distance to the fly target; with no target that is the
-					// distance from the origin.
-					float magicMod = ((.5f)*Vector3.Distance(targetLoc,transform.position));
+					// Pan speed scales with distance to the focus point.
+					float magicMod = ((.5f)*Vector3.Distance(lastTargetLoc,transform.position));
 
 					transform.Translate(diffsX*magicMod*(Time.deltaTime),(diffY*magicMod*(Time.deltaTime)),0);
 				}
 
                 if(Input.GetAxis("Horizontal") != 0) {
-                    float magicMod = ((.5f)*Vector3.Distance(targetLoc,transform.position));
+                    float magicMod = ((.5f)*Vector3.Distance(lastTargetLoc,transform.position));
                     transform.Translate(Vector3.right*magicMod*(Time.deltaTime)*Input.GetAxis("Horizontal"));
                 }
                 if(Input.GetAxis("Vertical") != 0) {
-                    float magicMod = ((.5f)*Vector3.Distance(targetLoc,transform.position));
+                    float magicMod = ((.5f)*Vector3.Distance(lastTargetLoc,transform.position));
                     
                     Vector3 p = transform.position+ transform.forward*magicMod*(Time.deltaTime)*Input.GetAxis("Vertical");
                     // Keeps height fixed so that forward keys move over the ground plane.

@@ -236,9 +236,9 @@ public class CameraMover2D : MonoBehaviour {
 
                 startX = -Input.GetAxis("Mouse X");
                 startY = -Input.GetAxis("Mouse Y");   
-                // Pan speed grows with the distance to the flight target, so moves feel the same
+                // Pan speed grows with the distance to the focus point, so moves feel the same
                 // at any zoom; half the distance in units per second per unit of axis.
-                var distanceFactor = 0.5f * Vector3.Distance(targetLoc, transform.position);
+                var distanceFactor = 0.5f * Vector3.Distance(lastTargetLoc, transform.position);
 
 
                 transform.Translate(diffX * distanceFactor * Time.deltaTime, diffY * distanceFactor * Time.deltaTime, 0);
@@ -246,13 +246,13 @@ public class CameraMover2D : MonoBehaviour {
 
             if (Input.GetAxis("Horizontal") != 0)
             {
-                var distanceFactor = 0.5f * Vector3.Distance(targetLoc, transform.position);
+                var distanceFactor = 0.5f * Vector3.Distance(lastTargetLoc, transform.position);
                 transform.Translate(Vector3.right * distanceFactor * Time.deltaTime * Input.GetAxis("Horizontal"));
             }
 
             if (Input.GetAxis("Vertical") != 0)
             {
-                var distanceFactor = 0.5f * Vector3.Distance(targetLoc, transform.position);
+                var distanceFactor = 0.5f * Vector3.Distance(lastTargetLoc, transform.position);
                 var temporary = transform.position + (transform.forward * distanceFactor * Time.deltaTime * Input.GetAxis("Vertical"));
                 // The height is kept so that forward movement slides over the ground even when the
                 // camera is tilted.

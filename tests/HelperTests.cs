@@ -200,7 +200,7 @@ public class HelperTests : Fresh
 		Frames(1);
 		Assert.Equal(start, cam.position);
 
-		Mouse(Centre, Centre);
+		Mouse(Centre + V(0f, 400f), Centre + V(0f, 400f)); // ground far from the origin
 		Vector3 ground = cam.GetComponent<CameraMover>().lastTargetLoc;
 		Assert.Equal(0f, ground.y, 3);
 		Press(KeyCode.F);
@@ -221,6 +221,12 @@ public class HelperTests : Fresh
 		Frames(1);
 		Assert.Equal(40f, Vector3.Distance(cam.position, ground), 1);
 		Assert.Equal(60f, cam.eulerAngles.y, 1);
+		// After the flight D pans at half the distance to the focus per second.
+		Vector3 was = cam.position;
+		EngineHost.KeyDown(KeyCode.D);
+		Frames(1);
+		EngineHost.KeyUp(KeyCode.D);
+		Assert.Equal(0.5f * 40f * 0.02f, Vector3.Distance(was, cam.position), 2);
 	}
 
 	[Fact]
@@ -257,6 +263,19 @@ public class HelperTests : Fresh
 		Mouse(Centre, Centre + V(0f, -100f));
 		Assert.Equal(55f, t.eulerAngles.x, 2);
 		Assert.Equal(away, Vector3.Distance(t.position, point), 2);
+		EngineHost.KeyUp(KeyCode.LeftAlt);
+
+		// CameraMover2D: after flying to a clicked ground point (F), D pans at half the distance to it per second.
+		go.GetComponent<ClickDragPro>().enabled = false;
+		go.AddComponent<CameraMover2D>().groundLayer = 1 << 8;
+		Mouse(Centre + V(900f, 500f), Centre + V(900f, 500f));
+		Press(KeyCode.F);
+		Frames(60);
+		Vector3 was = t.position;
+		EngineHost.KeyDown(KeyCode.D);
+		Frames(1);
+		EngineHost.KeyUp(KeyCode.D);
+		Assert.Equal(0.5f * 20f * 0.02f, Vector3.Distance(was, t.position), 2);
 
 		EventTrigger panel = new GameObject("Panel").AddComponent<EventTrigger>();
 		panel.gameObject.AddComponent<FlexibleDraggableObject>().Target = panel.gameObject;
