@@ -45,6 +45,9 @@ public class PaintBrush : MonoBehaviour {
 			GameObject myRTobj = Instantiate(painterPrefab); 
 			currentPainter = myRTobj.GetComponent<Painter>();
 			currentPainter.color = myColor;
+			// The Painter first updates a frame later, so the press point is handed to it here.
+			Camera cam = Camera.main;
+			currentPainter.linePoints.Add(cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cam.nearClipPlane)));
 			painters.Add(currentPainter);
 			myRTobj.transform.parent = this.transform;
 		}

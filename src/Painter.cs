@@ -29,8 +29,8 @@ public class Painter : MonoBehaviour
 		lr.material.color = color;
 		lr.widthMultiplier = width;
  
-		linePoints = new List<Vector3>();
-		// Made on the press frame, the Painter first updates a frame later: Shift is read here.
+		// Made on the press frame, the Painter first updates a frame later: PaintBrush has added
+		// the press point, and Shift is read here.
 		didShift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
 
 		isActive = true;

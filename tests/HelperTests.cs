@@ -80,14 +80,14 @@ public class HelperTests : Fresh
 
 		// From the centre right by 540 pixels (400 units: ortho size 400, 1080-pixel screen), then up by 540.
 		Vector3 r = Centre + V(540f, 0f), u = r + V(0f, 540f);
-		Mouse(Centre, Centre, r, u);
+		Mouse(Centre, r, u);
 		Vector3 near = V(0f, 0f, camAt.z + cam.nearClipPlane);
 		Vector3 right = near + V(400f, 0f), corner = near + V(400f, 400f);
 		Assert.Equal(new[] { near, right, corner, corner, Vector3.zero }, nc.currentlayer.painters.Single().linePoints);
 		Assert.Equal(camAt, cam.transform.position);
 		// Shift held at the press keeps a straight line from the first point to the cursor.
 		EngineHost.KeyDown(KeyCode.LeftShift);
-		Mouse(Centre, Centre, r, u);
+		Mouse(Centre, r, u);
 		Assert.Equal(new[] { near, corner, corner, Vector3.zero }, nc.currentlayer.painters[1].linePoints);
 
 		nc.Erase();
