@@ -18,7 +18,7 @@ public class CWUI_InputFieldButtonClick : MonoBehaviour
     {
 		// Enter submits only while this object is selected. Clearing the selection afterwards
 		// means a second Enter does not fire again.
-		if (Input.GetKeyDown(KeyCode.Return) && EventSystem.current.currentSelectedGameObject == this.gameObject)
+		if (myButton != null && Input.GetKeyDown(KeyCode.Return) && EventSystem.current.currentSelectedGameObject == this.gameObject)
 		{
 			myButton.onClick.Invoke();
 			EventSystem.current.SetSelectedGameObject(null);

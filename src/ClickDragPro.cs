@@ -45,7 +45,8 @@ public class ClickDragPro : MonoBehaviour
 
         if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
         {
-            if (Input.GetButtonDown("Fire1"))
+            // Pressing Alt during a pan starts the orbit from here, as a press would.
+            if (Input.GetButtonDown("Fire1") || Input.GetKeyDown(KeyCode.LeftAlt) || Input.GetKeyDown(KeyCode.RightAlt))
             {
 
                 // Make a raycast at the center of the screen
@@ -117,7 +118,8 @@ public class ClickDragPro : MonoBehaviour
             }
 
             RaycastHit hit;
-            if (Input.GetButtonDown("Fire1"))
+            // Releasing Alt during an orbit starts the pan from here, as a press would.
+            if (Input.GetButtonDown("Fire1") || Input.GetKeyUp(KeyCode.LeftAlt) || Input.GetKeyUp(KeyCode.RightAlt))
             {
                 if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 1000, mask.value))
                 {

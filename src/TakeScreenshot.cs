@@ -50,6 +50,7 @@ public class TakeScreenshot : MonoBehaviour
         // Clearing targetTexture sends the camera's output back to the screen.
         myCamera.targetTexture = null;
         RenderTexture.active = previousActive;
+        Destroy(virtualPhoto);
 
         Debug.Log("Screenshot saved.");
     }
@@ -79,8 +80,9 @@ public class TakeScreenshot : MonoBehaviour
         myCamera.targetTexture = null;
         RenderTexture.active = null;
        
-        // The temporary render texture is destroyed after each shot.
+        // The temporary render texture and photo are destroyed after each shot.
         Destroy(thisWonderfulTexture);
+        Destroy(virtualPhoto);
 
     }
 
@@ -108,6 +110,7 @@ public class TakeScreenshot : MonoBehaviour
         RenderTexture.active = null;
        
         Destroy(thisWonderfulTexture);
+        Destroy(virtualPhoto);
 
     }
 }

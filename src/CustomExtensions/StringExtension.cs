@@ -24,9 +24,9 @@ namespace CustomExtensions
 
         public static bool ContainsWord(this string haystack, string needle)
         {
-            // needle goes into the pattern unescaped, so characters such as '.', '+' or '(' act as
-            // regex syntax; matching ignores case.
-            return Regex.IsMatch(haystack, @"\b" + needle + @"\b", RegexOptions.IgnoreCase);
+            // needle is matched literally, so characters such as '.', '+' or '(' are no regex
+            // syntax; matching ignores case.
+            return Regex.IsMatch(haystack, @"\b" + Regex.Escape(needle) + @"\b", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace CustomExtensions
 
         public static bool ContainsWord2(this string haystack, string needle)
         {
-            return Regex.IsMatch(haystack, @"\b" + needle + @"\b", RegexOptions.IgnoreCase);
+            return Regex.IsMatch(haystack, @"\b" + Regex.Escape(needle) + @"\b", RegexOptions.IgnoreCase);
         }
 
         /// <summary>
