@@ -1180,9 +1180,8 @@ public class MicroscopeParserInternal : MonoBehaviour
         {
 
 
-            // Cuts off "namespace " (keyword plus one space) after TrimAndReduce. A line that is
-            // only the word namespace throws here.
-            string nsp = me.contents.TrimAndReduce().Substring("namespace" .Length + 1);
+            // Cuts off the keyword after TrimAndReduce; an anonymous namespace has no name.
+            string nsp = me.contents.TrimAndReduce().Substring("namespace" .Length).Trim();
             me.branchTypeAsString = "namespace";
             me.contents = nsp;
             foundNamespace = true;
@@ -1291,9 +1290,9 @@ public class MicroscopeParserInternal : MonoBehaviour
             if (thisBranch.contents.ContainsWord("namespace"))
             {
                 int namespaceStart = thisBranch.contents.IndexOf("namespace");
-                // Skips "namespace" plus one character. For example, "namespace App.Core" gives
-                // "App.Core".
-                namespaceName = thisBranch.contents.Substring(namespaceStart + 10).TrimAndReduce();
+                // Skips "namespace". For example, "namespace App.Core" gives "App.Core", and an
+                // anonymous namespace gives "".
+                namespaceName = thisBranch.contents.Substring(namespaceStart + 9).TrimAndReduce();
 
                 break;
             }
@@ -1343,7 +1342,9 @@ public class MicroscopeParserInternal : MonoBehaviour
     {
 
         // Stops at the first class on each path, so classes nested inside a class are not renamed.
-        if (branch.contents.ContainsWord("class"))
+        // A template's parameter list ("template<class T>") declares no class, so only the text
+        // after it counts.
+        if ((branch.contents.StartsWith("template") ? branch.contents.Substring(branch.contents.IndexOf('>') + 1) : branch.contents).ContainsWord("class"))
         {
             string longName = climbForLongName(branch);
             branch.contents = "class " + longName;
@@ -2103,15 +2104,17 @@ public class MicroscopeParserInternal : MonoBehaviour
             List<ClassMethodObject> tree = new List<ClassMethodObject>();
             int parentID = obj.parentID;
             
-            // Builds the ancestor list from nearest to farthest. The second-to-last ancestor is
-            // taken as the class and the third-to-last as the method for the lineage label.
+            // Builds the ancestor list from nearest to farthest, passing over namespaces below the
+            // root (the synthetic "global" one too). The second-to-last ancestor is taken as the
+            // class and the third-to-last as the method for the lineage label.
             while (parentID != -1)
             {
                 ClassMethodObject parent = Files.Last().methods[obj.parentID];
                 
                 parent = Files.Last().methods[parentID];
                 
-                tree.Add(parent);
+                if (parent.branchTypeAsString != "namespace" || parent.parentID == -1)
+                    tree.Add(parent);
                 parentID = parent.parentID;
             }
 

@@ -81,8 +81,21 @@ public class ParserTests : Fresh
 		Assert.All(parts.Where(p => p.branchTypeAsString == "line" || p.branchTypeAsString == "define"), p => Assert.Contains(p.contents, text.Split('\n')[p.lineNumber - 1]));
 		Assert.All(parts.Where(p => p.contents.StartsWith("#") || p.contents.StartsWith("import ")), p => Assert.Equal("define", p.branchTypeAsString));
 		Assert.Equal(functions.Split(','), Functions(parts));
+		// No namespace, "global" neither, heads a lineage: a part in a class's method has the class and the method.
+		Assert.All(parts.Where(p => !string.IsNullOrEmpty(p.lineage)), p => Assert.DoesNotContain(p.lineage.Split('.')[0], parts.Where(c => c.branchTypeAsString == "namespace").Select(c => c.contents)));
 		Assert.NotEmpty(Viewer.nodes);
 		Assert.False(Parser.FileError.gameObject.activeSelf);
+	}
+
+	// The plain-text route (.xxx) takes an unnamed namespace, and a template's "class T" makes no class.
+	[Fact]
+	public void PlainTextRouteTakesUnnamedNamespacesAndTemplates()
+	{
+		Load(1);
+		Enter(Write("hidden.xxx", "namespace\n{\n\tclass Box\n\t{\n\t\tvoid Run()\n\t\t{\n\t\t\tgo();\n\t\t}\n\t};\n}\ntemplate<class T>\nT biggest(T a, T b)\n{\n\treturn a;\n}\n"));
+		List<ClassMethodObject> parts = Viewer.parts;
+		Assert.Equal("namespace", parts[1].branchTypeAsString);
+		Assert.Equal(new[] { "Box" }, parts.Where(p => p.branchTypeAsString == "class").Select(p => p.contents));
 	}
 
 	[Fact]
