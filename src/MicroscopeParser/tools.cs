@@ -112,7 +112,7 @@ namespace MicroscopeParser
         /// </summary>
         public static List<string> PartsList(string input)
         {
-            List<string> listone = new List<string> { };
+            List<string> tokens = new List<string> { };
 
             char[] chars = input.ToCharArray();
             string total = "";
@@ -124,15 +124,15 @@ namespace MicroscopeParser
 
             for (int i = 0; i < chars.Length; i++)
             {
-                // Despite the names, backOne is the character at i and current is the next one (or
-                // the same at the end). pre is the previous one (or the same at the start).
-                char current = chars[i];
+                // thisChar is the character at i and nextChar is the next one (or the same at the
+                // end). pre is the previous one (or the same at the start).
+                char nextChar = chars[i];
                 char pre = chars[i];
-                char backOne = chars[i];
+                char thisChar = chars[i];
 
                 if (i + 1 < chars.Length)
                 {
-                    current = chars[i + 1];
+                    nextChar = chars[i + 1];
                 }
                 if (i > 0) pre = chars[i - 1];
 
@@ -143,7 +143,7 @@ namespace MicroscopeParser
                     //Look for """
                     if (!inquote_tredouble)
                     {
-                        if (backOne == '"' && current == '"' && pre == '"')
+                        if (thisChar == '"' && nextChar == '"' && pre == '"')
                         {
                             inquote_tredouble = true;
                             isEscaped = true;
@@ -158,19 +158,19 @@ namespace MicroscopeParser
                             continue;
                         }
                         //now we are in a tredouble quote string
-                        else if (backOne == '"' && current == '"' && pre == '"')
+                        else if (thisChar == '"' && nextChar == '"' && pre == '"')
                         {
                             inquote_tredouble = false;
 
                             total += "\"\"";
                             isEscaped = true;
-                            listone.Add(total);
+                            tokens.Add(total);
                             total = "";
                             inquote_double = false; // set by the first of the opening quotes
                             continue;
                         }
                         //now we ignore newlines, tabs, extra spaces
-                        else if (backOne == '\n' || backOne == '\t' || backOne == ' ')
+                        else if (thisChar == '\n' || thisChar == '\t' || thisChar == ' ')
                         {
                             // Inside a triple-quoted string, runs of spaces, tabs and newlines
                             // shrink to one space.
@@ -180,7 +180,7 @@ namespace MicroscopeParser
                         }
                         else
                         {
-                            total += backOne;
+                            total += thisChar;
                             continue;
                         }
                     }
@@ -190,7 +190,7 @@ namespace MicroscopeParser
                 {
                     // Inside a string a backslash toggles isEscaped, so "\\" cancels itself and
                     // "\"" does not close the string.
-                    if (backOne == '\\')
+                    if (thisChar == '\\')
                     {
                         if (!isEscaped)
                         {
@@ -200,7 +200,7 @@ namespace MicroscopeParser
                         {
                             isEscaped = false;
                         }
-                        total += backOne;
+                        total += thisChar;
                         floating = false;
                         continue;
                     }
@@ -208,7 +208,7 @@ namespace MicroscopeParser
 
                 // A single quote inside a double-quoted string, or a double quote inside a
                 // single-quoted one, is kept as text.
-                if (backOne == '\'')
+                if (thisChar == '\'')
                 {
                     if (inquote_single)
                     {
@@ -224,7 +224,7 @@ namespace MicroscopeParser
                     else if (!inquote_double)
                     {
                         inquote_single = true;
-                        if (total != "") listone.Add(total);
+                        if (total != "") tokens.Add(total);
                         total = ""; // the quote is added below
                     }
                     else
@@ -234,10 +234,10 @@ namespace MicroscopeParser
                             isEscaped = false;
                         }
                     }
-                    total += backOne;
+                    total += thisChar;
                     floating = false;
                 }
-                else if (backOne == '"')
+                else if (thisChar == '"')
                 {
                     if (inquote_double)
                     {
@@ -261,7 +261,7 @@ namespace MicroscopeParser
                         {
 
                             inquote_double = true;
-                            if (total != "") listone.Add(total);
+                            if (total != "") tokens.Add(total);
                             total = "\"";
                             floating = false;
                             continue;
@@ -274,16 +274,16 @@ namespace MicroscopeParser
                             }
                         }
                     }
-                    total += backOne;
+                    total += thisChar;
                     floating = false;
                 }
                 else if (inquote_double || inquote_single)
                 {
                     if (isEscaped)
                     {
-                        if (backOne != '\'' && backOne != '\"') isEscaped = false;
+                        if (thisChar != '\'' && thisChar != '\"') isEscaped = false;
                     }
-                    total += backOne;
+                    total += thisChar;
                     floating = false;
                 }
                 else
@@ -291,56 +291,56 @@ namespace MicroscopeParser
                 {
                     // Each of : ( ) ; [ ] { } , ends the current token and starts a new one made
                     // of just that mark.
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = ":";
                     floating = false;
                 }
                 else if (chars[i] == '(')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = "(";
                     floating = false;
                 }
                 else if (chars[i] == ')')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = ")";
                     floating = false;
                 }
                 else if (chars[i] == ';')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = ";";
                     Console.WriteLine("<color=red>what the hell is going on here. Why is there a ; in this code?</color>");
                     floating = false;
                 }
                 else if (chars[i] == '[')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = "[";
                     floating = false;
                 }
                 else if (chars[i] == ']')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = chars[i].ToString();
                     floating = false;
                 }
                 else if (chars[i] == '{')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = chars[i].ToString();
                     floating = false;
                 }
                 else if (chars[i] == '}')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = chars[i].ToString();
                     floating = false;
                 }
                 else if (chars[i] == ',')
                 {
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = chars[i].ToString();
                     floating = false;
                 }
@@ -355,7 +355,7 @@ namespace MicroscopeParser
                     }
                     else
                     {
-                        if (total != "") listone.Add(total);
+                        if (total != "") tokens.Add(total);
                         total = chars[i].ToString();
                         floating = false;
                     }
@@ -375,7 +375,7 @@ namespace MicroscopeParser
                             }
                             else
                             {
-                                listone.Add(total);
+                                tokens.Add(total);
                                 total = chars[i].ToString();
                             }
                         }
@@ -386,7 +386,7 @@ namespace MicroscopeParser
                     }
                     else
                     {
-                        listone.Add(total);
+                        tokens.Add(total);
                         total = chars[i].ToString();
                     }
                     floating = false;
@@ -403,7 +403,7 @@ namespace MicroscopeParser
                             }
                             else
                             {
-                                listone.Add(total);
+                                tokens.Add(total);
                                 total = chars[i].ToString();
                             }
                         }
@@ -414,7 +414,7 @@ namespace MicroscopeParser
                     }
                     else
                     {
-                        listone.Add(total);
+                        tokens.Add(total);
                         total = chars[i].ToString();
                     }
                     floating = false;
@@ -423,7 +423,7 @@ namespace MicroscopeParser
                 if (char.IsWhiteSpace(chars[i]))
                 {
                     floating = false;
-                    if (total != "") listone.Add(total);
+                    if (total != "") tokens.Add(total);
                     total = "";
                 }
                 else
@@ -432,7 +432,7 @@ namespace MicroscopeParser
                     // "!=" splits into "!" and "=", while "a&&b" stays one token.
                     if (!floating)
                     {
-                        if (total != "") listone.Add(total);
+                        if (total != "") tokens.Add(total);
                         total = chars[i].ToString();
                         floating = true; //for those trailing exxxx things
                     }
@@ -450,10 +450,10 @@ namespace MicroscopeParser
             // The last token has no trailing whitespace to end it, so it is added here.
             if (total != "")
             {
-                listone.Add(total);
+                tokens.Add(total);
             }
 
-            return listone;
+            return tokens;
         }
 
         /// <summary>
@@ -556,13 +556,13 @@ namespace MicroscopeParser
         /// </summary>
         public static bool DetectFunctionCall(string theText)
         {
-            List<string> teteste = PartsList(theText);
-            if (teteste.Count < 2)
+            List<string> parts = PartsList(theText);
+            if (parts.Count < 2)
                 return false;
 
-            for (int i = 1; i < teteste.Count; i++)
+            for (int i = 1; i < parts.Count; i++)
             {
-                if (teteste[i] == "(" && Char.IsLetter(teteste[i - 1][0]))
+                if (parts[i] == "(" && Char.IsLetter(parts[i - 1][0]))
                 {
                     return true;
                 }
@@ -710,34 +710,34 @@ namespace MicroscopeParser
         /// </summary>
         public static string functionName(string s)
         {
-            int b = s.IndexOf("(");
+            int paren = s.IndexOf("(");
 
-            string file_tester = s;
+            string beforeParen = s;
 
-            if (b != -1) file_tester = file_tester.Substring(0, b);
+            if (paren != -1) beforeParen = beforeParen.Substring(0, paren);
 
-            int br = file_tester.IndexOf(">");
-            if (br == -1) br = 0; else br += 1;
-            string file_testerr = file_tester.Substring(br).Replace("*", "");
+            int start = beforeParen.IndexOf(">");
+            if (start == -1) start = 0; else start += 1;
+            string name = beforeParen.Substring(start).Replace("*", "");
 
-            file_testerr = file_testerr.Trim(); //extra spaces screw things up
+            name = name.Trim(); //extra spaces screw things up
 
-            if (file_testerr.IndexOf(' ') != -1)
+            if (name.IndexOf(' ') != -1)
             {
-                file_testerr = file_testerr.Trim();
-                string[] nilla = file_testerr.Split(' ');
-                string[] trInput = nilla[nilla.Length - 1].Split(".".ToCharArray());
+                name = name.Trim();
+                string[] words = name.Split(' ');
+                string[] dotParts = words[words.Length - 1].Split(".".ToCharArray());
 
-                file_testerr = trInput[trInput.Length - 1];
+                name = dotParts[dotParts.Length - 1];
             }
-            if (file_testerr.Contains("<"))
+            if (name.Contains("<"))
             {
-                string[] nilla = file_testerr.Split('<');
+                string[] parts = name.Split('<');
 
-                file_testerr = nilla[0];
+                name = parts[0];
             }
 
-            return file_testerr;
+            return name;
         }
 
         /// <summary>
