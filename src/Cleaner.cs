@@ -68,17 +68,17 @@ public class Cleaner
         {
 
             char c = s[i];
-            char nextC = (char)s[i];
-            char prevC = (char)s[i];
+            char nextC = s[i];
+            char prevC = s[i];
 
             if (i + 1 < s.Length)
             {
-                nextC = (char)s[i + 1];
+                nextC = s[i + 1];
             }
 
             if (i > 0)
             {
-                prevC = (char)s[i - 1];
+                prevC = s[i - 1];
             }
 
             // Newlines pass through in every state, including comments, so line numbers survive.
@@ -220,19 +220,19 @@ public class Cleaner
 
         for (int i = 0; i < s.Length; i++)
         {
-            char c = (char)s[i];
-            char nextC = (char)s[i];
-            char prevC = (char)s[i];
+            char c = s[i];
+            char nextC = s[i];
+            char prevC = s[i];
 
 
             if (i + 1 < s.Length)
             {
-                nextC = (char)s[i + 1];
+                nextC = s[i + 1];
             }
 
             if (i > 0)
             {
-                prevC = (char)s[i - 1];
+                prevC = s[i - 1];
             }
 
             // an escaped character is sent through as is
