@@ -203,12 +203,12 @@ public class Cleaner
     private string uncommentAndUnquoteText(string s)
     {
         string t = "";
-        bool commented = false;
-        bool slashcommented = false;
-        bool commentableCharacter = false;
-        // quotableCharacter is set while inside a "..." literal, commentableCharacter while inside
+        bool inLineComment = false;
+        bool inBlockComment = false;
+        bool inCharLiteral = false;
+        // inStringLiteral is set while inside a "..." literal, inCharLiteral while inside
         // a '...' literal.
-        bool quotableCharacter = false;
+        bool inStringLiteral = false;
         bool escaped = false;
         bool heredoc = false;
 
@@ -244,7 +244,7 @@ public class Cleaner
             }
 
             // detect the start of a heredoc block
-            if (!commentableCharacter && !quotableCharacter && c == 'T')
+            if (!inCharLiteral && !inStringLiteral && c == 'T')
             {
                 if ((i + 5 < s.Length) && (s[i + 1] == 'T' && s[i + 2] == 'T' && s[i + 3] == 'T' && s[i + 4] == 'T') && (s[i - 2] != 'd'))
                 {
@@ -290,66 +290,66 @@ public class Cleaner
             // process commentable and quotable characters
             if (c == '*')
             {
-                if (commentableCharacter)
+                if (inCharLiteral)
                 {
                     // send the * on through, which is quote stuff
                     t += "" + c;
                     continue;
                 }
-                else if (quotableCharacter)
+                else if (inStringLiteral)
                 {
                     // send the * on through, which is quote stuff
                     t += "" + c;
                     continue;
                 }
-                else if (commented)
+                else if (inLineComment)
                 {
                     continue;
                 }
 
-                else if ((slashcommented && (prevC == '/')))
+                else if ((inBlockComment && (prevC == '/')))
                 { // if prevC is / and a block comment has just started
-                    slashcommented = true;
+                    inBlockComment = true;
                     continue; // so that the / won't be added
                 }
             } // end if c == *
 
             if (c == '/')
             {
-                if (commentableCharacter)
+                if (inCharLiteral)
                 {
                     // send the / on through, which is quote stuff
                     t += "" + c;
                     continue;
                 }
-                else if (quotableCharacter)
+                else if (inStringLiteral)
                 {
                     // send the / on through, which is quote stuff
                     t += "" + c; // s[i]
                     continue;
                 }
-                else if (commented) continue;
+                else if (inLineComment) continue;
 
                 else
                 {
-                    if (slashcommented)
+                    if (inBlockComment)
                     {
                         if (prevC == '*') // closing the block comment
                         {
-                            slashcommented = false;
+                            inBlockComment = false;
                         }
                         continue;
                     }
                     else if (nextC == '/')
                     {
-                        commented = true;
-                        slashcommented = false;
+                        inLineComment = true;
+                        inBlockComment = false;
                         continue;
                     }
                     else if (nextC == '*')
                     { // skip this one, incl. the * in the else if
-                        commented = false;
-                        slashcommented = true;
+                        inLineComment = false;
+                        inBlockComment = true;
                         continue;
                     }
                 }
@@ -357,11 +357,11 @@ public class Cleaner
 
             // Inside a literal every character is emitted. The matching quote closes the literal,
             // and a backslash makes the next character pass through unchanged.
-            if (quotableCharacter || commentableCharacter)
+            if (inStringLiteral || inCharLiteral)
             {
                 if (c == '\\') escaped = true;
-                if (quotableCharacter && c == '"') quotableCharacter = false;
-                if (commentableCharacter && c == '\'') commentableCharacter = false;
+                if (inStringLiteral && c == '"') inStringLiteral = false;
+                if (inCharLiteral && c == '\'') inCharLiteral = false;
                 t = t + "" + c; // sending it through
                 continue;
             }
@@ -370,9 +370,9 @@ public class Cleaner
             if (c == '\'')
             {
 
-                if (!slashcommented && !commented)
+                if (!inBlockComment && !inLineComment)
                 { // not inside of a comment
-                    if (commentableCharacter)
+                    if (inCharLiteral)
                     {
                         if (escaped)
                         {
@@ -380,15 +380,15 @@ public class Cleaner
                         }
                         else
                         {
-                            commentableCharacter = false;
+                            inCharLiteral = false;
                         }
                     }
                     else
                     {
-                        if (!quotableCharacter)
+                        if (!inStringLiteral)
                         {
 
-                            commentableCharacter = true;
+                            inCharLiteral = true;
 
                         }
                         else if (escaped == true)
@@ -402,9 +402,9 @@ public class Cleaner
             else if (c == '"')
             {
 
-                if (!slashcommented && !commented)
+                if (!inBlockComment && !inLineComment)
                 { // not inside of a comment
-                    if (quotableCharacter)
+                    if (inStringLiteral)
                     {
                         if (escaped)
                         {
@@ -412,7 +412,7 @@ public class Cleaner
                         }
                         else
                         {
-                            quotableCharacter = false;
+                            inStringLiteral = false;
                         }
                         // quote character is final
 
@@ -421,9 +421,9 @@ public class Cleaner
                     {
                         // The opening double quote is emitted here, and the characters that follow
                         // go through the literal branch above.
-                        if (!commentableCharacter)
+                        if (!inCharLiteral)
                         {
-                            quotableCharacter = true;
+                            inStringLiteral = true;
                             t = t + "" + c;
                             continue;
                         }
@@ -436,7 +436,7 @@ public class Cleaner
                     t = t + "" + c;
                 }
             }
-            else if (quotableCharacter || commentableCharacter)
+            else if (inStringLiteral || inCharLiteral)
             {
                 if (escaped && (c != '\'' && c != '"'))
                 {
@@ -457,14 +457,14 @@ public class Cleaner
                 {
                     totalLineCount++;
                     // block comments go on past the end of the line
-                    if (slashcommented)
+                    if (inBlockComment)
                     {
                         t = t + "" + c; ; continue;
                     }
                     // a "//..." comment ends at the end of the line
-                    if (commented)
+                    if (inLineComment)
                     {
-                        commented = false;
+                        inLineComment = false;
                         escaped = false;
                         t = t + "" + c;
                         continue;
@@ -473,7 +473,7 @@ public class Cleaner
                     freshLine = true;
                 }
 
-                if (!commented && !slashcommented)
+                if (!inLineComment && !inBlockComment)
                 {
                     {
                         // Only a character other than space, newline, '}' or ';' ends the line
