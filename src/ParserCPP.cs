@@ -239,26 +239,26 @@ public class ParserCPP
 			{
 				TTTTT(681,"" );
 
-				ClassMethodObject namespceBranch = new ClassMethodObject();
+				ClassMethodObject namespaceBranch = new ClassMethodObject();
 
-				namespceBranch.parentID = parentID;
-				namespceBranch.filePath = sourceInput;
+				namespaceBranch.parentID = parentID;
+				namespaceBranch.filePath = sourceInput;
 
-				namespceBranch.lineNumber = 0;
+				namespaceBranch.lineNumber = 0;
 				// The synthetic namespace takes the ID already given to this class, then the class
 				// moves to the next ID, so both are registered in methods in ascending ID order.
-				namespceBranch.nodeID = currentID;
+				namespaceBranch.nodeID = currentID;
 				// Its one child is the class, which takes the next ID.
-				namespceBranch.childNodeIDs.Add(currentID + 1);
+				namespaceBranch.childNodeIDs.Add(currentID + 1);
 
-				namespceBranch.contents = "global";
-				namespceBranch.branchTypeAsString = "namespace";
+				namespaceBranch.contents = "global";
+				namespaceBranch.branchTypeAsString = "namespace";
 
-				methods.Add(namespceBranch);
+				methods.Add(namespaceBranch);
 				classIDForNamespaceFix = currentID;
 				currentID ++;
 
-				branch.parentID = namespceBranch.nodeID;
+				branch.parentID = namespaceBranch.nodeID;
 				branch.nodeID = currentID;
 				foundNamespace = true;
 			}
@@ -442,17 +442,17 @@ public class ParserCPP
 		//---------------
 		int i = 0;
 		
-		ObjectBranch runningCurrent = new ObjectBranch();
-		runningCurrent.type = branchType.namespacee;
+		ObjectBranch root = new ObjectBranch();
+		root.type = branchType.namespacee;
 		
 		
-		ObjectBranch current = runningCurrent;
+		ObjectBranch current = root;
 
-		runningCurrent.filePath = sourceInput;
+		root.filePath = sourceInput;
 		
 		/** Tracks whether or not we are inside an indexor declaration. We don't need to worry about these, but need to make sure
          * we don't accidentally turn them into branches.**/
-		bool inHashTag = false;
+		bool inSquareBrackets = false;
 		
 		/** Tracks whether or not we are inside a preprocessor instruction.**/
 		bool inPreProcessorInstruction = false;
@@ -945,16 +945,16 @@ public class ParserCPP
 				{
 					// A '[' at the start of a statement with depth zero begins an attribute;
 					// characters are dropped until the next ']'.
-					if(inputData[i] == '['  && inHashTag == false && logicalPrecedence == 0 && CustomExtensions.StringExtension.TrimAndReduce(chunk) == "")
+					if(inputData[i] == '['  && inSquareBrackets == false && logicalPrecedence == 0 && CustomExtensions.StringExtension.TrimAndReduce(chunk) == "")
 					{
 						
-						inHashTag = true;
+						inSquareBrackets = true;
 					}
 					else
 					{
-						if(inputData[i] == ']'  && inHashTag != false)
+						if(inputData[i] == ']'  && inSquareBrackets != false)
 						{
-							inHashTag = false;
+							inSquareBrackets = false;
 						}
 						else
 						{
@@ -993,7 +993,7 @@ public class ParserCPP
 									// we don't care what is in an indexor (ex: Object[3])
 									// what we do care about is the preceding term.
 								{
-									if(!inHashTag)
+									if(!inSquareBrackets)
 									{
 										chunk += inputData[i].ToString();
 									}
@@ -1011,7 +1011,7 @@ public class ParserCPP
 		
 		//go one more stop to find classes with apis surrounding "class"
 		
-		ExpandClassnames(runningCurrent);
+		ExpandClassnames(root);
 
 		string myData = "";
 
@@ -1021,13 +1021,13 @@ public class ParserCPP
 			myData += currentUsings[j] + "\t0\n";
 		}
 		
-		for(int j = 0; j < runningCurrent.children.Count; j ++)
+		for(int j = 0; j < root.children.Count; j ++)
 		{
-			myData += runningCurrent.children[j].PowerFormat(0);
+			myData += root.children[j].PowerFormat(0);
 		}
 		//we take a second pass to turn each branch's when the class name is butted up against the {, for example.
 		
-		roots.Add(runningCurrent);
+		roots.Add(root);
 
 
 		myData = myData.Trim();
@@ -1073,7 +1073,7 @@ public class ParserCPP
 		{
 			ClassMethodObject passedInLine = methods[i];
 
-			List<ClassMethodObject> namespaceParents = new List<ClassMethodObject>();
+			List<ClassMethodObject> ancestors = new List<ClassMethodObject>();
 
             int parentID = passedInLine.parentID;
 
@@ -1093,7 +1093,7 @@ public class ParserCPP
                 // Namespaces below the root, the synthetic "global" one too, are passed over, so a
                 // class stays second from the top whether or not a namespace holds it.
                 if(parent.branchTypeAsString != "namespace" || parent.parentID == -1)
-                	namespaceParents.Add(parent);
+                	ancestors.Add(parent);
 
 	            parentID = parent.parentID;
 
@@ -1102,16 +1102,16 @@ public class ParserCPP
             // With at least three ancestors, lineage joins the second-from-top name with the
             // third-from-top name; for ancestors [if, Get_time(), class SoThis, file] this gives
             // "SoThis.Get_time".
-            if(namespaceParents.Count > 2)
+            if(ancestors.Count > 2)
             {
-            	string c = namespaceParents[namespaceParents.Count-2].contents;
+            	string c = ancestors[ancestors.Count-2].contents;
 
             	if(c.IndexOf("class ")!= -1)
             	{
             		// Drops the six characters of "class " so only the name after it remains.
             		c = c.Substring(6);
             	}
-            	string m =namespaceParents[namespaceParents.Count-3].contents;
+            	string m =ancestors[ancestors.Count-3].contents;
 
             	m = MicroscopeParser.tools.functionName(m);
 
