@@ -915,9 +915,7 @@ public class ParserCPP
 					if(CustomExtensions.StringExtension.TrimAndReduce(chunk).IndexOf("using ") != -1)
 					{
 
-						string temp = CustomExtensions.StringExtension.TrimAndReduce(chunk);
-
-						currentUsings.Add(temp);
+						currentUsings.Add(CustomExtensions.StringExtension.TrimAndReduce(chunk));
 						
 						chunk = "";
 						
@@ -1126,9 +1124,7 @@ public class ParserCPP
 		
 		// The whole flat node list is written as indented JSON; links between nodes are kept only
 		// as parent, child and callout IDs.
-		string test = JsonConvert.SerializeObject(methods, Formatting.Indented);
-		
-		MicroscopeParser.tools.writeafile(myFilePath, test, false);
+		MicroscopeParser.tools.writeafile(myFilePath, JsonConvert.SerializeObject(methods, Formatting.Indented), false);
 	}
 	
 	//use the class keyword to find the class that the unknown brackets probably belong to....
