@@ -458,7 +458,7 @@ public class ParserPHP
         root.filePath = sourceInput;
 
         bool isSquareBracketOpen = false;
-        bool isImmortalCommentOpen = false;
+        bool isHashLineOpen = false;
         bool isLineCommentOpen = false;
         bool isBlockCommentOpen = false;
 
@@ -471,8 +471,8 @@ public class ParserPHP
         chunk = "";
         int lineNumber = 1;
 
-        bool containsOpenQuote = false;
-        bool containsClosedQuote = false;
+        bool inDoubleQuote = false;
+        bool inSingleQuote = false;
         bool backslashpresent = false;
 
         for (i = 0; i < letters.Length; i++)
@@ -481,7 +481,7 @@ public class ParserPHP
 
             // A '#' line is gathered whole and a "//" or "/*" comment is skipped, so quotes, braces
             // and semicolons in them open and end nothing. Newlines still count.
-            if (isImmortalCommentOpen && character != '\n')
+            if (isHashLineOpen && character != '\n')
             {
                 chunk += character;
                 continue;
@@ -493,7 +493,7 @@ public class ParserPHP
                 continue;
             }
             isLineCommentOpen = false;
-            if (character == '/' && i + 1 < letters.Length && (letters[i + 1] == '/' || letters[i + 1] == '*') && !containsOpenQuote && !containsClosedQuote)
+            if (character == '/' && i + 1 < letters.Length && (letters[i + 1] == '/' || letters[i + 1] == '*') && !inDoubleQuote && !inSingleQuote)
             {
                 isLineCommentOpen = letters[i + 1] == '/';
                 isBlockCommentOpen = letters[++i] == '*';
@@ -502,7 +502,7 @@ public class ParserPHP
 
             // Inside a string, each backslash toggles the escape flag, so a doubled backslash
             // leaves no escape pending.
-            if (containsClosedQuote || containsOpenQuote)
+            if (inSingleQuote || inDoubleQuote)
             {
                 if (character == '\\')
                 {
@@ -524,7 +524,7 @@ public class ParserPHP
             // quote clears the escape and does not close the string.
             if (character == '\'')
             {
-                if (containsClosedQuote == true) //Closedquote = ' -- so this means it was open
+                if (inSingleQuote == true) // a '...' string was open
                 {
                     if (backslashpresent == true)
                     {
@@ -532,13 +532,13 @@ public class ParserPHP
                     }
                     else
                     {
-                        containsClosedQuote = false;
+                        inSingleQuote = false;
                     }
 
                 }
-                else if (containsOpenQuote == false)
+                else if (inDoubleQuote == false)
                 {
-                    containsClosedQuote = true;
+                    inSingleQuote = true;
                 }
                 else
                 {
@@ -553,7 +553,7 @@ public class ParserPHP
             }
             else if (character == '"')
             {
-                if (containsOpenQuote == true)
+                if (inDoubleQuote == true)
                 {
                     if (backslashpresent == true)
                     {
@@ -561,14 +561,14 @@ public class ParserPHP
                     }
                     else
                     {
-                        containsOpenQuote = false;
+                        inDoubleQuote = false;
                     }
 
 
                 }
-                else if (containsClosedQuote == false)
+                else if (inSingleQuote == false)
                 {
-                    containsOpenQuote = true;
+                    inDoubleQuote = true;
                 }
                 else
                 {
@@ -582,7 +582,7 @@ public class ParserPHP
 
                 chunk += character;
             }
-            else if (containsOpenQuote || containsClosedQuote)
+            else if (inDoubleQuote || inSingleQuote)
             {
                 //when this is happening, the other branches should not be being accessed at all.
 
@@ -593,10 +593,10 @@ public class ParserPHP
                 }
                 chunk += character;
             }
-            else if (letters[i] == '#' && chunk.TrimAndReduce() == "" && containsOpenQuote == false && containsClosedQuote == false)
+            else if (letters[i] == '#' && chunk.TrimAndReduce() == "" && inDoubleQuote == false && inSingleQuote == false)
             {
                 chunk = "#";
-                isImmortalCommentOpen = true;
+                isHashLineOpen = true;
             }
             else
             {
@@ -604,7 +604,7 @@ public class ParserPHP
                 {
                     lineNumber++;
 
-                    if (isImmortalCommentOpen)
+                    if (isHashLineOpen)
                     {
                         // "#if", "#region" and "include" open a nested branch. "#else" and "#elif"
                         // climb up and open a sibling. "#endif" and "#endregion" climb up. The
@@ -618,7 +618,7 @@ public class ParserPHP
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
                             spider = newBranch;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -631,7 +631,7 @@ public class ParserPHP
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
                             spider = newBranch;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -644,7 +644,7 @@ public class ParserPHP
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
                             spider = newBranch;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -658,7 +658,7 @@ public class ParserPHP
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
                             spider = newBranch;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -672,21 +672,21 @@ public class ParserPHP
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
                             spider = newBranch;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
                         else if (chunk.TrimAndReduce().IndexOf("#endif") == 0)
                         {
                             spider = spider.parent;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
                         else if (chunk.TrimAndReduce().IndexOf("#endregion") == 0)
                         {
                             spider = spider.parent;
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -698,7 +698,7 @@ public class ParserPHP
                             newBranch.lineNumber = lineNumber;
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -710,7 +710,7 @@ public class ParserPHP
                             newBranch.lineNumber = lineNumber;
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -722,7 +722,7 @@ public class ParserPHP
                             newBranch.lineNumber = lineNumber;
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -734,7 +734,7 @@ public class ParserPHP
                             newBranch.lineNumber = lineNumber;
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
@@ -746,12 +746,12 @@ public class ParserPHP
                             newBranch.lineNumber = lineNumber;
                             newBranch.contents = chunk.TrimAndReduce();
                             spider.children.Add(newBranch);
-                            isImmortalCommentOpen = false;
+                            isHashLineOpen = false;
                             chunk = "";
                             continue;
                         }
                         // Any other '#' line is a comment, and is dropped.
-                        isImmortalCommentOpen = false;
+                        isHashLineOpen = false;
                         chunk = "";
                         continue;
                     }
