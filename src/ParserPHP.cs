@@ -771,9 +771,7 @@ public class ParserPHP
                     // Include statements go to otherIncludeTags and are not added to the tree.
                     if (chunk.TrimAndReduce().IndexOf("include ") != -1)
                     {
-                        string includeline = chunk.TrimAndReduce();
-
-                        otherIncludeTags.Add(includeline);
+                        otherIncludeTags.Add(chunk.TrimAndReduce());
                         chunk = "";
                     }
                     else
@@ -914,8 +912,7 @@ public class ParserPHP
     /// </summary>
     void saveObject(string myFilePath)
     {
-        string fileOut = Newtonsoft.Json.JsonConvert.SerializeObject(methods, Formatting.Indented);
-        tools.writeafile(myFilePath, fileOut, false);
+        tools.writeafile(myFilePath, Newtonsoft.Json.JsonConvert.SerializeObject(methods, Formatting.Indented), false);
     }
 
 
