@@ -195,10 +195,10 @@ public class MicroscopeParserInternal : MonoBehaviour
         // append each file's filename location to be read in later, but also check if it has subdirectories, return the list with subdirs at the end.
 
         // worry about extension from where it is called.
-        DirectoryInfo d1 = new DirectoryInfo(currentDirectory);
+        DirectoryInfo directory = new DirectoryInfo(currentDirectory);
         // Recursion descends before files are listed, so subfolder paths come before this folder's
         // own files. Names starting with '.' are skipped, and an empty name would throw on [0].
-        foreach (var dirInfo in d1.GetDirectories())
+        foreach (var dirInfo in directory.GetDirectories())
         {
             if (dirInfo.Name[0] != '.')
             {
@@ -210,7 +210,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         // group per extension, each path ending in '\n'.
         if (justAnalyze)
         {
-            foreach (var fileInfo in d1.GetFiles("*.*"))
+            foreach (var fileInfo in directory.GetFiles("*.*"))
             {
                 if (fileInfo.Name[0] != '.')
                 {
@@ -219,44 +219,14 @@ public class MicroscopeParserInternal : MonoBehaviour
             }
             return output;
         }
-        foreach (var fileInfo in d1.GetFiles("*.cs"))
+        foreach (var fileInfo in directory.GetFiles("*.cs"))
         {
             if (fileInfo.Name[0] != '.')
             {
                 output = output + (fileInfo.FullName + "\n");
             }
         }
-        foreach (var fileInfo in d1.GetFiles("*.cpp"))
-        {
-            if (fileInfo.Name[0] != '.')
-            {
-                output = output + (fileInfo.FullName + "\n");
-            }
-        }
-
-        foreach (var fileInfo in d1.GetFiles("*.php"))
-        {
-            if (fileInfo.Name[0] != '.')
-            {
-                output = output + (fileInfo.FullName + "\n");
-            }
-
-        }
-        foreach (var fileInfo in d1.GetFiles("*.java"))
-        {
-            if (fileInfo.Name[0] != '.')
-            {
-                output = output + (fileInfo.FullName + "\n");
-            }
-        }
-        foreach (var fileInfo in d1.GetFiles("*.py"))
-        {
-            if (fileInfo.Name[0] != '.')
-            {
-                output = output + (fileInfo.FullName + "\n");
-            }
-        }
-        foreach (var fileInfo in d1.GetFiles("*.c"))
+        foreach (var fileInfo in directory.GetFiles("*.cpp"))
         {
             if (fileInfo.Name[0] != '.')
             {
@@ -264,7 +234,37 @@ public class MicroscopeParserInternal : MonoBehaviour
             }
         }
 
-        foreach (var fileInfo in d1.GetFiles("*.cwx"))
+        foreach (var fileInfo in directory.GetFiles("*.php"))
+        {
+            if (fileInfo.Name[0] != '.')
+            {
+                output = output + (fileInfo.FullName + "\n");
+            }
+
+        }
+        foreach (var fileInfo in directory.GetFiles("*.java"))
+        {
+            if (fileInfo.Name[0] != '.')
+            {
+                output = output + (fileInfo.FullName + "\n");
+            }
+        }
+        foreach (var fileInfo in directory.GetFiles("*.py"))
+        {
+            if (fileInfo.Name[0] != '.')
+            {
+                output = output + (fileInfo.FullName + "\n");
+            }
+        }
+        foreach (var fileInfo in directory.GetFiles("*.c"))
+        {
+            if (fileInfo.Name[0] != '.')
+            {
+                output = output + (fileInfo.FullName + "\n");
+            }
+        }
+
+        foreach (var fileInfo in directory.GetFiles("*.cwx"))
         {
             if (fileInfo.Name[0] != '.')
             {
@@ -277,9 +277,9 @@ public class MicroscopeParserInternal : MonoBehaviour
     {
         // worry about extension from where it is called.
         string filePath = sourceInputField.text;
-        Cleaner qwerty = new Cleaner();
+        Cleaner cleaner = new Cleaner();
         string fileData = MicroscopeParser.tools.readafile(filePath);
-        qwerty.cleanText(fileData);
+        cleaner.cleanText(fileData);
     }
 
     public void AutoLoad()
@@ -411,7 +411,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         }
     }
 
-    private float timeElapsed = -1;
+    private float parseStartTime = -1;
     public int currentFileOffset = -1;
     public void BumpVersionAndRetokenize()
     {
@@ -432,9 +432,9 @@ public class MicroscopeParserInternal : MonoBehaviour
                 orientation = orientation + " " + hopper[currentFileOffset];
             }
 
-            // Elapsed seconds are measured from timeElapsed, which is set at the start of
+            // Elapsed seconds are measured from parseStartTime, which is set at the start of
             // reallyStartParsing.
-            anaylizeSign.text = orientation + "\n" + hopper.Length.ToString() + " Total Files Located\n" + cachedFileCount.ToString() + " Files Previously Analyzed\n" + fullFileCount.ToString() + " Total Files Analyzed\n" + Files.Count.ToString() + " Source Code Logic Files Validated\n" + lineCount.ToString() + " Lines of Code Analyzed\n" + objectCount.ToString() + " Unique Objects Found and cross-referenced\n" + Mathf.Round(-timeElapsed + Time.realtimeSinceStartup).ToString() + " Seconds Elapsed";
+            anaylizeSign.text = orientation + "\n" + hopper.Length.ToString() + " Total Files Located\n" + cachedFileCount.ToString() + " Files Previously Analyzed\n" + fullFileCount.ToString() + " Total Files Analyzed\n" + Files.Count.ToString() + " Source Code Logic Files Validated\n" + lineCount.ToString() + " Lines of Code Analyzed\n" + objectCount.ToString() + " Unique Objects Found and cross-referenced\n" + Mathf.Round(-parseStartTime + Time.realtimeSinceStartup).ToString() + " Seconds Elapsed";
         }
     }
     /// <summary>
@@ -442,7 +442,7 @@ public class MicroscopeParserInternal : MonoBehaviour
     /// </summary>
     public void reallyStartParsing()
     {
-        timeElapsed = Time.realtimeSinceStartup;
+        parseStartTime = Time.realtimeSinceStartup;
 
         //if this is a single file
         if (File.Exists(sourceInputField.text))
@@ -510,7 +510,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         }
         if (is3DVersion && justAnalyze)
         {
-            anaylizeSign.text = "Parsing Complete:\n" + fullFileCount.ToString() + " Total Files Analyzed\n" + Files.Count.ToString() + " Source Code Logic Files Validated\n" + lineCount.ToString() + " Lines of Code Analyzed\n" + objectCount.ToString() + " Unique Objects Found and cross-referenced\n" + Mathf.Round(-timeElapsed + Time.realtimeSinceStartup).ToString() + " Seconds Elapsed";
+            anaylizeSign.text = "Parsing Complete:\n" + fullFileCount.ToString() + " Total Files Analyzed\n" + Files.Count.ToString() + " Source Code Logic Files Validated\n" + lineCount.ToString() + " Lines of Code Analyzed\n" + objectCount.ToString() + " Unique Objects Found and cross-referenced\n" + Mathf.Round(-parseStartTime + Time.realtimeSinceStartup).ToString() + " Seconds Elapsed";
         }
 
     }
@@ -904,20 +904,20 @@ public class MicroscopeParserInternal : MonoBehaviour
                         string thisClassMethodVarData = Files.Last().classVariables[j].contents;
                         if (thisClassMethodVarData != "")
                         {
-                            string following_line = MicroscopeParser.tools.VarName(thisClassMethodVarData);
-                            if (following_line != null)
+                            string variableName = MicroscopeParser.tools.VarName(thisClassMethodVarData);
+                            if (variableName != null)
                             {
                                 // A variable name containing "++" is replaced with a word that
                                 // should not match, so a counter statement is not taken as a
                                 // variable.
-                                if (following_line.Contains("++"))
+                                if (variableName.Contains("++"))
                                 {
-                                    following_line = "nothing"; // bug fix for auto counter as var
+                                    variableName = "nothing"; // bug fix for auto counter as var
                                 }
-                                print("thisLine is " + following_line);
+                                print("thisLine is " + variableName);
 
                                 // if the object contains the class variable in it (unambiguous as all words are standardized 
-                                if (localMethodContents.ContainsWord(following_line))
+                                if (localMethodContents.ContainsWord(variableName))
                                 {
                                     // if this is a boolean check on this variable:
                                     if (localMethodContents.Contains(">="))
@@ -939,7 +939,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                                     else if (localMethodContents.Contains("="))
                                     {
                                         // the variable on the left will be assigned
-                                        if (localMethodContents.Substring(0, localMethodContents.IndexOf('=')).Contains(following_line))
+                                        if (localMethodContents.Substring(0, localMethodContents.IndexOf('=')).Contains(variableName))
                                         {
                                             Files.Last().classVariables[j].calloutIDs.Add(Files.Last().methods[i].nodeID);
                                         }
@@ -1143,27 +1143,27 @@ public class MicroscopeParserInternal : MonoBehaviour
             {
                 // insert a namespace class here as the 0, containing the old zero, then bpump the id up by 1 and continue that string to the class.
 
-                ClassMethodObject aLieBetterBeknown = new ClassMethodObject();
+                ClassMethodObject globalNamespace = new ClassMethodObject();
 
-                aLieBetterBeknown.parentID = parentID;
+                globalNamespace.parentID = parentID;
 
-                aLieBetterBeknown.fileID = Files.Count - 1;
-                aLieBetterBeknown.filePath = me.filePath;
+                globalNamespace.fileID = Files.Count - 1;
+                globalNamespace.filePath = me.filePath;
 
-                aLieBetterBeknown.lineNumber = 0;
+                globalNamespace.lineNumber = 0;
 
-                aLieBetterBeknown.nodeID = currentID;  // assign the current one this number, and bump up the base by 1.
-                aLieBetterBeknown.childNodeIDs.Add(currentID + 1); // same slot as next above!
-                aLieBetterBeknown.contents = "global";
-                aLieBetterBeknown.branchTypeAsString = "namespace";
-                Files.Last().methods.Add(aLieBetterBeknown);
+                globalNamespace.nodeID = currentID;  // assign the current one this number, and bump up the base by 1.
+                globalNamespace.childNodeIDs.Add(currentID + 1); // same slot as next above!
+                globalNamespace.contents = "global";
+                globalNamespace.branchTypeAsString = "namespace";
+                Files.Last().methods.Add(globalNamespace);
 
 
                 classIDForNamespaceFix = currentID;
 
                 currentID++;
 
-                me.parentID = aLieBetterBeknown.nodeID;
+                me.parentID = globalNamespace.nodeID;
                 me.fileID = Files.Count - 1;
                 me.nodeID = currentID;
                 foundNamespace = true;
@@ -1424,22 +1424,22 @@ public class MicroscopeParserInternal : MonoBehaviour
         currentID = -1;
         foundNamespace = false;
         int j = 0;
-        ObjectBranch me;
+        ObjectBranch root;
         objectCount++;
-        me = new ObjectBranch();
-        me.indentation = ""; // foolproof zero out!
-        ObjectBranch home = me;
-        me.filePath = currentFilepath;
+        root = new ObjectBranch();
+        root.indentation = ""; // foolproof zero out!
+        ObjectBranch home = root;
+        root.filePath = currentFilepath;
 
         // The deprecation scan runs over the whole raw input once, before tokenizing, and only
         // when isC is false.
         if (!isC)
         {
-            DepTrap(input, me);
+            DepTrap(input, root);
         }
 
-        me.type = branchType.filepath;
-        bool squigMode = false;
+        root.type = branchType.filepath;
+        bool readingIndentation = false;
         bool skipSemi = false;
         // includes is reset for each file, so every FileObject gets its own list (assigned at the
         // end).
@@ -1458,7 +1458,7 @@ public class MicroscopeParserInternal : MonoBehaviour
 
         // Python-style tokenizer state machine. Quote tracking keeps braces, semicolons and
         // newlines inside string literals from splitting chunks. Indentation gathered after each
-        // newline (squigMode) decides nesting: a deeper line becomes a child of the current home,
+        // newline (readingIndentation) decides nesting: a deeper line becomes a child of the current home,
         // an equal line becomes a sibling, and a shallower line climbs parents until the
         // indentation lengths match or the file root is reached.
         for (j = 0; j < input.ToCharArray().Length; j++)
@@ -1467,10 +1467,10 @@ public class MicroscopeParserInternal : MonoBehaviour
             if (home != null)
             {
                 char thisChar = input[j];
-                // squigMode is only true right after a newline, so only leading spaces and tabs are
+                // readingIndentation is only true right after a newline, so only leading spaces and tabs are
                 // collected as indentation; the first other character ends the run and is then
                 // handled normally.
-                if(squigMode)
+                if(readingIndentation)
                 {
                     if(thisChar==' '||thisChar=='\t')
                     {
@@ -1479,7 +1479,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                     }
                     else
                     {
-                        squigMode = false;
+                        readingIndentation = false;
                     }
                 }
                 if ( inSingleQuotes || inDoubleQuotes )
@@ -1567,7 +1567,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                     thisLineNumber++;
                     lineCount++;
                     // read the indentation of the next line
-                    squigMode = true;
+                    readingIndentation = true;
                     // Blank lines, and the spaces that end a line, produce no branch.
                     if (chunk.Trim() != "")
                     {
@@ -1575,7 +1575,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                         // would attach the line to home and not move home.
                         if (skipSemi)
                         {
-                            squigMode = false;
+                            readingIndentation = false;
                             ObjectBranch line = new ObjectBranch();
 
                             objectCount++;
@@ -1734,7 +1734,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                         home = line;
                         arrayBracketCount++;
 
-                        squigMode = false;
+                        readingIndentation = false;
                     }
                     else if (input[j] == ']')
                     {
@@ -1766,7 +1766,7 @@ public class MicroscopeParserInternal : MonoBehaviour
                         // While indentation is still being read, a '{' goes straight to the
                         // container/define path below. The C-only struct and define handling
                         // applies only to a brace that comes in the middle of a line.
-                        if (!squigMode)
+                        if (!readingIndentation)
                         {
                             if (isC)
                             {
@@ -1792,17 +1792,17 @@ public class MicroscopeParserInternal : MonoBehaviour
                                     // below.
                                     if (!chunk.Contains("("))
                                     {
-                                        ObjectBranch me2 = new ObjectBranch();
+                                        ObjectBranch newBranch = new ObjectBranch();
                                         objectCount++;
-                                        me2.parent = home;
-                                        me2.type = branchType.define;
-                                        me2.lineNumber = 0;
-                                        me2.filePath = home.filePath;
-                                        me2.contents = chunk.TrimAndReduce();
+                                        newBranch.parent = home;
+                                        newBranch.type = branchType.define;
+                                        newBranch.lineNumber = 0;
+                                        newBranch.filePath = home.filePath;
+                                        newBranch.contents = chunk.TrimAndReduce();
                                         Console.WriteLine("Chunk is >" + chunk + "<");
                                         chunk = ""; // needs to be closed here (bugfix)
-                                        home.children.Add(me2);
-                                        home = me2;
+                                        home.children.Add(newBranch);
+                                        home = newBranch;
                                         continue;
                                     }
                                 }
@@ -1810,25 +1810,25 @@ public class MicroscopeParserInternal : MonoBehaviour
                         }
                         if (home != null)
                         {
-                            ObjectBranch me2 = new ObjectBranch();
+                            ObjectBranch newBranch = new ObjectBranch();
                             objectCount++;
-                            me2.parent = home;
-                            me2.contents = chunk.TrimAndReduce();
-                            me2.filePath = home.filePath;
+                            newBranch.parent = home;
+                            newBranch.contents = chunk.TrimAndReduce();
+                            newBranch.filePath = home.filePath;
                             if (insideAStruct)
                             {
 
-                                me2.type = branchType.define;
+                                newBranch.type = branchType.define;
                             }
                             else
                             {
-                                me2.type = branchType.container;
+                                newBranch.type = branchType.container;
                             }
-                            me2.lineNumber = thisLineNumber;
+                            newBranch.lineNumber = thisLineNumber;
 
                             chunk = ""; // needs to be closed here (bugfix)
-                            home.children.Add(me2);
-                            home = me2;
+                            home.children.Add(newBranch);
+                            home = newBranch;
                         }
 
 
@@ -1855,9 +1855,9 @@ public class MicroscopeParserInternal : MonoBehaviour
         // Order matters. Inline braces are split and branch types are fixed before class names are
         // expanded, and the tree must be added to roots before StartGeneratingObjects reads
         // roots[0].
-        GenerateInlineFunctions(me);
-        ExpandClassnames(me);
-        Files.Last().roots.Add(me);
+        GenerateInlineFunctions(root);
+        ExpandClassnames(root);
+        Files.Last().roots.Add(root);
         currentCounter++;
 
         // This flattens the tree into Files.Last().methods. The parent-function lookup needs the
@@ -1977,9 +1977,9 @@ public class MicroscopeParserInternal : MonoBehaviour
     /// <summary>
     /// This function is used to catch deprecated functions found in the data, storing them in the list and in the flags of the root branch.
     /// </summary>
-    /// <param name="thisDefine"></param>
+    /// <param name="sourceText"></param>
     /// <param name="rooty"></param>
-    private void DepTrap(string thisDefine, ObjectBranch rooty)
+    private void DepTrap(string sourceText, ObjectBranch rooty)
     {
         // The deprecation list is rebuilt for each file. Matching is plain substring search, so
         // each entry in deps (split on '\n' only) must not have trailing '\r' or blanks, or it
@@ -1987,7 +1987,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         DepList = new List<string>();
         for (int i = 0; i < deps.Length; i++)
         {
-            if (thisDefine.Contains(deps[i]))
+            if (sourceText.Contains(deps[i]))
             {
 
                 DepList.Add(deps[i]);
@@ -2016,7 +2016,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         // field carries text across parts, so it must be empty when this starts; TreeBuilderPython
         // clears it at each '{' and '}'.
         ObjectBranch home = thisBranch;
-        List<string> chars = MicroscopeParser.tools.PartsList(thisBranch.contents);
+        List<string> tokens = MicroscopeParser.tools.PartsList(thisBranch.contents);
 
         if (thisBranch.children.Count > 0)
         {
@@ -2027,57 +2027,57 @@ public class MicroscopeParserInternal : MonoBehaviour
         }
         else
         {
-            for (int j = 0; j < chars.Count; j++)
+            for (int j = 0; j < tokens.Count; j++)
             {
-                if (chars[j] == "{")
+                if (tokens[j] == "{")
                 {
-                    ObjectBranch me2 = new ObjectBranch();
+                    ObjectBranch newBranch = new ObjectBranch();
                     objectCount++;
-                    me2.parent = home;
-                    me2.type = branchType.define;
-                    me2.lineNumber = thisBranch.lineNumber;
-                    me2.filePath = thisBranch.filePath;
+                    newBranch.parent = home;
+                    newBranch.type = branchType.define;
+                    newBranch.lineNumber = thisBranch.lineNumber;
+                    newBranch.filePath = thisBranch.filePath;
                     if (chunk == "")
                     {
-                        me2.contents = "{";
+                        newBranch.contents = "{";
                     }
                     else
                     {
-                        me2.contents = chunk.TrimAndReduce();
+                        newBranch.contents = chunk.TrimAndReduce();
                     }
 
-                    home.children.Add(me2);
-                    home = me2;
+                    home.children.Add(newBranch);
+                    home = newBranch;
                     chunk = "";
                 }
-                else if (chars[j] == "}")
+                else if (tokens[j] == "}")
                 {
                     // A '}' first moves up one level, then adds a sibling at that level, and then
                     // moves up again. This means a leaf climbs two levels for each closing brace.
                     home = home.parent;
 
-                    ObjectBranch me2 = new ObjectBranch();
+                    ObjectBranch newBranch = new ObjectBranch();
                     objectCount++;
-                    me2.parent = home;
-                    me2.lineNumber = thisBranch.lineNumber;
-                    me2.filePath = thisBranch.filePath;
+                    newBranch.parent = home;
+                    newBranch.lineNumber = thisBranch.lineNumber;
+                    newBranch.filePath = thisBranch.filePath;
                     if (chunk == "")
                     {
-                        me2.contents = "}";
+                        newBranch.contents = "}";
                     }
                     else
                     {
-                        me2.contents = chunk.TrimAndReduce();
+                        newBranch.contents = chunk.TrimAndReduce();
                     }
 
-                    home.children.Add(me2);
-                    home = me2.parent;
+                    home.children.Add(newBranch);
+                    home = newBranch.parent;
 
                     chunk = ""; // needs to be closed here (bugfix)
                 }
                 else
                 {
-                    chunk += chars[j];
+                    chunk += tokens[j];
                 }
             }
         }
@@ -2100,34 +2100,34 @@ public class MicroscopeParserInternal : MonoBehaviour
     {
         for (int i = 0; i < Files.Last().methods.Count; i++)
         {
-            ClassMethodObject obj = Files.Last().methods[i];
-            List<ClassMethodObject> tree = new List<ClassMethodObject>();
-            int parentID = obj.parentID;
+            ClassMethodObject node = Files.Last().methods[i];
+            List<ClassMethodObject> ancestors = new List<ClassMethodObject>();
+            int parentID = node.parentID;
             
             // Builds the ancestor list from nearest to farthest, passing over namespaces below the
             // root (the synthetic "global" one too). The second-to-last ancestor is taken as the
             // class and the third-to-last as the method for the lineage label.
             while (parentID != -1)
             {
-                ClassMethodObject parent = Files.Last().methods[obj.parentID];
+                ClassMethodObject parent = Files.Last().methods[node.parentID];
                 
                 parent = Files.Last().methods[parentID];
                 
                 if (parent.branchTypeAsString != "namespace" || parent.parentID == -1)
-                    tree.Add(parent);
+                    ancestors.Add(parent);
                 parentID = parent.parentID;
             }
 
-            if (tree.Count > 2)
+            if (ancestors.Count > 2)
             {
-                string className = tree[tree.Count - 2].contents;
+                string className = ancestors[ancestors.Count - 2].contents;
                 if (className.IndexOf("class ") != -1)
                 {
                     className = className.Substring("class".Length + 1);
                 }
-                string branchName = tree[tree.Count - 3].contents;
+                string branchName = ancestors[ancestors.Count - 3].contents;
                 branchName = MicroscopeParser.tools.functionName(branchName);
-                obj.lineage = className + "." + branchName;
+                node.lineage = className + "." + branchName;
             }
         }
     }
