@@ -1869,9 +1869,9 @@ public class MicroscopeParserInternal : MonoBehaviour
 
         // The serialized methods list is what the viewer loads, so any field added to
         // ClassMethodObject is exported here.
-        string asdf = JsonConvert.SerializeObject(Files.Last().methods, Formatting.Indented);
+        string jsonData = JsonConvert.SerializeObject(Files.Last().methods, Formatting.Indented);
         FileObject fileObject = Files.Last();
-        fileObject.SetJSONData(asdf);
+        fileObject.SetJSONData(jsonData);
         fileObject.JsonNodes = Files.Last().methods.Count;
         string shortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
         fileObject.ShortFileName = shortFileName;
@@ -1889,7 +1889,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         Files.Last().includes = includes;
         if (!is3DVersion)
         {
-            reconstructor.loadAndGo(asdf);
+            reconstructor.loadAndGo(jsonData);
         }
 
     }
