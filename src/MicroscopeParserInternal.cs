@@ -817,8 +817,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         // JsonNodes counts methods, which only the Python route (TreeBuilderPython) fills, so it is
         // 0 here for the other file types.
         f.JsonNodes = Files.Last().methods.Count;
-        string shortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
-        f.ShortFileName = shortFileName;
+        f.ShortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
         Files.Last().includes = includes;
         // Only the non-3D viewer loads the JSON at once (TreeBuilderPython has loaded a Python
         // file already). The 3D version waits for buildTrees.
@@ -1873,8 +1872,7 @@ public class MicroscopeParserInternal : MonoBehaviour
         FileObject fileObject = Files.Last();
         fileObject.SetJSONData(jsonData);
         fileObject.JsonNodes = Files.Last().methods.Count;
-        string shortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
-        fileObject.ShortFileName = shortFileName;
+        fileObject.ShortFileName = Files.Last().FilePath.Split(Path.DirectorySeparatorChar).Last();
 
         // Create cachefolder for this checkin in the cache folder if it doens't exist
 
@@ -2138,9 +2136,7 @@ public class MicroscopeParserInternal : MonoBehaviour
     /// <param name="myFilePath"></param>
     void saveObject(string myFilePath)
     {
-        string ennobled_filedata = JsonConvert.SerializeObject(Files.Last().methods, Formatting.Indented);
-
-        MicroscopeParser.tools.writeafile(myFilePath, ennobled_filedata, false);
+        MicroscopeParser.tools.writeafile(myFilePath, JsonConvert.SerializeObject(Files.Last().methods, Formatting.Indented), false);
     }
 
     /// <summary>
