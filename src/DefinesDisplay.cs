@@ -93,9 +93,9 @@ public class DefinesDisplay : MonoBehaviour
         for (int i = 0; i < CRX.AllDefines.Count; i++) {
             string definition = CRX.AllDefines[i];
             bool recognized = false;
-            bool actve = false;
+            bool active = false;
             if (ActiveDefines.Contains(definition)) {
-                actve = true;
+                active = true;
                 print(" this is active: " + definition);
             }
 
@@ -108,7 +108,7 @@ public class DefinesDisplay : MonoBehaviour
                 {
                     recognized = true;
                     print("MATCH " + j + " which is " + definition);
-                    if (actve == true)
+                    if (active == true)
                     {
                         definesListItems[j].invisibleButton.SetActive(false);
                         definesListItems[j].visibleButton.SetActive(true);
@@ -133,7 +133,7 @@ public class DefinesDisplay : MonoBehaviour
             DefinesListItem newItem = newDefines.GetComponent<DefinesListItem>();
             // The id passed is the define's index in CRX.AllDefines.
             newItem.Configure(definition, i, this);
-            if (actve == true)
+            if (active == true)
             {
                 newItem.invisibleButton.SetActive(false);
                 newItem.visibleButton.SetActive(true);
