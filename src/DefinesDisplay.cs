@@ -69,8 +69,7 @@ public class DefinesDisplay : MonoBehaviour
         string defineString = PlayerPrefs.GetString("ActiveDefines", "");
         if (defineString != "") {
             // Splits on the same '\n' that UpdateActiveDefines joins with.
-            string[] dStrings = defineString.Split('\n');
-            ActiveDefines = new List<string>(dStrings);
+            ActiveDefines = new List<string>(defineString.Split('\n'));
             print("Active defines found: " + ActiveDefines.Count);
         }
 
@@ -128,7 +127,7 @@ public class DefinesDisplay : MonoBehaviour
                 continue;
             }
 
-            GameObject newDefines = Instantiate(searchItem) as GameObject;
+            GameObject newDefines = Instantiate(searchItem);
             newDefines.transform.SetParent(contents);
             DefinesListItem newItem = newDefines.GetComponent<DefinesListItem>();
             // The id passed is the define's index in CRX.AllDefines.
