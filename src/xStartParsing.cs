@@ -12,14 +12,14 @@ public class XStartParsing : MonoBehaviour {
 	}
 
     public void Start2() {
-        string sfl = MicroscopeParser.tools.readafile(filePath);
+        string fileText = MicroscopeParser.tools.readafile(filePath);
         print("filePath loaded: "+filePath);
-        microscopeParserInternal.ConstructFileObject(filePath, sfl);
+        microscopeParserInternal.ConstructFileObject(filePath, fileText);
         // The second file is optional; an empty filePath2 means only one file object is built.
         if (filePath2 != "") {
-            sfl = MicroscopeParser.tools.readafile(filePath2);
+            fileText = MicroscopeParser.tools.readafile(filePath2);
             print("filePath2 loaded: " + filePath2);
-            microscopeParserInternal.ConstructFileObject(filePath2, sfl);
+            microscopeParserInternal.ConstructFileObject(filePath2, fileText);
         }
     }
 }
