@@ -40,8 +40,7 @@ public class PluginTestLinux : MonoBehaviour {
 
 	public void goNow(){
 		debugInfo.text += "Testing: " + filePath+ "\n";
-		IntPtr resultPtr = ParsePython(filePath);
-		String resultString = Marshal.PtrToStringAnsi(resultPtr);
+		String resultString = Marshal.PtrToStringAnsi(ParsePython(filePath));
 		debugInfo.text += "done\n";
 		debugInfo.text += resultString;
 		// Cleanup runs only after PtrToStringAnsi has copied the result into a managed string.
