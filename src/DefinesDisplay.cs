@@ -69,8 +69,7 @@ public class DefinesDisplay : MonoBehaviour
         string defineString = PlayerPrefs.GetString("ActiveDefines", "");
         if (defineString != "") {
             // Splits on the same '\n' that UpdateActiveDefines joins with.
-            string[] dStrings = defineString.Split('\n');
-            ActiveDefines = new List<string>(dStrings);
+            ActiveDefines = new List<string>(defineString.Split('\n'));
             print("Active defines found: " + ActiveDefines.Count);
         }
 
@@ -93,9 +92,9 @@ public class DefinesDisplay : MonoBehaviour
         for (int i = 0; i < CRX.AllDefines.Count; i++) {
             string definition = CRX.AllDefines[i];
             bool recognized = false;
-            bool actve = false;
+            bool active = false;
             if (ActiveDefines.Contains(definition)) {
-                actve = true;
+                active = true;
                 print(" this is active: " + definition);
             }
 
@@ -108,7 +107,7 @@ public class DefinesDisplay : MonoBehaviour
                 {
                     recognized = true;
                     print("MATCH " + j + " which is " + definition);
-                    if (actve == true)
+                    if (active == true)
                     {
                         definesListItems[j].invisibleButton.SetActive(false);
                         definesListItems[j].visibleButton.SetActive(true);
@@ -128,12 +127,12 @@ public class DefinesDisplay : MonoBehaviour
                 continue;
             }
 
-            GameObject newDefines = Instantiate(searchItem) as GameObject;
+            GameObject newDefines = Instantiate(searchItem);
             newDefines.transform.SetParent(contents);
             DefinesListItem newItem = newDefines.GetComponent<DefinesListItem>();
             // The id passed is the define's index in CRX.AllDefines.
             newItem.Configure(definition, i, this);
-            if (actve == true)
+            if (active == true)
             {
                 newItem.invisibleButton.SetActive(false);
                 newItem.visibleButton.SetActive(true);
