@@ -41,7 +41,7 @@ public class SearchClassMethods : MonoBehaviour
         if (searchTerms.text == "")
             return;
 
-        GameObject go = Instantiate(searchItem) as GameObject;
+        GameObject go = Instantiate(searchItem);
         go.transform.SetParent(contents);
 
         SearchListItemMethods SLI = go.GetComponent<SearchListItemMethods>();
@@ -75,7 +75,7 @@ public class SearchClassMethods : MonoBehaviour
         if (input == "")
             return;
 
-        GameObject go = Instantiate(searchItem) as GameObject;
+        GameObject go = Instantiate(searchItem);
         go.transform.SetParent(contents);
 
         SearchListItemMethods SLI = go.GetComponent<SearchListItemMethods>();

@@ -68,7 +68,7 @@ public class SearchClassVariables : MonoBehaviour
                         continue;
 
 
-                    GameObject go = Instantiate(searchItem) as GameObject;
+                    GameObject go = Instantiate(searchItem);
                     go.transform.SetParent(contents);
 
                     SearchListItem SLI = go.GetComponent<SearchListItem>();
@@ -101,7 +101,7 @@ public class SearchClassVariables : MonoBehaviour
 
 
        
-            GameObject go = Instantiate(searchItem) as GameObject;
+            GameObject go = Instantiate(searchItem);
             go.transform.SetParent(contents);
 
             go.GetComponent<SearchListItem>().Configure(searchTerms.text, -1, this);

@@ -47,13 +47,13 @@ public class VariableTracker : MonoBehaviour {
 				// Counts as an assignment only when the name appears left of the first '='; "x ==
 				// y" also splits there, so comparisons are treated as assignments too.
 				if (cmo.contents.Contains("=") && cmo.contents.Split('=')[0].Contains(whatToTrack) ){
-                    GameObject newTracker = Instantiate(varSetterPrefab) as GameObject;
+                    GameObject newTracker = Instantiate(varSetterPrefab);
                     Tracking t = newTracker.GetComponent<Tracking>();
                     newTracker.transform.SetParent(this.transform);
                     allvars.Add(t);
                     t.smacktivate(whatToTrack, canvasRectT, nodeList[i].transform, color, false);
                 } else {
-                    GameObject newTracker = Instantiate(varPrefab) as GameObject;
+                    GameObject newTracker = Instantiate(varPrefab);
                     Tracking t = newTracker.GetComponent<Tracking>();
                     newTracker.transform.SetParent(this.transform);
                     allvars.Add(t);

@@ -33,7 +33,7 @@ public class XMLImportTest : MonoBehaviour {
 		nodes = new List<GameObject>();
 		for (int i = 0; i < methods.Count; i++) {
 			ClassMethodObject cmo = methods [i];
-			GameObject newNode = Instantiate (node) as GameObject;
+			GameObject newNode = Instantiate (node);
 			newNode.transform.GetChild (0).GetComponent<TextMesh> ().text = cmo.contents;
 			nodes.Add (newNode);
 			if (cmo.parentID >= 0) {
