@@ -1812,8 +1812,7 @@ public class ClassReconstructor : MonoBehaviour {
     TTTTT("---");
     // Includes go to the most recently added tree, so this must follow construct3DTreeBase for the
     // same file.
-    int theIndex = trees.Count - 1;
-    trees[theIndex].includes = newIncludes;
+    trees[trees.Count - 1].includes = newIncludes;
   }
 
   public void ColorRed()

@@ -72,8 +72,7 @@ public class ClassReconstructorSimple : MonoBehaviour
         {
             ClassMethodObject method = methods[i];
             GameObject newNode = Instantiate(node);
-            TextMesh text = newNode.transform.GetChild(0).GetComponent<TextMesh>();
-            text.text = method.contents;
+            newNode.transform.GetChild(0).GetComponent<TextMesh>().text = method.contents;
             nodes.Add(newNode);
             // parentID indexes into nodes, which only holds earlier entries, so a parent must come
             // before its children in the list. A negative parentID leaves the node at the root.

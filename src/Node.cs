@@ -986,8 +986,7 @@ public class Node : MonoBehaviour
         {
             return (osr);
         }
-        GameObject go = transform.parent.gameObject;
-        Node parentOfMe = go.GetComponent<Node>();
+        Node parentOfMe = transform.parent.gameObject.GetComponent<Node>();
         if (parentOfMe.nodeID == myCurrentID)
         {
             osr = parentOfMe.nodesListOffset + "," + nodesListOffset + "\n";
@@ -1106,8 +1105,7 @@ public class Node : MonoBehaviour
         }
         else
         {
-            GameObject go = transform.parent.gameObject;
-            parentNode = go.GetComponent<Node>();
+            parentNode = transform.parent.gameObject.GetComponent<Node>();
 
         }
         
@@ -1206,8 +1204,7 @@ public class Node : MonoBehaviour
         }
         else
         {
-            GameObject go = transform.parent.gameObject;
-            parentNode = go.GetComponent<Node>();
+            parentNode = transform.parent.gameObject.GetComponent<Node>();
 
         }
         if (vis == Visibility.collapsed) { return 0f; }

@@ -67,8 +67,7 @@ public class SearchListItem : MonoBehaviour
     public void showMe()
     {
         // Any hue, full saturation and brightness from 0.5 to 1, so the colour is never dark.
-        Color newColor = UnityEngine.Random.ColorHSV(0.0f, 1.0f, 1.0f, 1.0f, 0.5f, 1.0f);
-        searchColor.color = newColor;
+        searchColor.color = UnityEngine.Random.ColorHSV(0.0f, 1.0f, 1.0f, 1.0f, 0.5f, 1.0f);
         searchEngine.showVariables(searchTerm, searchColor.color);
         invisibleButton.SetActive(false);
         visibleButton.SetActive(true);

@@ -95,9 +95,7 @@ public class Selection : MonoBehaviour
                 // second.
                 animationTime += Time.deltaTime * animationSpeed;
 
-                Vector3 moveHere = Vector3.Lerp(startLoc, targetTransform.position, animationTime);
-
-                transform.position = moveHere;
+                transform.position = Vector3.Lerp(startLoc, targetTransform.position, animationTime);
 
                 // Snaps the last short distance so the cursor rests exactly on the target.
                 if (Vector3.Distance(transform.position, targetTransform.position) < 0.01f)
