@@ -722,19 +722,19 @@ public class Node : MonoBehaviour
         {
             return;
         }
-        List<string> partsS = tools.PartsList(cmo.contents);
+        List<string> rawParts = tools.PartsList(cmo.contents);
         
         List<string> parts = new List<string>();
         
-        for (int a = 0; a < partsS.Count; a++)
+        for (int a = 0; a < rawParts.Count; a++)
         {
             // "this" followed by "." is dropped as a pair, so "this.Foo()" parses like "Foo()".
-            if (partsS[a] == "this" && a < partsS.Count - 1 && partsS[a + 1] == ".")
+            if (rawParts[a] == "this" && a < rawParts.Count - 1 && rawParts[a + 1] == ".")
             {
                 a++;
                 continue;
             }
-            parts.Add(partsS[a]);
+            parts.Add(rawParts[a]);
         }
         int dotLocation = -1;
         int equalSignLocation = -1;
@@ -748,13 +748,13 @@ public class Node : MonoBehaviour
             return;
         }
         int numOpenParens = 0;
-        string sss = "";
+        string tokenLog = "";
 
         // Records the first "=", the first "(" and the first "." that comes before any "(". Tokens
         // containing "=" also match comparison operators.
         for (int z = 0; z < parts.Count; z++)
         {
-            sss = sss +"=|<color='yellow'>"+parts[z] + "</color>|-";
+            tokenLog = tokenLog +"=|<color='yellow'>"+parts[z] + "</color>|-";
             if (parts[z].Contains("="))
             {
                 if (equalSignLocation == -1)
@@ -934,11 +934,11 @@ public class Node : MonoBehaviour
     {
         print("<color='cyan'>Searching For: </color>" + methodName);
 
-        List<ClassMethodObject> partsCpy = talon.parts;
+        List<ClassMethodObject> allParts = talon.parts;
         int anchor = -1;
-        for (int z = 0; z < partsCpy.Count; z++)
+        for (int z = 0; z < allParts.Count; z++)
         {
-            if (partsCpy[z].nodeID == nodeID)
+            if (allParts[z].nodeID == nodeID)
             {
                 anchor = z;
                 break;
@@ -948,24 +948,24 @@ public class Node : MonoBehaviour
         // If this node's ID is not in parts, anchor stays -1 and this backward pass does not run.
         for (int z = anchor; z > -1; z--)
         {
-            if (partsCpy[z].branchTypeAsString != "function") { continue; }
-            if (MicroscopeParser.tools.functionName(partsCpy[z].contents) != methodName) { continue; }
+            if (allParts[z].branchTypeAsString != "function") { continue; }
+            if (MicroscopeParser.tools.functionName(allParts[z].contents) != methodName) { continue; }
 
-            if (partsCpy[z].indentation != cmo.indentation) { continue; }
+            if (allParts[z].indentation != cmo.indentation) { continue; }
 
             return z;
         }
-        for (int z = 0; z < partsCpy.Count; z++)
+        for (int z = 0; z < allParts.Count; z++)
         {
-            if (partsCpy[z].branchTypeAsString != "function") { continue; }
-            if (MicroscopeParser.tools.functionName(partsCpy[z].contents) != methodName) { continue; }
+            if (allParts[z].branchTypeAsString != "function") { continue; }
+            if (MicroscopeParser.tools.functionName(allParts[z].contents) != methodName) { continue; }
 
-            Debug.Log("<color='cyan'>Target Method found: " + methodName + " </color> indentation: [" + partsCpy[z].indentation + "] vs [" + cmo.indentation + "]");
-            if (partsCpy[z].indentation == cmo.indentation)
+            Debug.Log("<color='cyan'>Target Method found: " + methodName + " </color> indentation: [" + allParts[z].indentation + "] vs [" + cmo.indentation + "]");
+            if (allParts[z].indentation == cmo.indentation)
             {
                 return z;
             }
-            if (partsCpy[z].indentation.Length <= cmo.indentation.Length)
+            if (allParts[z].indentation.Length <= cmo.indentation.Length)
             {
                 return z;
             }
@@ -981,20 +981,20 @@ public class Node : MonoBehaviour
     /// </summary>
     public string AmIRecursive(int myCurrentID)
     {
-        string osr = "";
+        string recursionMarker = "";
         if (transform.parent == null)
         {
-            return (osr);
+            return (recursionMarker);
         }
         Node parentOfMe = transform.parent.gameObject.GetComponent<Node>();
         if (parentOfMe.nodeID == myCurrentID)
         {
-            osr = parentOfMe.nodesListOffset + "," + nodesListOffset + "\n";
-            return osr;
+            recursionMarker = parentOfMe.nodesListOffset + "," + nodesListOffset + "\n";
+            return recursionMarker;
         }
         
-        osr = parentOfMe.AmIRecursive(myCurrentID);
-        return (osr);
+        recursionMarker = parentOfMe.AmIRecursive(myCurrentID);
+        return (recursionMarker);
     }
     /// <summary>
     /// The subtree weight counts rows of vertical space. An active leaf weighs 1 and a parent
@@ -1317,10 +1317,10 @@ public class Node : MonoBehaviour
     void buildLineToParent()
     {
 
-        Transform TP = transform.parent.GetChild(0);
-        float d = (TP.GetComponent<TextMesh>().text.Length + 2) * textLengthScale;
-        Transform myNode = transform.GetChild(0);
-        TextMesh tm = myNode.GetComponent<TextMesh>();
+        Transform parentLabel = transform.parent.GetChild(0);
+        float d = (parentLabel.GetComponent<TextMesh>().text.Length + 2) * textLengthScale;
+        Transform myLabel = transform.GetChild(0);
+        TextMesh tm = myLabel.GetComponent<TextMesh>();
         transform.GetComponent<CWLineMesh>().createLine(transform.InverseTransformVector(transform.parent.position - transform.position), transform.InverseTransformVector(transform.parent.position - transform.position + new Vector3(d, 0, 0)), transform.InverseTransformVector(new Vector3(-5f, 0, 0f)), 0.5f);
     }
 
@@ -1338,17 +1338,17 @@ public class Node : MonoBehaviour
     public void buildLineToParent2()
     {
         if (parentNode == null) { return; }
-        Transform TP = transform.parent.GetChild(0);
-        float d = (TP.GetComponent<TextMesh>().text.Length + 2) * textLengthScale;
+        Transform parentLabel = transform.parent.GetChild(0);
+        float d = (parentLabel.GetComponent<TextMesh>().text.Length + 2) * textLengthScale;
 
-        Vector3 wsg = transform.parent.GetChild(1).position;
+        Vector3 anchorPosition = transform.parent.GetChild(1).position;
         // Parents with more than three children anchor the line on child 3 rather than child 1.
         if (transform.parent.childCount > 3)
         {
-            wsg = transform.parent.GetChild(3).position;
+            anchorPosition = transform.parent.GetChild(3).position;
         }
-        Vector3 vvv = transform.parent.GetChild(1).TransformVector(wsg);
-        Vector3 vvv2 = transform.InverseTransformVector(wsg);
+        Vector3 anchorFromFirstChild = transform.parent.GetChild(1).TransformVector(anchorPosition);
+        Vector3 localAnchor = transform.InverseTransformVector(anchorPosition);
 
         transform.GetComponent<CWLineMesh>().createLine(transform.InverseTransformVector(transform.parent.position - transform.position), transform.InverseTransformVector(transform.parent.position - transform.position + new Vector3(horizontalDistance - 20f, 0, 0)), transform.InverseTransformVector(new Vector3(-5f, 0, 0f)), 1.5f);
 
