@@ -187,10 +187,10 @@ public class Selection : MonoBehaviour
                 if (selectedNode.gameObject.transform.parent.childCount == 2)
                 {
 
-                    Node remainingChild = selectedNode.gameObject.transform.parent.GetComponent<Node>();
+                    Node parentNode = selectedNode.gameObject.transform.parent.GetComponent<Node>();
                     crm.RemoveNode(selectedNode);
 
-                    selectedNode = remainingChild;
+                    selectedNode = parentNode;
                     lockOntoObject(selectedNode.transform);
 
                     transform.position = selectedNode.transform.position;
@@ -663,13 +663,13 @@ public class Selection : MonoBehaviour
     {
         MicroscopeButton.SetActive(true);
         FileOpenButton.SetActive(true);
-        int Documents = 0;
+        int HeavyFunctions = 0;
 
         for (int i = 2; i < fmo.transform.childCount; i++)
         {
-            Documents++;
+            HeavyFunctions++;
         }
-        infoDisplay.text = "Heavy Functions: " + Documents;
+        infoDisplay.text = "Heavy Functions: " + HeavyFunctions;
         filePathDisplay.text = fmo.filePath;
         dataTypeDisplay.text = "File:";
         currentFilePath = fmo.filePath;
@@ -719,11 +719,11 @@ public class Selection : MonoBehaviour
             }                        
         }
 
-        string fixedfly = "file://" + totalFilePath;
+        string fileURL = "file://" + totalFilePath;
 
-        print(fixedfly);
+        print(fileURL);
 
-        UnityEngine.Application.OpenURL(fixedfly );
+        UnityEngine.Application.OpenURL(fileURL );
     }
 
 
