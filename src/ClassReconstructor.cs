@@ -168,12 +168,12 @@ public class ClassReconstructor : MonoBehaviour {
           int index = deps.IndexOf(inc);
           if (index > -1)
           {
-            string[] fwee = inc.Split('.');
-            string retro = fwee[fwee.Length - 1];
+            string[] segments = inc.Split('.');
+            string lastSegment = segments[segments.Length - 1];
             foreach (Transform item in tree.PhysicsList)
             {
               SimpleNode sn = item.GetComponent<SimpleNode>();
-              if (sn.classMethodObject.contents.Contains(retro))
+              if (sn.classMethodObject.contents.Contains(lastSegment))
               {
                 sn.feather.SetActive(true);
               }
@@ -297,14 +297,14 @@ public class ClassReconstructor : MonoBehaviour {
 
   public List<string> AllClassFunctionList()
   {
-    List<string> fwee = new List<string>();
+    List<string> functionNames = new List<string>();
     for (int i = 0; i < parts.Count; i++)
     {
       if (parts[i].branchTypeAsString == "function")
-        fwee.Add(parts[i].simpleFunctionName);
+        functionNames.Add(parts[i].simpleFunctionName);
     }
 
-    return fwee;
+    return functionNames;
   }
 
   public void GenerateAllClassesList()
@@ -595,10 +595,10 @@ public class ClassReconstructor : MonoBehaviour {
           continue;
 
         Transform T = thenode.transform.GetChild(0);
-        float rando = nodeScript.hitCount;
+        float hits = nodeScript.hitCount;
         // Nodes with zero hits are deactivated rather than recoloured, which is what makes this a
         // trim and not just a colouring.
-        if (rando == 0)
+        if (hits == 0)
         {
           thenode.SetActive(false);
         }
@@ -610,20 +610,20 @@ public class ClassReconstructor : MonoBehaviour {
             float greenn = 1;
             float bluee = 1;
 
-            if (rando > 0)
+            if (hits > 0)
             {
               // Below half of the maximum, red rises with the hit ratio and green stays at 1. At
               // or above half, red is 1 and green falls. Example: maxSize 10 and hitCount 3 gives
               // (0.3, 1, 0); hitCount 8 gives (1, 0.2, 0).
-              if (((rando) / maxSize) < 0.5f)
+              if (((hits) / maxSize) < 0.5f)
               {
                 greenn = 1;
-                redd = ((rando) / (maxSize));
+                redd = ((hits) / (maxSize));
               }
               else
               {
                 redd = 1;
-                greenn = 1 - (rando) / (maxSize);
+                greenn = 1 - (hits) / (maxSize);
               }
               bluee = 0;
             }
@@ -672,7 +672,7 @@ public class ClassReconstructor : MonoBehaviour {
           continue;
 
         Transform T = thenode.transform.GetChild(0);
-        float rando = nodeScript.hitCount;
+        float hits = nodeScript.hitCount;
         if (T.gameObject.activeSelf)
         {
           // Nodes with no hits keep the default (0.5, 1, 1). Example with maxSize 10: hitCount 3
@@ -681,17 +681,17 @@ public class ClassReconstructor : MonoBehaviour {
           float greenn = 1;
           float bluee = 1;
 
-          if (rando > 0)
+          if (hits > 0)
           {
-            if (((rando) / maxSize) < 0.5f)
+            if (((hits) / maxSize) < 0.5f)
             {
               greenn = 0.5f;
-              redd = ((rando) / (maxSize));
+              redd = ((hits) / (maxSize));
             }
             else
             {
               redd = 0.5f;
-              greenn = 0.5f - (rando) / (maxSize);
+              greenn = 0.5f - (hits) / (maxSize);
             }
             bluee = 0;
           }
@@ -955,7 +955,7 @@ public class ClassReconstructor : MonoBehaviour {
     float curSegment = Mathf.PI / numSegments;
 
 
-    float currentRadio = 0;
+    float currentAngle = 0;
     float currentRadius = 100;
     Vector3 ORIGIN = new Vector3(0, 0, 0);
 
@@ -1004,18 +1004,18 @@ public class ClassReconstructor : MonoBehaviour {
       for (int i = 1; i < boxes.Count; i++) // Start at i = 1 so we don't stack it on top of the root node
       {
         // The candidate spot lies on a circle of currentRadius around the origin at angle
-        // currentRadio, in the XZ plane.
-        Vector3 newpos = ORIGIN + currentRadius * (new Vector3(Mathf.Sin(currentRadio), 0, Mathf.Cos(currentRadio)));
+        // currentAngle, in the XZ plane.
+        Vector3 newpos = ORIGIN + currentRadius * (new Vector3(Mathf.Sin(currentAngle), 0, Mathf.Cos(currentAngle)));
 
         // The cast radius is the box's footprint, never below 2. When a BoxCollider exists, its
         // X/Z bounds replace the local scale.
-        float seei = Mathf.Max(2, boxes[i].transform.localScale.x);
+        float castRadius = Mathf.Max(2, boxes[i].transform.localScale.x);
 
         BoxCollider bb = boxes[i].GetComponent<BoxCollider>();
         if (bb != null)
         {
-          seei = Mathf.Max(bb.bounds.size.x, bb.bounds.size.z);
-          seei = Mathf.Max(seei, 2);
+          castRadius = Mathf.Max(bb.bounds.size.x, bb.bounds.size.z);
+          castRadius = Mathf.Max(castRadius, 2);
 
         }
 
@@ -1028,9 +1028,9 @@ public class ClassReconstructor : MonoBehaviour {
         // If something lies between the candidate spot and the origin, the box is pushed outward
         // from the hit point along the same angle, by its size times horizontalDistance. Y is
         // flattened to 0.
-        if (Physics.SphereCast(newpos, seei, ORIGIN - newpos, out hit, currentRadius, objectLayer))
+        if (Physics.SphereCast(newpos, castRadius, ORIGIN - newpos, out hit, currentRadius, objectLayer))
         {
-          hit.point += seei * horizontalDistance * new Vector3(Mathf.Sin(currentRadio), 0, Mathf.Cos(currentRadio));
+          hit.point += castRadius * horizontalDistance * new Vector3(Mathf.Sin(currentAngle), 0, Mathf.Cos(currentAngle));
           Vector3 hitPoint = hit.point;
           hitPoint.y = 0;
 
@@ -1039,7 +1039,7 @@ public class ClassReconstructor : MonoBehaviour {
         else
           boxes[i].transform.position = newpos;
 
-        currentRadio += curSegment;
+        currentAngle += curSegment;
         // The next step becomes pi plus round(i / 4), so successive boxes jump around the circle
         // instead of forming a line.
         curSegment = Mathf.PI + Mathf.Round(1.0f * i / numSegments); // Mix it up, so they don't all go in a line
@@ -1086,27 +1086,27 @@ public class ClassReconstructor : MonoBehaviour {
       List<Vector3> points = new List<Vector3>();
       points.Add(lastTransform.position);
 
-      Vector3 zee = lastTransform.position;
+      Vector3 archPoint = lastTransform.position;
       // These assign an absolute y (5, 10, 12.5, 10, 5), not an offset, so the arch height does
       // not follow the boxes' own height.
-      zee.y = (+5);
-      points.Add(zee);
+      archPoint.y = (+5);
+      points.Add(archPoint);
 
-      zee = Vector3.Lerp(lastTransform.position, thisPosition, 0.25f);
-      zee.y = (+10);
-      points.Add(zee);
+      archPoint = Vector3.Lerp(lastTransform.position, thisPosition, 0.25f);
+      archPoint.y = (+10);
+      points.Add(archPoint);
 
-      zee = Vector3.Lerp(lastTransform.position, thisPosition, 0.5f);
-      zee.y = (+12.5f);
-      points.Add(zee);
+      archPoint = Vector3.Lerp(lastTransform.position, thisPosition, 0.5f);
+      archPoint.y = (+12.5f);
+      points.Add(archPoint);
 
-      zee = Vector3.Lerp(lastTransform.position, thisPosition, 0.75f);
-      zee.y = (+10);
-      points.Add(zee);
+      archPoint = Vector3.Lerp(lastTransform.position, thisPosition, 0.75f);
+      archPoint.y = (+10);
+      points.Add(archPoint);
 
-      zee = thisPosition;
-      zee.y = (+5);
-      points.Add(zee);
+      archPoint = thisPosition;
+      archPoint.y = (+5);
+      points.Add(archPoint);
 
       points.Add(thisPosition);
 
