@@ -33,11 +33,11 @@ public class MethodTracker : MonoBehaviour
 		for (var i = allvars.Count; i > 0; i--)
 		{
 
-			var vv = allvars[i-1];
-			if (vv.whatToTrack == whatToTrack)
+			var oldTracker = allvars[i-1];
+			if (oldTracker.whatToTrack == whatToTrack)
 			{
-				allvars.Remove(vv);
-				vv.Detonate();
+				allvars.Remove(oldTracker);
+				oldTracker.Detonate();
 			}
 		}
 	}

@@ -32,8 +32,8 @@ public class SearchListItemMethods : MonoBehaviour
         searchResults = new List<Tracking>();
         currentRResult = 0;
 
-        GameObject CrestructorGO = GameObject.FindWithTag("MainCamera");
-        if (CrestructorGO == null)
+        GameObject mainCamera = GameObject.FindWithTag("MainCamera");
+        if (mainCamera == null)
         {
             print("Can't find main camera by tag");
             return;
@@ -41,7 +41,7 @@ public class SearchListItemMethods : MonoBehaviour
 
         searchEngine = newSearchEngine;
 
-        List<GameObject> nodes = CrestructorGO.GetComponent<ClassReconstructor>().nodes;
+        List<GameObject> nodes = mainCamera.GetComponent<ClassReconstructor>().nodes;
 
         if (nodes == null)
         {

@@ -21,9 +21,9 @@ public class XMLImportTest : MonoBehaviour {
 	/// looked up in nodes while the list is still being filled.
 	/// </summary>
 	public void loadNow(){
-		TextAsset xmlDoc = Resources.Load(fileName) as TextAsset;
+		TextAsset jsonFile = Resources.Load(fileName) as TextAsset;
      
-        methods=JsonConvert.DeserializeObject<List<ClassMethodObject>>(xmlDoc.text);
+        methods=JsonConvert.DeserializeObject<List<ClassMethodObject>>(jsonFile.text);
         print("methods is... "+methods.Count);
         reconstructTree ();
 	}
