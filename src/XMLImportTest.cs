@@ -21,9 +21,9 @@ public class XMLImportTest : MonoBehaviour {
 	/// looked up in nodes while the list is still being filled.
 	/// </summary>
 	public void loadNow(){
-		TextAsset xmlDoc = Resources.Load(fileName) as TextAsset;
+		TextAsset jsonFile = Resources.Load(fileName) as TextAsset;
      
-        methods=JsonConvert.DeserializeObject<List<ClassMethodObject>>(xmlDoc.text);
+        methods=JsonConvert.DeserializeObject<List<ClassMethodObject>>(jsonFile.text);
         print("methods is... "+methods.Count);
         reconstructTree ();
 	}
@@ -33,7 +33,7 @@ public class XMLImportTest : MonoBehaviour {
 		nodes = new List<GameObject>();
 		for (int i = 0; i < methods.Count; i++) {
 			ClassMethodObject cmo = methods [i];
-			GameObject newNode = Instantiate (node) as GameObject;
+			GameObject newNode = Instantiate (node);
 			newNode.transform.GetChild (0).GetComponent<TextMesh> ().text = cmo.contents;
 			nodes.Add (newNode);
 			if (cmo.parentID >= 0) {
