@@ -221,11 +221,11 @@ public class CWRope : MonoBehaviour {
 		numSides = Mathf.Max(3, numSides);
 		radius = Mathf.Max(0.001f, radius);
 
-		float angle = (Mathf.PI*2) / (float)numSides;
+		float angle = (Mathf.PI*2) / numSides;
 		
 		Vector3 offest = new Vector3(0, 1, 0);
 		// hOffset is overwritten on every segment, so any value set from outside is lost.
-		hOffset = Mathf.PI/((float)numSides)/2;
+		hOffset = Mathf.PI/numSides/2;
 		hOffset*=radius;
 		float vOffset = radius/2;
 		offest = Vector3.forward*hOffset+Vector3.up*vOffset;
@@ -234,7 +234,7 @@ public class CWRope : MonoBehaviour {
 		for(int i = numSides-1; i >= 0; i--) {
 			// Each step has length about radius/2 times angle; for 4 sides the angle is π/2, so
 			// each step is about 0.785 times radius.
-			Vector3 meOffset = (radius/2)*new Vector3(0,Mathf.Sin(((float)i)*angle),Mathf.Cos(((float)i)*angle))*angle;
+			Vector3 meOffset = (radius/2)*new Vector3(0,Mathf.Sin(i*angle),Mathf.Cos(i*angle))*angle;
 			MakeRoadQuad(mb, p0, p1, offest, meOffset, 0);
 			offest += meOffset;
 		}

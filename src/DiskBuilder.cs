@@ -31,7 +31,7 @@ public class DiskBuilder : MonoBehaviour
         verts.Add(new Vector3(0f, heightModifier, 0f));
 
         int iters = Mathf.Max(6, howManyDots) - 1;
-        float whatAngle = whatStart + (0f * (2f * Mathf.PI / (float)iters));
+        float whatAngle = whatStart + (0f * (2f * Mathf.PI / iters));
         Vector3 newVert = new Vector3(Mathf.Cos(whatAngle) * myRadius, heightModifier, -Mathf.Sin(whatAngle) * myRadius);
 
         for (int i = 0; i < howManyDots + 1; i++)

@@ -44,7 +44,7 @@ public class SortFolder : MonoBehaviour {
         rootBranch.filePath = FolderPath;
         // The weights must exist before layout, because GenerateDocuments uses them for spacing.
         GenerateFolderContents(rootBranch, 0);
-        GameObject newDirectory = Instantiate(DirectoryPrefab) as GameObject;
+        GameObject newDirectory = Instantiate(DirectoryPrefab);
         newDirectory.transform.position = new Vector3(0f, 1f, 0f);
         superRoot = newDirectory.transform; 
         DirectoryInfo dirInfo = new DirectoryInfo(FolderPath);
@@ -79,7 +79,7 @@ public class SortFolder : MonoBehaviour {
 
             if (ob.contents == "Directory")
             {
-                GameObject newDirectory = Instantiate(DirectoryPrefab) as GameObject;
+                GameObject newDirectory = Instantiate(DirectoryPrefab);
                 newDirectory.transform.parent = myParent;
                 // Each directory sits in the middle of its own slot; after weight 2 from -10, it
                 // is placed at -5 and the next slot starts at 0.
@@ -96,7 +96,7 @@ public class SortFolder : MonoBehaviour {
             }
             else
             {
-                GameObject newDocument = Instantiate(DocumentPrefab) as GameObject;
+                GameObject newDocument = Instantiate(DocumentPrefab);
                 newDocument.transform.parent = myParent;
                 // Files share the current slot and stack backwards by heightJump, each linked to
                 // the one before it rather than to the directory.
