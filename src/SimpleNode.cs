@@ -115,9 +115,9 @@ public class SimpleNode : MonoBehaviour
                     return;
                 }
 
-                int test = classMethodObject.childNodeIDs[i];
+                int childID = classMethodObject.childNodeIDs[i];
 
-                ClassMethodObject thisPart = CRX.trees[treeOffset].parts[test];
+                ClassMethodObject thisPart = CRX.trees[treeOffset].parts[childID];
 
                 if (thisPart.branchTypeAsString == "line")
                 {
@@ -164,13 +164,13 @@ public class SimpleNode : MonoBehaviour
                 // Child nodes become transform children of this node. Layout, heat, colour and
                 // recursion all walk the transform hierarchy later, so this parenting is what the
                 // tree structure is.
-                SimpleNode NCM = CRX.NewSimpleNode();
-                NCM.name = thisPart.branchTypeAsString;
+                SimpleNode childNode = CRX.NewSimpleNode();
+                childNode.name = thisPart.branchTypeAsString;
 
-                TransformList.Add(NCM.transform);
-                NCM.transform.SetParent(transform);
+                TransformList.Add(childNode.transform);
+                childNode.transform.SetParent(transform);
 
-                Transform monkeyTransform = NCM.transform;
+                Transform monkeyTransform = childNode.transform;
                 // Caps nesting at 20 transform levels. A node 20 or more levels deep makes the
                 // whole StartConstruct return, so later siblings are skipped too, which bounds
                 // runaway call chains.
@@ -194,15 +194,15 @@ public class SimpleNode : MonoBehaviour
                 }
 
                 // Keys are "tree,part", the same form the search helpers return.
-                CRX.allItemsInUse.Add(treeOffset + "," + test);
+                CRX.allItemsInUse.Add(treeOffset + "," + childID);
 
-                NCM.treeOffset = treeOffset;
-                NCM.classMethodObject = thisPart;
+                childNode.treeOffset = treeOffset;
+                childNode.classMethodObject = thisPart;
 
-                CRX.trees[treeOffset].PhysicsList.Add(NCM.transform);
+                CRX.trees[treeOffset].PhysicsList.Add(childNode.transform);
                 // Construction is depth-first. Each child builds its whole subtree before the next
                 // sibling is created.
-                NCM.StartConstruct();
+                childNode.StartConstruct();
             }
         }
         else
@@ -394,18 +394,18 @@ public class SimpleNode : MonoBehaviour
                     // Pip yields one candidate call per line. Candidates with a dot are resolved
                     // through the object's type; the others are resolved as methods of the same
                     // tree.
-                    foreach (string didFound in possibleFunctionsFound.Trim().Split('\n'))
+                    foreach (string candidate in possibleFunctionsFound.Trim().Split('\n'))
                     {
-                        if (didFound.Contains("."))
+                        if (candidate.Contains("."))
                         {
-                            string[] pipDot = didFound.Split('.');
+                            string[] pipDot = candidate.Split('.');
                             // The text before the first dot gives the object, taken as its last
                             // word. The text after the dot and before "(" gives the method.
-                            string findMe1 = pipDot[0].LastWord();
-                            string findMe2 = pipDot[1].Split('(')[0].Trim();
+                            string objectName = pipDot[0].LastWord();
+                            string methodName = pipDot[1].Split('(')[0].Trim();
 
-                            print("<color='cyan'>looking for... </color>" + findMe1 + " dot " + findMe2);
-                            string foundObjectType = SearchForLocalObjectType(thisTree, thisPart.nodeID, findMe1);
+                            print("<color='cyan'>looking for... </color>" + objectName + " dot " + methodName);
+                            string foundObjectType = SearchForLocalObjectType(thisTree, thisPart.nodeID, objectName);
                             if (foundObjectType != "")
                             {
                                 print("<color='white'>Found local object type: </color>" + foundObjectType);
@@ -413,18 +413,18 @@ public class SimpleNode : MonoBehaviour
 
                             if (foundObjectType == "")
                             {
-                                foundObjectType = SearchForClassObjectType(thisTree, findMe1);
+                                foundObjectType = SearchForClassObjectType(thisTree, objectName);
                                 if (foundObjectType != "")
                                 {
-                                    print("<color='white'>Found class object type!!</color>" + findMe1);
+                                    print("<color='white'>Found class object type!!</color>" + objectName);
 
                                 }
                             }
 
                             if (foundObjectType != "")
                             {
-                                print("<color='white'>searching for : </color>" + findMe2);
-                                string pickASubTreeAndPartID = SearchForObjectMethod(foundObjectType, findMe2);
+                                print("<color='white'>searching for : </color>" + methodName);
+                                string pickASubTreeAndPartID = SearchForObjectMethod(foundObjectType, methodName);
                                 // A resolved dotted candidate is built in full from the target
                                 // tree, as in the branch without "=".
                                 if (pickASubTreeAndPartID != "")
@@ -441,7 +441,7 @@ public class SimpleNode : MonoBehaviour
                                     }
 
                                     SimpleNode monkeyRoper = CRX.NewSimpleNode();
-                                    monkeyRoper.name = findMe2;
+                                    monkeyRoper.name = methodName;
                                     TransformList.Add(monkeyRoper.transform);
                                     monkeyRoper.transform.SetParent(transform);
 
@@ -456,7 +456,7 @@ public class SimpleNode : MonoBehaviour
                         }
                         else
                         {
-                            string foundFunction = didFound.Split('(')[0];
+                            string foundFunction = candidate.Split('(')[0];
 
                             print("<color='cyan'>looking for local method... </color>" + foundFunction);
                             string lookingForLocalMethod = SearchForLocalMethod(treeOffset, foundFunction.Trim());
@@ -514,7 +514,7 @@ public class SimpleNode : MonoBehaviour
                                 monkeyRoper.classMethodObject = thisPart;
 
                                 CRX.trees[treeOffset].PhysicsList.Add(monkeyRoper.transform);
-                                monkeyRoper.StartConstructLight(didFound);
+                                monkeyRoper.StartConstructLight(candidate);
                             }
                         }
                     }
@@ -588,10 +588,10 @@ public class SimpleNode : MonoBehaviour
                             monkeyRoper.transform.SetParent(transform);
 
                             CRX.allItemsInUse.Add(foundTree + "," + foundPart);
-                            ClassMethodObject thisPart2 = CRX.trees[foundTree].parts[foundPart];
+                            ClassMethodObject foundPartObject = CRX.trees[foundTree].parts[foundPart];
 
                             monkeyRoper.treeOffset = foundTree;
-                            monkeyRoper.classMethodObject = thisPart2;
+                            monkeyRoper.classMethodObject = foundPartObject;
 
                             CRX.trees[treeOffset].PhysicsList.Add(monkeyRoper.transform);
                             monkeyRoper.StartConstruct();
@@ -637,10 +637,10 @@ public class SimpleNode : MonoBehaviour
                     TreeObject foundTreeObject = CRX.trees[foundTree];
                     CRX.allItemsInUse.Add(foundTree + "," + foundPart);
 
-                    ClassMethodObject thisPart2 = foundTreeObject.parts[foundPart];
+                    ClassMethodObject foundPartObject = foundTreeObject.parts[foundPart];
 
                     monkeyRoper.treeOffset = foundTree;
-                    monkeyRoper.classMethodObject = thisPart2;
+                    monkeyRoper.classMethodObject = foundPartObject;
 
                     CRX.trees[treeOffset].PhysicsList.Add(monkeyRoper.transform);
                     monkeyRoper.StartConstruct();
@@ -839,10 +839,10 @@ public class SimpleNode : MonoBehaviour
         }
         else
         {
-            LineRenderer myM = rope.gameObject.GetComponent<LineRenderer>();
-            if (myM)
+            LineRenderer ropeLine = rope.gameObject.GetComponent<LineRenderer>();
+            if (ropeLine)
             {
-                Material thisMat = myM.material;
+                Material thisMat = ropeLine.material;
                 Color thisColor = new Color(c1, c2, c3, 1);
                 if (thisMat != null)
                 {
@@ -856,10 +856,10 @@ public class SimpleNode : MonoBehaviour
                     thisMat.color = thisColor;
                 }
             }
-            LineRenderer myMReachy = fileConnectionRope.gameObject.GetComponent<LineRenderer>();
-            if (myMReachy)
+            LineRenderer fileConnectionLine = fileConnectionRope.gameObject.GetComponent<LineRenderer>();
+            if (fileConnectionLine)
             {
-                Material thisMat = myMReachy.material;
+                Material thisMat = fileConnectionLine.material;
                 Color thisColor = new Color(c1, c2, c3, 1);
                 if (thisMat != null)
                 {
@@ -967,8 +967,8 @@ public class SimpleNode : MonoBehaviour
         showRecursion();
         for (int i = 1; i < transform.childCount; i++)
         {
-            SimpleNode ani = transform.GetChild(i).gameObject.GetComponent<SimpleNode>();
-            ani.ShowRecursionNodes();
+            SimpleNode childNode = transform.GetChild(i).gameObject.GetComponent<SimpleNode>();
+            childNode.ShowRecursionNodes();
         }
     }
 
@@ -977,8 +977,8 @@ public class SimpleNode : MonoBehaviour
         hideRecursion();
         for (int i = 1; i < transform.childCount; i++)
         {
-            SimpleNode ani = transform.GetChild(i).gameObject.GetComponent<SimpleNode>();
-            ani.HideRecursionNodes();
+            SimpleNode childNode = transform.GetChild(i).gameObject.GetComponent<SimpleNode>();
+            childNode.HideRecursionNodes();
         }
     }
 
@@ -1022,10 +1022,10 @@ public class SimpleNode : MonoBehaviour
         }
 
         print("heating up");
-        LineRenderer myM = rope.gameObject.GetComponent<LineRenderer>();
-        if (myM)
+        LineRenderer ropeLine = rope.gameObject.GetComponent<LineRenderer>();
+        if (ropeLine)
         {
-            Material thisMat = myM.material;
+            Material thisMat = ropeLine.material;
             // Goes from cyan at 0 to magenta at 1. For heat 2 of 4 the ratio is 0.5, giving colour
             // (0.5, 0.5, 1).
             float putItOnTheScaleIRead = myHeat / maxHeat;
@@ -1043,10 +1043,10 @@ public class SimpleNode : MonoBehaviour
             }
         }
 
-        LineRenderer myMReachy = fileConnectionRope.gameObject.GetComponent<LineRenderer>();
-        if (myMReachy)
+        LineRenderer fileConnectionLine = fileConnectionRope.gameObject.GetComponent<LineRenderer>();
+        if (fileConnectionLine)
         {
-            Material thisMat = myMReachy.material;
+            Material thisMat = fileConnectionLine.material;
             float putItOnTheScaleIRead = myHeat / maxHeat;
             Color thisColor = new Color(putItOnTheScaleIRead, 1 - putItOnTheScaleIRead, 1, 1);
             if (thisMat != null)
@@ -1327,8 +1327,8 @@ public class SimpleNode : MonoBehaviour
 
                 float ratio = (itr + defaultGrab + wgt / 2f) / sumWeight;
                 float thisY = whatStart + ratio * 2 * Mathf.PI;
-                Vector3 thisVel = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
-                childTransform.position = thisVel + transform.position;
+                Vector3 ringOffset = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
+                childTransform.position = ringOffset + transform.position;
                 childTransform.transform.SetParent(transform);
                 // The child's ring starts at the angle of its own spoke.
                 n.construct(thisY);
@@ -1351,7 +1351,7 @@ public class SimpleNode : MonoBehaviour
                 for (int i = 0; i < numbers; i++)
                 {
                     float thisY = whatStart + i * (2 * Mathf.PI) / minNumbers;
-                    Vector3 thisVel = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
+                    Vector3 ringOffset = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
                 }
                 diskBuilder.createDisk(whatStart, rad, gapy, numbers - 1);
                 myFlatSign.gameObject.transform.localPosition = new Vector3(0, gapy + 0.1f, 0);
@@ -1372,8 +1372,8 @@ public class SimpleNode : MonoBehaviour
                 for (int i = 0; i < numbers; i++)
                 {
                     float thisY = whatStart + i * (2 * Mathf.PI) / minNumbers;
-                    Vector3 thisVel = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
-                    PointList.Add(thisVel + transform.position);
+                    Vector3 ringOffset = new Vector3(Mathf.Cos(thisY) * rad, gapy, -Mathf.Sin(thisY) * rad);
+                    PointList.Add(ringOffset + transform.position);
                 }
                 diskBuilder.createDisk(whatStart, rad, gapy, numbers - 1);
                 myFlatSign.gameObject.transform.localPosition = new Vector3(0, gapy + 0.1f, 0);
