@@ -116,19 +116,19 @@ public class CWRope : MonoBehaviour {
 
 		// The rope is split into chunks to keep each mesh's vertex count down; for example 4 sides
 		// and 5000 points give 40000 vertices, so 3 chunks with a start stride of 1666 points.
-		int mesh = 1+verticeCount/20000;
-		int life = Points.Count/mesh; 
+		int chunkCount = 1+verticeCount/20000;
+		int chunkLength = Points.Count/chunkCount; 
 		// give em some mesh
-		for(int j = 0; j <mesh; j++) {
+		for(int j = 0; j <chunkCount; j++) {
 			GameObject go = new GameObject();
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
 			go.GetComponent<MeshRenderer>().material = RopeMaterial;
 			MeshFilter mf = go.GetComponent<MeshFilter>();
 			MeshBuilder mb = new MeshBuilder(6);
-			// Each chunk runs from point life*j to the next chunk's start; the last one runs to the
-			// end of the path.
-			for(int i = (life*j); i <(j < mesh-1 ? life*(j+1) : Points.Count-1); i++) {
+			// Each chunk runs from point chunkLength*j to the next chunk's start; the last one runs
+			// to the end of the path.
+			for(int i = (chunkLength*j); i <(j < chunkCount-1 ? chunkLength*(j+1) : Points.Count-1); i++) {
 				Vector3 p0 = Points[i];
 				Vector3 p1 = Points[i+1];
 				// Colour i is applied to the segment from point i to point i+1; with fewer colours
@@ -151,7 +151,7 @@ public class CWRope : MonoBehaviour {
 			if(useMeshCollider) {
 				go.AddComponent<MeshCollider>().sharedMesh = mf.mesh;
 			}
-			Vector3[] poopies = mf.mesh.vertices;
+			Vector3[] vertices = mf.mesh.vertices;
 			
 			
 			go.transform.SetParent(transform);
@@ -170,17 +170,17 @@ public class CWRope : MonoBehaviour {
 		}
 		int verticeCount = numSides*2*Points.Count;
 
-		int mesh = 1+verticeCount/20000;
-		int life = Points.Count/mesh; 
+		int chunkCount = 1+verticeCount/20000;
+		int chunkLength = Points.Count/chunkCount; 
 		// give em some mesh
-		for(int j = 0; j <mesh; j++) {
+		for(int j = 0; j <chunkCount; j++) {
 			GameObject go = new GameObject();
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
 			go.GetComponent<MeshRenderer>().material = RopeMaterial;
 			MeshFilter mf = go.GetComponent<MeshFilter>();
 			MeshBuilder mb = new MeshBuilder(6);
-			for(int i = (life*j); i <(j < mesh-1 ? life*(j+1) : Points.Count-1); i++) {
+			for(int i = (chunkLength*j); i <(j < chunkCount-1 ? chunkLength*(j+1) : Points.Count-1); i++) {
 				Vector3 p0 = Points[i];
 				Vector3 p1 = Points[i+1];
 				if(Colors != null) {
@@ -200,7 +200,7 @@ public class CWRope : MonoBehaviour {
 			if(useMeshCollider) {
 				go.AddComponent<MeshCollider>().sharedMesh = mf.mesh;
 			}
-			Vector3[] poopies = mf.mesh.vertices;
+			Vector3[] vertices = mf.mesh.vertices;
 			
 			
 			go.transform.SetParent(transform);
@@ -223,20 +223,20 @@ public class CWRope : MonoBehaviour {
 
 		float angle = (Mathf.PI*2) / numSides;
 		
-		Vector3 offest = new Vector3(0, 1, 0);
+		Vector3 offset = new Vector3(0, 1, 0);
 		// hOffset is overwritten on every segment, so any value set from outside is lost.
 		hOffset = Mathf.PI/numSides/2;
 		hOffset*=radius;
 		float vOffset = radius/2;
-		offest = Vector3.forward*hOffset+Vector3.up*vOffset;
+		offset = Vector3.forward*hOffset+Vector3.up*vOffset;
 		
 		
 		for(int i = numSides-1; i >= 0; i--) {
 			// Each step has length about radius/2 times angle; for 4 sides the angle is π/2, so
 			// each step is about 0.785 times radius.
 			Vector3 meOffset = (radius/2)*new Vector3(0,Mathf.Sin(i*angle),Mathf.Cos(i*angle))*angle;
-			MakeRoadQuad(mb, p0, p1, offest, meOffset, 0);
-			offest += meOffset;
+			MakeRoadQuad(mb, p0, p1, offset, meOffset, 0);
+			offset += meOffset;
 		}
 	}
 
