@@ -14,10 +14,10 @@ public class ClickMePickHimTho : MonoBehaviour
     /// </summary>
     void xMouseDown()
     {
-        GameObject cursor2 = GameObject.FindWithTag("SelectionCursor");
-        if (cursor2 == null) return;
-        cursor2.transform.position = transform.position + new Vector3(0f, 0f, 1f);
-        Selection selection = cursor2.GetComponent<Selection>();
+        GameObject cursor = GameObject.FindWithTag("SelectionCursor");
+        if (cursor == null) return;
+        cursor.transform.position = transform.position + new Vector3(0f, 0f, 1f);
+        Selection selection = cursor.GetComponent<Selection>();
         if (selection != null)
         {
             selection.lockOntoObject(transform);

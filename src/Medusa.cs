@@ -40,10 +40,10 @@ public class Medusa : MonoBehaviour {
 		var points = new List<Vector3>();
 		points.Add(startPoint);
 
-		var newPath = startPoint;
-		 newPath = Vector3.Lerp(startPoint, endPoint, 0.5f);
-		newPath.y = 12.5f;
-		points.Add(newPath);
+		var midPoint = startPoint;
+		 midPoint = Vector3.Lerp(startPoint, endPoint, 0.5f);
+		midPoint.y = 12.5f;
+		points.Add(midPoint);
 
 
 		points.Add(endPoint);

@@ -89,10 +89,10 @@ public class SortFolder : MonoBehaviour {
                 // nesting, not by z.
                 GenerateDocuments(ob, newDirectory.transform,height);
                 Debug.DrawLine(myParent.position, newDirectory.transform.position, Color.blue, 4);
-                var directorChanger = newDirectory.GetComponent<PositionDisplay>();
-                CWLineMesh baby = directorChanger.meLines;
-                directorChanger.SetText(ob.fileName, ob.filePath);
-                baby.setGoals(newDirectory.transform, myParent, 0.2f);
+                var directoryDisplay = newDirectory.GetComponent<PositionDisplay>();
+                CWLineMesh lines = directoryDisplay.meLines;
+                directoryDisplay.SetText(ob.fileName, ob.filePath);
+                lines.setGoals(newDirectory.transform, myParent, 0.2f);
             }
             else
             {
