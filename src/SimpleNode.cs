@@ -176,7 +176,7 @@ public class SimpleNode : MonoBehaviour
                 // runaway call chains.
                 int levels = 20;
                 int monkeyClimb = 0;
-                for (int monkey = 0; monkey < 20; monkey++)
+                for (int monkey = 0; monkey < levels; monkey++)
                 {
                     if (monkeyTransform.parent == null)
                     {
