@@ -82,9 +82,7 @@ public class FileMasterObject : MonoBehaviour {
 			for (int i = 2; i < transform.childCount; i++) {
 				SimpleNode snd = transform.GetChild (i).GetComponent<SimpleNode> ();
 				if (snd) {
-					int to = snd.treeOffset;
-					int nid = snd.classMethodObject.nodeID;
-					snd.Zipper (nid, to);
+					snd.Zipper (snd.classMethodObject.nodeID, snd.treeOffset);
 				}
 			}
 		}
@@ -112,9 +110,8 @@ public class FileMasterObject : MonoBehaviour {
 	{
 		
 		print ("expanding...");
-		TreeObject to = treeObject;
 		// Builds from treeObject, then hides this object before the nodes are redistributed.
-		CRX.constructThisTree (to);
+		CRX.constructThisTree (treeObject);
 		gameObject.SetActive (false);
 		CRX.redistributeNodes ();
 	}

@@ -1124,9 +1124,8 @@ public class SimpleNode : MonoBehaviour
     /// Returns "tree,index" for the first function in the tree with this name, or "". The caller
     /// parses it with int.Parse.
     /// </summary>
-    string SearchForLocalMethod(int thisTree, string methodName)
+    string SearchForLocalMethod(int thisTreeOffset, string methodName)
     {
-        int thisTreeOffset = thisTree;
         List<ClassMethodObject> thisClassParts = CRX.trees[thisTreeOffset].parts;
         for (int i = 0; i < thisClassParts.Count; i++)
         {
