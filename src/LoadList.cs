@@ -65,7 +65,7 @@ public class LoadList : MonoBehaviour {
                 {
                     string description = lines[i].Substring(space + 1);
 
-                    GameObject thisItem = Instantiate(itemPrefab) as GameObject;
+                    GameObject thisItem = Instantiate(itemPrefab);
                     thisItem.transform.SetParent(parentTransform, false);
 
                     ItemController thisItemC = thisItem.GetComponent<ItemController>();

@@ -235,7 +235,7 @@ public class RetraceCommander : MonoBehaviour
 
     public void SpawnRetracer()
     {
-        GameObject thisRetracer = Instantiate(retracerPrefab) as GameObject;
+        GameObject thisRetracer = Instantiate(retracerPrefab);
         thisRetracer.transform.parent = masterCanvas.transform;
         LoadHistory thisLH = thisRetracer.GetComponent<LoadHistory>();
         thisLH.ThisRetraceFilePath = RetraceFilePath.text;
@@ -250,7 +250,7 @@ public class RetraceCommander : MonoBehaviour
         int bbb = randomhue * 2;
         Color newColor = new Color(rrr / 255f, ggg / 255f, bbb / 255f, 1);
         newColor = Color.white;
-        GameObject newsnek = Instantiate(snekPrefab) as GameObject;
+        GameObject newsnek = Instantiate(snekPrefab);
         newsnek.name = RetraceFilePath.text;
         PathSnake newps = newsnek.GetComponent<PathSnake>();
         LineRenderer grayScaffold = newsnek.GetComponent<LineRenderer>();
