@@ -19,8 +19,7 @@ public class RetraceCommander : MonoBehaviour
 
     void Start()
     {
-        string rfp = PlayerPrefs.GetString("LastRetrace","");
-        RetraceFilePath.text = rfp;
+        RetraceFilePath.text = PlayerPrefs.GetString("LastRetrace","");
         sneks = new List<PathSnake>();
         retracers = new List<LoadHistory>();
     }
