@@ -62,7 +62,7 @@ public class RetraceCommander : MonoBehaviour
         string[] lines = R.Split('\n');
         List<int> curlyLineNumbers = new List<int>();
         string output = "";
-        bool wVar = false;
+        bool inDefHeader = false;
         int depth = 0;
         for (int a = 0; a < lines.Length; a++)
         {
@@ -89,13 +89,13 @@ public class RetraceCommander : MonoBehaviour
             if (wordy.Trim() == "def" && a < lines.Length - 1)
             {
                 output += thisLine + "\n";
-                wVar = true;
+                inDefHeader = true;
             }
             else
             {
                 output += thisLine + "\n";
             }
-            if (wVar == true)
+            if (inDefHeader == true)
             {
                 // The header ends at the first ':' outside brackets, so annotated parameters
                 // on the header's lines are passed over.
@@ -109,7 +109,7 @@ public class RetraceCommander : MonoBehaviour
                 }
                 if (headerEnds)
                 {
-                    wVar = false;
+                    inDefHeader = false;
                     string spaces = firstSpaces(lines[a + 1]);
                     if (lines[a + 1].Length == 0)
                     {
@@ -252,10 +252,10 @@ public class RetraceCommander : MonoBehaviour
         GameObject newsnek = Instantiate(snekPrefab);
         newsnek.name = RetraceFilePath.text;
         PathSnake newps = newsnek.GetComponent<PathSnake>();
-        LineRenderer grayScaffold = newsnek.GetComponent<LineRenderer>();
-        grayScaffold.material.color = newColor;
-        grayScaffold.startColor = newColor;
-        grayScaffold.endColor = newColor;
+        LineRenderer snekRenderer = newsnek.GetComponent<LineRenderer>();
+        snekRenderer.material.color = newColor;
+        snekRenderer.startColor = newColor;
+        snekRenderer.endColor = newColor;
 
         thisLH.ztf = ztf;
         sneks.Add(newps);
