@@ -82,8 +82,8 @@ public class LoadHistory : MonoBehaviour {
         GameObject talonObject = GameObject.FindWithTag("Talon");
         if (talonObject != null)
         {
-            TalonObject toTObj = talonObject.GetComponent<TalonObject>();
-            theURL += toTObj.dataURL;
+            TalonObject talon = talonObject.GetComponent<TalonObject>();
+            theURL += talon.dataURL;
           
         }
         else
@@ -775,8 +775,8 @@ public class LoadHistory : MonoBehaviour {
                 {
                     // The comment is everything after the first space. "42 foo bar" gives "foo
                     // bar".
-                    int numbersOnly = theNumberString.Length + 1;
-                    theCommentString = theLine.Substring(numbersOnly);
+                    int commentStart = theNumberString.Length + 1;
+                    theCommentString = theLine.Substring(commentStart);
                 }
 
                 // The first word is read as a number, so a decimal such as "12.5" counts as line
