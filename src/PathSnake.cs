@@ -17,13 +17,13 @@ public class PathSnake : MonoBehaviour
 
     public void Strike(Transform start)
     {
-        List<Vector3> lengthLongPath = new List<Vector3>();
+        List<Vector3> pathPositions = new List<Vector3>();
 
         Transform spider = start;
         // Stops after 100 points or at the top of the hierarchy.
         for (int i = 0; i < 100; i++)
         {
-            lengthLongPath.Add(spider.position);
+            pathPositions.Add(spider.position);
             if (spider.parent != null)
             {
                 spider = spider.parent;
@@ -34,15 +34,15 @@ public class PathSnake : MonoBehaviour
             }
         }
 
-        Vector3[] supplemental = new Vector3[lengthLongPath.Count];
-        for (int i = 0; i < lengthLongPath.Count; i++)
+        Vector3[] shiftedPositions = new Vector3[pathPositions.Count];
+        for (int i = 0; i < pathPositions.Count; i++)
         {
-            supplemental[i] = lengthLongPath[i] + offset;
+            shiftedPositions[i] = pathPositions[i] + offset;
         }
 
         // The count is set before SetPositions so that every point is used.
-        line.positionCount = lengthLongPath.Count;
-        line.SetPositions(supplemental);
+        line.positionCount = pathPositions.Count;
+        line.SetPositions(shiftedPositions);
         line.SetWidth(10.0f, 10.0f);
 
         line.startColor = new Color(0, 1, 0);
