@@ -123,23 +123,23 @@ public class TalonLite : MonoBehaviour
 
             string line = lines[index];
 
-            string[] twoparts = line.Split('\t');
+            string[] fields = line.Split('\t');
 
             // Split always returns at least one element, so reading the last field is valid even
             // before the short-line check.
-            int tabCounts = twoparts.Length;
+            int tabCounts = fields.Length;
 
             // for some reason, if its not the last element 
             // and its a 2, that means its a period that seemed to rise
             // up?
-            if ((twoparts[tabCounts - 1] == "2"))
+            if ((fields[tabCounts - 1] == "2"))
             {
                 continue;
             }
             // if its a using statement up in the teens here someplace skip it
 
-            string bleh = line.Split(' ')[0];
-            if (bleh == "using")
+            string firstWord = line.Split(' ')[0];
+            if (firstWord == "using")
             {
                 continue;
             }
@@ -148,7 +148,7 @@ public class TalonLite : MonoBehaviour
                 continue;
             }
 
-            string gameObjectName = twoparts[tabCounts - 2];
+            string gameObjectName = fields[tabCounts - 2];
 
 
 
@@ -280,10 +280,10 @@ public class TalonLite : MonoBehaviour
                 {
                     continue;
                 }
-                NodeBase bo = child.GetComponent<NodeBase>();
-                if (bo != null)
+                NodeBase nodeBase = child.GetComponent<NodeBase>();
+                if (nodeBase != null)
                 {
-                    bo.updateLocationsBase();
+                    nodeBase.updateLocationsBase();
                 }
                 else
                 {

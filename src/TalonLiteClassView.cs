@@ -122,21 +122,21 @@ public class TalonLiteClassView : MonoBehaviour
 
             string line = lines[index];
 
-            string[] twoparts = line.Split('\t');
+            string[] fields = line.Split('\t');
 
-            int tabCounts = twoparts.Length;
+            int tabCounts = fields.Length;
 
             // for some reason, if its not the last element 
             // and its a 2, that means its a period that seemed to rise
             // up?
-            if ((twoparts[tabCounts - 1] == "2"))
+            if ((fields[tabCounts - 1] == "2"))
             {
                 continue;
             }
             // if its a using statement up in the teens here someplace skip it
 
-            string bleh = line.Split(' ')[0];
-            if (bleh == "using")
+            string firstWord = line.Split(' ')[0];
+            if (firstWord == "using")
             {
                 continue;
             }
@@ -145,7 +145,7 @@ public class TalonLiteClassView : MonoBehaviour
                 continue;
             }
 
-            string gameObjectName = twoparts[tabCounts - 2];
+            string gameObjectName = fields[tabCounts - 2];
 
 
 
@@ -245,9 +245,9 @@ public class TalonLiteClassView : MonoBehaviour
                 {
                     continue;
                 }
-                NodeBase bo = child.GetComponent<NodeBase>();
+                NodeBase nodeBase = child.GetComponent<NodeBase>();
                 // Every other child must carry a NodeBase.
-                bo.updateLocationsBase();
+                nodeBase.updateLocationsBase();
             }
         }       
     }
