@@ -19,8 +19,7 @@ public class RetraceCommander : MonoBehaviour
 
     void Start()
     {
-        string rfp = PlayerPrefs.GetString("LastRetrace","");
-        RetraceFilePath.text = rfp;
+        RetraceFilePath.text = PlayerPrefs.GetString("LastRetrace","");
         sneks = new List<PathSnake>();
         retracers = new List<LoadHistory>();
     }
@@ -63,7 +62,7 @@ public class RetraceCommander : MonoBehaviour
         string[] lines = R.Split('\n');
         List<int> curlyLineNumbers = new List<int>();
         string output = "";
-        bool wVar = false;
+        bool inDefHeader = false;
         int depth = 0;
         for (int a = 0; a < lines.Length; a++)
         {
@@ -90,13 +89,13 @@ public class RetraceCommander : MonoBehaviour
             if (wordy.Trim() == "def" && a < lines.Length - 1)
             {
                 output += thisLine + "\n";
-                wVar = true;
+                inDefHeader = true;
             }
             else
             {
                 output += thisLine + "\n";
             }
-            if (wVar == true)
+            if (inDefHeader == true)
             {
                 // The header ends at the first ':' outside brackets, so annotated parameters
                 // on the header's lines are passed over.
@@ -110,7 +109,7 @@ public class RetraceCommander : MonoBehaviour
                 }
                 if (headerEnds)
                 {
-                    wVar = false;
+                    inDefHeader = false;
                     string spaces = firstSpaces(lines[a + 1]);
                     if (lines[a + 1].Length == 0)
                     {
@@ -235,7 +234,7 @@ public class RetraceCommander : MonoBehaviour
 
     public void SpawnRetracer()
     {
-        GameObject thisRetracer = Instantiate(retracerPrefab) as GameObject;
+        GameObject thisRetracer = Instantiate(retracerPrefab);
         thisRetracer.transform.parent = masterCanvas.transform;
         LoadHistory thisLH = thisRetracer.GetComponent<LoadHistory>();
         thisLH.ThisRetraceFilePath = RetraceFilePath.text;
@@ -250,13 +249,13 @@ public class RetraceCommander : MonoBehaviour
         int bbb = randomhue * 2;
         Color newColor = new Color(rrr / 255f, ggg / 255f, bbb / 255f, 1);
         newColor = Color.white;
-        GameObject newsnek = Instantiate(snekPrefab) as GameObject;
+        GameObject newsnek = Instantiate(snekPrefab);
         newsnek.name = RetraceFilePath.text;
         PathSnake newps = newsnek.GetComponent<PathSnake>();
-        LineRenderer grayScaffold = newsnek.GetComponent<LineRenderer>();
-        grayScaffold.material.color = newColor;
-        grayScaffold.startColor = newColor;
-        grayScaffold.endColor = newColor;
+        LineRenderer snekRenderer = newsnek.GetComponent<LineRenderer>();
+        snekRenderer.material.color = newColor;
+        snekRenderer.startColor = newColor;
+        snekRenderer.endColor = newColor;
 
         thisLH.ztf = ztf;
         sneks.Add(newps);
