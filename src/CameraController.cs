@@ -137,14 +137,14 @@ public class CameraController : MonoBehaviour {
 			// For rotated presets the screen axes are swapped and flipped so the pan follows the
 			// cursor.
 			if(currentRotation == 1) {
-				float temp = dif.x;
-				float temp2 = -dif.y;
-				dif = new Vector3(temp2,temp,0);
+				float newY = dif.x;
+				float newX = -dif.y;
+				dif = new Vector3(newX,newY,0);
 			}
 			if(currentRotation == 2) {
-				float temp = -dif.x;
-				float temp2 = dif.y;
-				dif = new Vector3(temp2,temp,0);
+				float newY = -dif.x;
+				float newX = dif.y;
+				dif = new Vector3(newX,newY,0);
 			}
 			targetPos= prevPosition+(dif*panSpeed);
 		}

@@ -48,8 +48,8 @@ public class CameraMover : MonoBehaviour {
 	/// <summary>
 	/// Records a focus point for later orbiting and F presses without moving the camera.
 	/// </summary>
-	public void DontGoHere(Vector3 huh) {
-		lastTargetLoc = huh;
+	public void DontGoHere(Vector3 focusPoint) {
+		lastTargetLoc = focusPoint;
 	}
 	public void GoHereNow() {
 		GoHere(lastTargetLoc);
@@ -58,8 +58,8 @@ public class CameraMover : MonoBehaviour {
 	/// Stores the focus point and aims targetLoc cameraDistance along the forward axis from it;
 	/// with the default -20 the camera stops 20 units in front.
 	/// </summary>
-	public void GoHere(Vector3 huh) {
-		this.targetLoc = huh;
+	public void GoHere(Vector3 focusPoint) {
+		this.targetLoc = focusPoint;
 		lastTargetLoc = targetLoc;
 		targetLoc+= transform.forward * cameraDistance;
 	}
@@ -68,9 +68,9 @@ public class CameraMover : MonoBehaviour {
 			return;
 		}
 		
-		Node c = xtransform.gameObject.GetComponent<Node>();
-		if(c != null) {
-			DontGoHere(c.transform.position);
+		Node node = xtransform.gameObject.GetComponent<Node>();
+		if(node != null) {
+			DontGoHere(node.transform.position);
 
 		}
 	}

@@ -44,12 +44,12 @@ public class CameraMover2D : MonoBehaviour {
     /// Records the point that later orbits, zoom steps and the F key act on, without moving the
     /// camera.
     /// </summary>
-    public void DontGoHere(Vector3 huh){
-        lastTargetLoc = huh;
+    public void DontGoHere(Vector3 focusPoint){
+        lastTargetLoc = focusPoint;
     }
     
-    public void GoHere(Vector3 huh){
-        targetLoc = huh;
+    public void GoHere(Vector3 focusPoint){
+        targetLoc = focusPoint;
         lastTargetLoc = targetLoc;
         // The stored target is offset back along the view direction by cameraDistance, so the
         // camera frames the point instead of landing on it; with -20 the camera settles 20 units
@@ -156,15 +156,15 @@ public class CameraMover2D : MonoBehaviour {
             GoHere(lastTargetLoc);
         }
         
-        // Despite its name, this flag is true while Alt is held and switches the mouse and axes
-        // from panning to orbiting.
-        bool shifted = 
+        // This flag is true while Alt is held and switches the mouse and axes from panning to
+        // orbiting.
+        bool altDown = 
             Input.GetKey(KeyCode.LeftAlt) ||
             Input.GetKey(KeyCode.RightAlt);
 
 
         if(Input.GetButton("Fire1") 
-            && !shifted
+            && !altDown
             && Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0.0f)), out hit, Mathf.Infinity, groundLayer)
             )
         {
@@ -213,9 +213,9 @@ public class CameraMover2D : MonoBehaviour {
         
 
         bool controling = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-        bool optioning = Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
+        bool commanding = Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
 
-        if(!shifted)
+        if(!altDown)
         {
             // The first frame of a press only records where it started; the pan starts on the next
             // frame.
@@ -253,11 +253,11 @@ public class CameraMover2D : MonoBehaviour {
             if (Input.GetAxis("Vertical") != 0)
             {
                 var distanceFactor = 0.5f * Vector3.Distance(lastTargetLoc, transform.position);
-                var temporary = transform.position + (transform.forward * distanceFactor * Time.deltaTime * Input.GetAxis("Vertical"));
+                var newPosition = transform.position + (transform.forward * distanceFactor * Time.deltaTime * Input.GetAxis("Vertical"));
                 // The height is kept so that forward movement slides over the ground even when the
                 // camera is tilted.
-                temporary.y = transform.position.y;
-                transform.position = temporary;
+                newPosition.y = transform.position.y;
+                transform.position = newPosition;
             }
         }else
         {
@@ -307,7 +307,7 @@ public class CameraMover2D : MonoBehaviour {
                 startX = -Input.GetAxis("Mouse X");
                 startY = -Input.GetAxis("Mouse Y");   
 
-                var x = Quaternion.Euler(diffY, diffX, 0);
+                var orbitRotation = Quaternion.Euler(diffY, diffX, 0);
 
                 transform.RotateAround(lastTargetLoc, Vector3.up, diffX * mouseOrbitSpeed * Time.deltaTime);
                 transform.RotateAround(lastTargetLoc, transform.right, diffY * mouseOrbitSpeed * Time.deltaTime);

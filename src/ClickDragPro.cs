@@ -24,17 +24,17 @@ public class ClickDragPro : MonoBehaviour
     /// Scratch transform for trying a tilt before committing it, so a rejected tilt leaves the
     /// camera as it was.
     /// </summary>
-    private Transform t2;
+    private Transform scratchTransform;
 
     void Start()
     {
         startLoc = transform.position;
         cam = gameObject.GetComponent<Camera>();
-        GameObject t2o = new GameObject("temp_Transform");
-        t2 = t2o.transform;
+        GameObject scratchObject = new GameObject("temp_Transform");
+        scratchTransform = scratchObject.transform;
 
-        t2.position = transform.position;
-        t2.rotation = transform.rotation;
+        scratchTransform.position = transform.position;
+        scratchTransform.rotation = transform.rotation;
 
     }
     void Update()
@@ -50,52 +50,53 @@ public class ClickDragPro : MonoBehaviour
             {
 
                 // Make a raycast at the center of the screen
-                RaycastHit hit3;
+                RaycastHit centreHit;
                 // The orbit pivot is the screen-centre hit, not the mouse. With no hit within 1000
                 // units, the previous pivot stays.
-                if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0f)), out hit3, 1000, mask.value))
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0f)), out centreHit, 1000, mask.value))
                 {
-                    startLoc = hit3.point;
+                    startLoc = centreHit.point;
                     clickLoc = Input.mousePosition;
                     uiClickLoc = Input.mousePosition;
-                    t2.position = transform.position;
-                    t2.rotation = transform.rotation;
+                    scratchTransform.position = transform.position;
+                    scratchTransform.rotation = transform.rotation;
                 }
             }
 
             if (Input.GetButton("Fire1"))
             {
                 // Make a raycast at the center of the screen
-                RaycastHit hit3;
-                if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0f)), out hit3, 1000, mask.value))
+                RaycastHit centreHit;
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0f)), out centreHit, 1000, mask.value))
                 {
                     finalLoc = (Input.mousePosition - clickLoc);
                     // Horizontal pixels map straight to degrees of yaw about world up, so 15 px to
                     // the right turns 15°.
                     transform.RotateAround(startLoc, Vector3.up, finalLoc.x);
 
-                    t2.position = transform.position;
-                    t2.rotation = transform.rotation;
-                    // Vertical movement tilts about the camera's right axis, applied to t2 only.
-                    t2.RotateAround(startLoc, transform.right, -finalLoc.y);
+                    scratchTransform.position = transform.position;
+                    scratchTransform.rotation = transform.rotation;
+                    // Vertical movement tilts about the camera's right axis, applied to scratchTransform
+                    // only.
+                    scratchTransform.RotateAround(startLoc, transform.right, -finalLoc.y);
 
-                    Quaternion test = t2.rotation;
-                    Vector3 test2 = test.eulerAngles;
+                    Quaternion tiltRotation = scratchTransform.rotation;
+                    Vector3 tiltAngles = tiltRotation.eulerAngles;
 
-                    float angleUpDot = Vector3.Dot(t2.up, Vector3.up);
-                    Debug.Log("anglr is " + test2);
+                    float angleUpDot = Vector3.Dot(scratchTransform.up, Vector3.up);
+                    Debug.Log("anglr is " + tiltAngles);
                     // The tilt is undone when pitch leaves 10°–90°, the camera turns upside down,
                     // or roll appears. eulerAngles.x runs 0–360, so looking upward reads near 360
                     // and is rejected.
-                    if (test2.x < 10 || test2.x > 90 || angleUpDot < 0 || test2.z > 1)
+                    if (tiltAngles.x < 10 || tiltAngles.x > 90 || angleUpDot < 0 || tiltAngles.z > 1)
                     {
-                        t2.position = transform.position;
-                        t2.rotation = transform.rotation;
+                        scratchTransform.position = transform.position;
+                        scratchTransform.rotation = transform.rotation;
                     }
 
 
-                    transform.rotation = t2.rotation;
-                    transform.position = t2.position;
+                    transform.rotation = scratchTransform.rotation;
+                    transform.position = scratchTransform.position;
 
                     // Reset each frame, so finalLoc is the movement since the last frame, not
                     // since the press.
@@ -130,20 +131,20 @@ public class ClickDragPro : MonoBehaviour
                 }
             }
             // If dragging the mouse, find the offset
-            RaycastHit hit2;
+            RaycastHit dragHit;
             if (Input.GetButton("Fire1"))
             {
-                if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit2, 1000, mask.value))
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out dragHit, 1000, mask.value))
                 {
 
-                    Vector3 newClickLoc = hit2.point;
+                    Vector3 newClickLoc = dragHit.point;
                     // The point grabbed on press stays under the cursor. startLoc advances each
                     // frame because each new hit comes from the already moved camera.
                     transform.position = startLoc + (clickLoc - newClickLoc);
                     startLoc = transform.position;
 
-                    t2.position = transform.position;
-                    t2.rotation = transform.rotation;
+                    scratchTransform.position = transform.position;
+                    scratchTransform.rotation = transform.rotation;
                 }
             }
         }

@@ -62,15 +62,15 @@ public class ZoomToFocus : MonoBehaviour {
                 return;
             }
 
-            float speedor = speedModifier;
+            float stepScale = speedModifier;
             if (Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift))
             {
-                speedor = speedModifier * 2;
+                stepScale = speedModifier * 2;
             }
 
             // The step scales with orthographicSize so panning feels the same at any zoom;
             // speedModifier 0.2 with size 10 moves 2 units, or 4 with shift.
-            animateToPoint(new Vector3(this.transform.position.x + (speedor * myCamera.orthographicSize), this.transform.position.y, zoomDistance));
+            animateToPoint(new Vector3(this.transform.position.x + (stepScale * myCamera.orthographicSize), this.transform.position.y, zoomDistance));
         }
         else if (Input.GetKey(KeyCode.LeftArrow))
         {
@@ -89,13 +89,13 @@ public class ZoomToFocus : MonoBehaviour {
                 return;
             }
 
-            float speedor = speedModifier;
+            float stepScale = speedModifier;
             if (Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift))
             {
-                speedor = speedModifier * 2;
+                stepScale = speedModifier * 2;
             }
 
-            animateToPoint(new Vector3(this.transform.position.x - (speedor * myCamera.orthographicSize), this.transform.position.y, zoomDistance));
+            animateToPoint(new Vector3(this.transform.position.x - (stepScale * myCamera.orthographicSize), this.transform.position.y, zoomDistance));
         }
         else if (Input.GetKey(KeyCode.UpArrow))
         {
@@ -114,15 +114,15 @@ public class ZoomToFocus : MonoBehaviour {
                 return;
             }
 
-            float speedor = speedModifier;
+            float stepScale = speedModifier;
             if (Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift))
             {
-                speedor = speedModifier * 2;
+                stepScale = speedModifier * 2;
             }
 
 
 
-            animateToPoint(new Vector3(this.transform.position.x, this.transform.position.y + (speedor * myCamera.orthographicSize), zoomDistance));
+            animateToPoint(new Vector3(this.transform.position.x, this.transform.position.y + (stepScale * myCamera.orthographicSize), zoomDistance));
         }
         else if (Input.GetKey(KeyCode.DownArrow))
         {
@@ -141,13 +141,13 @@ public class ZoomToFocus : MonoBehaviour {
                 return;
             }
 
-            float speedor = speedModifier;
+            float stepScale = speedModifier;
             if (Input.GetKey(KeyCode.RightShift) || Input.GetKey(KeyCode.LeftShift))
             {
-                speedor = speedModifier * 2;
+                stepScale = speedModifier * 2;
             }
 
-            animateToPoint(new Vector3(this.transform.position.x, this.transform.position.y - (speedor * myCamera.orthographicSize), zoomDistance));
+            animateToPoint(new Vector3(this.transform.position.x, this.transform.position.y - (stepScale * myCamera.orthographicSize), zoomDistance));
         } else
         {
             animateToPoint(Vector3.zero);
@@ -159,22 +159,22 @@ public class ZoomToFocus : MonoBehaviour {
     /// Returns the largest vertical half-extent in the subtree; every node must have a Renderer or
     /// this throws.
     /// </summary>
-    private float findLargestY(Transform trax)
+    private float findLargestY(Transform node)
     {
         float soFar = 0f;
-        for (int i = 0; i < trax.childCount; i++)
+        for (int i = 0; i < node.childCount; i++)
         {
-            soFar = Mathf.Max(findLargestY(trax.GetChild(i)), soFar);
+            soFar = Mathf.Max(findLargestY(node.GetChild(i)), soFar);
         }
         Renderer rend;
-        rend = trax.gameObject.GetComponent<Renderer>();
+        rend = node.gameObject.GetComponent<Renderer>();
         soFar = Mathf.Max(soFar, rend.bounds.extents.y);
         return soFar;
     }
 
-    public void ZoomIfVisible(Transform trarn)
+    public void ZoomIfVisible(Transform target)
     {
-        visCheck = trarn;
+        visCheck = target;
         // Waits briefly so isVisible reflects a rendered frame before testing.
         Invoke("ZoomTest", 0.03f);
     }
