@@ -70,12 +70,12 @@ public class CWLogFileReader : MonoBehaviour
 				// Twenty characters after '[' cover a timestamp like 10/Oct/2000:13:55:36, and the
 				// time zone is cut off.
 				int numCharacters = 20;
-				string datama = justTimeString.Substring (lfParenLocation + 1, numCharacters);
+				string timeStamp = justTimeString.Substring (lfParenLocation + 1, numCharacters);
 				// The cut is at the first colon, so theHour gets the date part (10/Oct/2000) and
 				// theMinutes the clock time (13:55:36). Grouping below is therefore by date.
-				int colonLocation = datama.IndexOf (":");
-				string theHour = datama.Substring (0, colonLocation);
-				string theMinutes = datama.Substring (colonLocation + 1);
+				int colonLocation = timeStamp.IndexOf (":");
+				string theHour = timeStamp.Substring (0, colonLocation);
+				string theMinutes = timeStamp.Substring (colonLocation + 1);
 				
 				// The spaces around the code match it as a separate field. Lines with neither 404
 				// nor 406 are ignored.

@@ -43,8 +43,8 @@ public class NoteController : MonoBehaviour
     /// </summary>
     public void CreateDrawLayer(){
         if (currentlayer != null) { currentlayer.isActive = false; }
-        GameObject myRTobj = Instantiate(layerPrefab);
-        currentlayer = myRTobj.GetComponent<PaintBrush>();
+        GameObject layerObject = Instantiate(layerPrefab);
+        currentlayer = layerObject.GetComponent<PaintBrush>();
         currentlayer.isActive = isDrawing;
         toggleButton.SetIsOnWithoutNotify(isDrawing);
     }

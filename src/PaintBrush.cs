@@ -42,14 +42,14 @@ public class PaintBrush : MonoBehaviour {
 		}
 		// Every click while active spawns a new Painter child, so each stroke is its own object.
 		if (Input.GetMouseButtonDown(0)){
-			GameObject myRTobj = Instantiate(painterPrefab); 
-			currentPainter = myRTobj.GetComponent<Painter>();
+			GameObject painterObject = Instantiate(painterPrefab); 
+			currentPainter = painterObject.GetComponent<Painter>();
 			currentPainter.color = myColor;
 			// The Painter first updates a frame later, so the press point is handed to it here.
 			Camera cam = Camera.main;
 			currentPainter.linePoints.Add(cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cam.nearClipPlane)));
 			painters.Add(currentPainter);
-			myRTobj.transform.parent = this.transform;
+			painterObject.transform.parent = this.transform;
 		}
 	}
 }

@@ -28,9 +28,9 @@ public class SortTest : MonoBehaviour {
         {
             // Offsets by the previous object's width so neighbours do not overlap.
             float forward = runningPosition + runningWidth + distanceBetween;
-            Component x = fmos[i];
-            runningWidth = x.transform.localScale.x;
-            x.transform.position = new Vector3(forward, localHeight, runningDepth+ runningWidth+ distanceBetween);
+            Component fmo = fmos[i];
+            runningWidth = fmo.transform.localScale.x;
+            fmo.transform.position = new Vector3(forward, localHeight, runningDepth+ runningWidth+ distanceBetween);
             runningPosition += (runningWidth+ distanceBetween);
             objectsInLayer++;
             if (runningPosition > maxAccumulationSize / 2f)

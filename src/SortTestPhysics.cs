@@ -41,16 +41,16 @@ public class SortTestPhysics : MonoBehaviour
         {
             Vector3 startAt = centerPointX + (xSpread * new Vector3(Mathf.Sin(ticker), 0f, Mathf.Cos(ticker)));
             // The cast radius never drops below 4, even for small objects.
-            float badSize = Mathf.Max(4f, fmos[i].transform.localScale.x);
+            float castRadius = Mathf.Max(4f, fmos[i].transform.localScale.x);
             RaycastHit hitInfo;
-            bool gotHit = Physics.SphereCast(startAt, badSize, centerPointX - startAt, out hitInfo, xSpread, (int)slayerMask);
+            bool gotHit = Physics.SphereCast(startAt, castRadius, centerPointX - startAt, out hitInfo, xSpread, (int)slayerMask);
 
             Debug.DrawLine(startAt, centerPointX, Color.red, 5f);
 
             if(gotHit)
             {
                 // Moves out from the hit by twice the radius along the same outward direction.
-                Vector3 calcPos = hitInfo.point = hitInfo.point + (badSize * 2f * new Vector3(Mathf.Sin(ticker), 0f, Mathf.Cos(ticker)));
+                Vector3 calcPos = hitInfo.point = hitInfo.point + (castRadius * 2f * new Vector3(Mathf.Sin(ticker), 0f, Mathf.Cos(ticker)));
                 calcPos.y = 0f;
                 fmos[i].transform.position = calcPos; 
 
@@ -80,10 +80,10 @@ public class SortTestPhysics : MonoBehaviour
 
         for(int i = 0; i < fmos.Length; i++)
         {
-            float xx = indent + processingSize + gap;
-            Component testo = fmos[i];
-            processingSize = testo.transform.localScale.x;
-            testo.transform.position = new Vector3(xx, pancakeLevel, zDistance + processingSize+gap);
+            float forward = indent + processingSize + gap;
+            Component fmo = fmos[i];
+            processingSize = fmo.transform.localScale.x;
+            fmo.transform.position = new Vector3(forward, pancakeLevel, zDistance + processingSize+gap);
             indent += processingSize + gap; 
             comps++;
             if(indent > maxAccumulationSize/2f)

@@ -22,7 +22,7 @@ public class onMouseDown : MonoBehaviour {
 
     void Update()
     {
-        int youTap = 0; //0 = no tap, 1 = let go, 2 = first tap, 3 = still held
+        int tapState = 0; //0 = no tap, 1 = let go, 2 = first tap, 3 = still held
         newTapTarget = null;
         // Clicks over UI are left to the UI and never reach scene objects. A press begun on a scene
         // object is still followed over UI, where nothing is hit, so its release is seen there.
@@ -33,17 +33,17 @@ public class onMouseDown : MonoBehaviour {
         }
         if (Input.GetButtonDown("Fire1"))
         {
-            youTap = (int)mouse.down;
+            tapState = (int)mouse.down;
         }
         else if (Input.GetButtonUp("Fire1"))
         {
-            youTap = (int)mouse.up;
+            tapState = (int)mouse.up;
         }
         else if (Input.GetButton("Fire1"))
         {
-            youTap = (int)mouse.still;
+            tapState = (int)mouse.still;
         }
-        if (youTap > 0 && !overUI)
+        if (tapState > 0 && !overUI)
         {
             RaycastHit[] raycastAllHits = Physics.RaycastAll(this.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition));
             float closestDist = Mathf.Infinity;
@@ -59,7 +59,7 @@ public class onMouseDown : MonoBehaviour {
                 }
             }
         }
-        if (youTap == (int)mouse.down)
+        if (tapState == (int)mouse.down)
         {
             this.startMouseDown = Input.mousePosition;
             this.playTapAudio();
@@ -73,7 +73,7 @@ public class onMouseDown : MonoBehaviour {
 
 
         }
-        if (youTap == (int)mouse.up)
+        if (tapState == (int)mouse.up)
         {
             this.playTapAudio();
             // xMouseUp is sent only when release happens over the same object that was pressed;
@@ -102,7 +102,7 @@ public class onMouseDown : MonoBehaviour {
             tapTarget = null;
             firstTapTarget = null;
         }
-        if (youTap == (int)mouse.still)
+        if (tapState == (int)mouse.still)
         {
             if (newTapTarget == firstTapTarget)
             {
