@@ -43,10 +43,9 @@ public class CWLogFileReader : MonoBehaviour
 		string[] fileNameBits = textFilePath.Split(Path.DirectorySeparatorChar);
 		string fileName = fileNameBits[fileNameBits.Length-1];
 		
-		string theString = MicroscopeParser.tools.readafile(textFilePath);
 		// Splitting on '\n' leaves any '\r' at the end of each line. Blank lines are skipped
 		// below.
-		lines = theString.Split ('\n');
+		lines = MicroscopeParser.tools.readafile(textFilePath).Split ('\n');
 		
 		string lasthour = "";
 		int hitsInHour = 0;

@@ -51,8 +51,7 @@ public class CameraController : MonoBehaviour {
 				extra = commaSpeed*2;
 			}
 
-			float s = Mathf.Max(myCamera.orthographicSize+(extra*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize+(extra*Time.deltaTime),minSize);
 			// Wheel zoom speed grows with the ortho size, so zooming feels the same at every
 			// scale.
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
@@ -70,8 +69,7 @@ public class CameraController : MonoBehaviour {
 				extra = commaSpeed*2;
 			}
 
-			float s = Mathf.Max(myCamera.orthographicSize-(extra*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize-(extra*Time.deltaTime),minSize);
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
 		}
 		
@@ -121,8 +119,7 @@ public class CameraController : MonoBehaviour {
 			if (EventSystem.current.IsPointerOverGameObject()) {
 				return; // nope (we're using the UI silly)
 			}
-			float s = Mathf.Max(myCamera.orthographicSize+(zoomInput*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize+(zoomInput*Time.deltaTime),minSize);
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
 		}
 
@@ -190,8 +187,7 @@ public class CameraController : MonoBehaviour {
 		    // ... change the orthographic size based on the change in distance between the touches.
 		    float zoomInput = zoomSpeed*(deltaMagnitudeDiff*Time.deltaTime);
 		    if (zoomInput != 0) {
-			    float s = Mathf.Max(myCamera.orthographicSize + (zoomInput * Time.deltaTime), minSize);
-			    myCamera.orthographicSize = s;
+			    myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize + (zoomInput * Time.deltaTime), minSize);
 		    }
 	    }
     }

@@ -80,8 +80,7 @@ public class ClickDragPro : MonoBehaviour
                     // only.
                     scratchTransform.RotateAround(startLoc, transform.right, -finalLoc.y);
 
-                    Quaternion tiltRotation = scratchTransform.rotation;
-                    Vector3 tiltAngles = tiltRotation.eulerAngles;
+                    Vector3 tiltAngles = scratchTransform.rotation.eulerAngles;
 
                     float angleUpDot = Vector3.Dot(scratchTransform.up, Vector3.up);
                     Debug.Log("anglr is " + tiltAngles);

@@ -26,7 +26,6 @@ public class SpinTowards : MonoBehaviour
     {
         float xDif = vectorB.x - vectorA.x;
         float zDif = vectorB.z - vectorA.z;
-        float theAngleIs = Mathf.Atan2(xDif, zDif);
-        return theAngleIs;
+        return Mathf.Atan2(xDif, zDif);
     }
 }

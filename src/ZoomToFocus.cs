@@ -32,8 +32,7 @@ public class ZoomToFocus : MonoBehaviour {
             // animationTime runs from 0 to 1; with animationSpeed 1 the move takes about one
             // second of frames.
             animationTime += Time.deltaTime * animationSpeed;
-            Vector3 lerped = Vector3.Lerp(startLoc, destiLoc, animationTime);
-            this.transform.position = lerped;
+            this.transform.position = Vector3.Lerp(startLoc, destiLoc, animationTime);
         }
     }
 
