@@ -18,7 +18,7 @@ public class CodeDumpTest : MonoBehaviour
             // continues the same diagonal in steps of 0.1.
             for (int i = 1; i < copiesPerSpace; i++)
             {
-                GameObject newCodeBlock = Instantiate(codeBlockPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newCodeBlock = Instantiate(codeBlockPrefab, Vector3.zero, Quaternion.identity);
                 xoff = xoff + 0.1f;
                 yoff = yoff - 0.1f;
                 counter++;

@@ -27,7 +27,7 @@ public class PotTest : MonoBehaviour
     /// </summary>
     public GameObject NewPod(Transform parentTransform)
     {
-        GameObject go = Instantiate(prefab, parentTransform) as GameObject;
+        GameObject go = Instantiate(prefab, parentTransform);
         go.GetComponent<Pod>().potTest = this;
         return go;
     }

@@ -43,7 +43,7 @@ public class SortTestPhysics : MonoBehaviour
             // The cast radius never drops below 4, even for small objects.
             float castRadius = Mathf.Max(4f, fmos[i].transform.localScale.x);
             RaycastHit hitInfo;
-            bool gotHit = Physics.SphereCast(startAt, castRadius, centerPointX - startAt, out hitInfo, xSpread, (int)slayerMask);
+            bool gotHit = Physics.SphereCast(startAt, castRadius, centerPointX - startAt, out hitInfo, xSpread, slayerMask);
 
             Debug.DrawLine(startAt, centerPointX, Color.red, 5f);
 
