@@ -51,8 +51,7 @@ public class CameraController : MonoBehaviour {
 				extra = commaSpeed*2;
 			}
 
-			float s = Mathf.Max(myCamera.orthographicSize+(extra*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize+(extra*Time.deltaTime),minSize);
 			// Wheel zoom speed grows with the ortho size, so zooming feels the same at every
 			// scale.
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
@@ -70,8 +69,7 @@ public class CameraController : MonoBehaviour {
 				extra = commaSpeed*2;
 			}
 
-			float s = Mathf.Max(myCamera.orthographicSize-(extra*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize-(extra*Time.deltaTime),minSize);
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
 		}
 		
@@ -121,8 +119,7 @@ public class CameraController : MonoBehaviour {
 			if (EventSystem.current.IsPointerOverGameObject()) {
 				return; // nope (we're using the UI silly)
 			}
-			float s = Mathf.Max(myCamera.orthographicSize+(zoomInput*Time.deltaTime),minSize);
-			myCamera.orthographicSize = s;
+			myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize+(zoomInput*Time.deltaTime),minSize);
 			zoomSpeed = myCamera.orthographicSize*scrollSpeedMultiplier;
 		}
 
@@ -137,14 +134,14 @@ public class CameraController : MonoBehaviour {
 			// For rotated presets the screen axes are swapped and flipped so the pan follows the
 			// cursor.
 			if(currentRotation == 1) {
-				float temp = dif.x;
-				float temp2 = -dif.y;
-				dif = new Vector3(temp2,temp,0);
+				float newY = dif.x;
+				float newX = -dif.y;
+				dif = new Vector3(newX,newY,0);
 			}
 			if(currentRotation == 2) {
-				float temp = -dif.x;
-				float temp2 = dif.y;
-				dif = new Vector3(temp2,temp,0);
+				float newY = -dif.x;
+				float newX = dif.y;
+				dif = new Vector3(newX,newY,0);
 			}
 			targetPos= prevPosition+(dif*panSpeed);
 		}
@@ -190,8 +187,7 @@ public class CameraController : MonoBehaviour {
 		    // ... change the orthographic size based on the change in distance between the touches.
 		    float zoomInput = zoomSpeed*(deltaMagnitudeDiff*Time.deltaTime);
 		    if (zoomInput != 0) {
-			    float s = Mathf.Max(myCamera.orthographicSize + (zoomInput * Time.deltaTime), minSize);
-			    myCamera.orthographicSize = s;
+			    myCamera.orthographicSize = Mathf.Max(myCamera.orthographicSize + (zoomInput * Time.deltaTime), minSize);
 		    }
 	    }
     }
